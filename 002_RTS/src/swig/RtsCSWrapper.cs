@@ -1,0 +1,2 @@
+namespace RTS.swig {
+}

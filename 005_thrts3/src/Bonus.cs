@@ -1,0 +1,18 @@
+namespace thrts3
+{
+	/// <summary>
+	/// 火力補正および防御補正を格納したクラスです。
+	/// </summary>
+	public class Bonus
+	{
+		/// <summary>
+		/// 火力補正を掛ける対象の特徴を格納したプロパティです。
+		/// </summary>
+		public string name;
+
+		/// <summary>
+		/// 火力補正の値を格納したプロパティです。
+		/// </summary>
+		public float damage;
+	}
+}

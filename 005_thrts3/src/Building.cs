@@ -1,0 +1,312 @@
+using System.Linq;
+using System.Collections.Generic;
+using RTS;
+
+namespace thrts3 {
+    /// <summary>
+    /// 建物です。
+    /// </summary>
+    public class Building : WorkObject {
+        /// <summary>
+        /// 建物および建物生産における作業状態を取得します。
+        /// </summary>
+        internal BuildingStatus State {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// 建物が作業中の資源を取得、または設定します。
+        /// </summary>
+        public Resource CollectingResource {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// 建物が完成しているか。
+        /// </summary>
+        public bool IsComplete {
+            get {
+                // 10000000 is the completed-progress value; the constructor uses the same literal
+                // to choose the Build state.
+                return Progress == 10000000f;
+            }
+        }
+
+        /// <summary>
+        /// 視野を取得、または設定します。
+        /// </summary>
+        public float Sight {
+            get {
+                // A finished building sees its full radius, one under construction sees half, and
+                // a planned one sees nothing.
+                if (State == BuildingStatus.Build) {
+                    return sight;
+                } else if (State == BuildingStatus.UnderConstruction) {
+                    return sight / 2f;
+                }
+                return 0;
+            }
+            // Only queues a view change. Update applies it through ChangeView.
+            private set {
+                if (sight != value) {
+                    isViewingChanged = true;
+                    sight = value;
+                    nextViewing.Radius = this.Sight;
+                }
+            }
+        }
+
+        /// <summary>
+        /// マップチップ上の位置を取得します。
+        /// </summary>
+        public Vector2DF MaptipPos {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// この建物のキューを取得します。
+        /// </summary>
+        public ActionQueue QueueCollection {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// 建物の名前を取得します。
+        /// </summary>
+        public string Name {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// クリックされる幅を取得します。
+        /// </summary>
+        public int ClickedWidth {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// クリックされる高さを取得します。
+        /// </summary>
+        public int ClickedHeight {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// この建物のインデックスを取得します。
+        /// </summary>
+        public int Index {
+            get;
+            private set;
+        }
+
+        internal Building(World world, Vector3DF position, int id, BuildingParameter param, Faction fac, float prog, int idx) :
+            base(world, position, id)
+        {
+            this.Parameter = param;
+            this.faction = fac;
+            this.Progress = prog;
+            this.Index = idx;
+            this.maxHP = param.HP;
+            
+            // 障害物を設置
+            float size = param.Size * 16f;
+            ChangeToFixedObject(size);
+            RTSObject.SetSpeed(0);
+            RTSObject.SetCollisionGroup(1);
+            RTSObject.SetCollisionMask(1);
+
+            uint pathfindGroup = 1;
+            RTSObject.SetPathfindingIndex(0);
+            RTSObject.SetPathfindingMask(pathfindGroup);
+            RTSObject.SetHit(true);
+            
+            SearchedBuilding = new bool[this.World.Factions.Length];
+            for (int i = 0; i < SearchedBuilding.Length; i++) {
+                SearchedBuilding[i] = false;
+            }
+
+            // The RTS world may move the object while resolving its placement, so the resolved
+            // position is read back afterwards.
+            RTSObject.Update();
+            RTS.PointF p = RTSObject.GetPosition();
+            this.Position = new Vector3DF(p.X, 0, p.Y);
+
+            if (Progress == 10000000f) {
+                // HP is assigned after maxHP has been set, so the clamp in the HP setter holds.
+                this.HP = maxHP;
+                State = BuildingStatus.Build;
+            } else {
+                if (Progress > 0) {
+                    this.HP = 1;
+                    State = BuildingStatus.UnderConstruction;
+                } else {
+                    this.HP = 1;
+                    State = BuildingStatus.ConstructionPlanned;
+                }
+            }
+			this.UserValues = new Dictionary<string, object>();
+
+            this.Warnedtime = new int[world.Factions.Length];
+            this.DamageStore = new int[world.Factions.Length];
+
+            for (int i = 0; i < this.Warnedtime.Length; i++) {
+                this.Warnedtime[i] = 0;
+            }
+            for (int i = 0; i < this.DamageStore.Length; i++) {
+                this.DamageStore[i] = 0;
+            }
+
+            // gridIndex is derived from the read-back position in 16-unit cells. It is never
+            // updated after construction.
+            gridIndex.X = (int)(this.Position.X / 16f);
+            gridIndex.Y = (int)(this.Position.Z / 16f);
+
+            
+            // currentViewing is still empty here, so the setter only fills in nextViewing.
+            // currentViewing is built next and then copied over nextViewing.
+            this.Sight = param.Sight;
+            this.currentViewing.Center.X = this.Position.X;
+            this.currentViewing.Center.Y = this.Position.Z;
+            this.currentViewing.Radius = this.Sight;
+            this.currentViewing.Width = param.Size * 16f;
+            this.currentViewing.Height = param.Size * 16f;
+            // The view is visible only to the owner's player bit.
+            this.currentViewing.Players = 1 << fac.PlayerID;
+
+            this.nextViewing = currentViewing;
+
+            this.World.RTSWorld.Map.AddView(ref currentViewing);
+            isViewingChanged = false;
+
+
+            isSearched = new bool[world.Factions.Count()];
+            for (int i = 0; i < isSearched.Count(); i++) {
+                // A building is always known to its own team. Other factions learn of it once its
+                // cell has been shown to them.
+                isSearched[i] = Helper.IsSameTeam(fac, world.Factions[i]);
+            }
+
+            for (int i = 0; i < isSearched.Count(); i++) {
+                if (!isSearched[i]) {
+                    isSearched[i] = world.Map.IsShownArea(world.Factions[i], gridIndex);
+                }
+            }
+        }
+
+        internal override void Update() {
+            base.Update();
+            // X, Yの視野情報を更新
+            if (isViewingChanged) {
+                // The old view is swapped for the new one, then current is updated so the next
+                // change diffs from it.
+                this.World.RTSWorld.Map.ChangeView(ref nextViewing, ref currentViewing);
+                currentViewing = nextViewing;
+                isViewingChanged = false;
+            }
+
+            // Once a faction has seen the building it stays seen, because the flag is only ever
+            // set to true.
+            for (int i = 0; i < isSearched.Count(); i++) {
+                if (!isSearched[i]) {
+                    isSearched[i] = this.World.Map.IsShownArea(this.World.Factions[i], gridIndex);
+                }
+            }
+        }
+
+        internal override ObjectParameter GetObjectParameter() {
+            return Parameter;
+        }
+
+        internal override bool IsSearched(int factionIndex) {
+            return isSearched[factionIndex];
+        }
+
+        internal override bool IsShown(int factionIndex) {
+            return this.World.Map.IsShownArea(this.World.Factions[factionIndex], gridIndex);
+        }
+
+
+        public override bool IsHit(float posX, float posY, float radius) {
+            float dx = this.Position.X - posX;
+            // Compares against Position.Y, not Z, even though the ground plane uses X and Z.
+            float dy = this.Position.Y - posY;
+            float length = this.Parameter.Size * 16f;
+            // Tests a circle against a square of side length. Corner regions use distance to the
+            // corner; edge regions use a one-axis distance. Any point inside the square counts as
+            // a hit.
+            if (dx >= length / 2 && dy >= length / 2) {
+                dx = dx - (length / 2);
+                dy = dy - (length / 2);
+                return dx * dx + dy * dy < radius * radius;
+            } else if (dx <= -length / 2 && dy >= length / 2) {
+                dx = dx + (length / 2);
+                dy = dy - (length / 2);
+                return dx * dx + dy * dy < radius * radius;
+            } else if (dx >= length / 2 && dy <= -length / 2) {
+                dx = dx - (length / 2);
+                dy = dy + (length / 2);
+                return dx * dx + dy * dy < radius * radius;
+            } else if (dx <= -length / 2 && dy <= -length / 2) {
+                dx = dx + (length / 2);
+                dy = dy + (length / 2);
+                return dx * dx + dy * dy < radius * radius;
+            } else if (dx <= -length / 2) {
+                dx = dx + (length / 2);
+                return dx > -radius;
+            } else if (dx >= length / 2) {
+                dx = dx - (length / 2);
+                return dx < radius;
+            } else if (dy <= -length / 2) {
+                dy = dy + (length / 2);
+                return dy > -radius;
+            } else if (dy >= length / 2) {
+                dy = dy - (length / 2);
+                return dy < radius;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 指定されたIDを持つ弾を取得します。
+        /// </summary>
+        /// <param name="kindName"></param>
+        /// <returns></returns>
+        public BulletParameter GetModifiedBulletParameter(string kindName) {
+            return this.modifiedBulletParameters
+                .FirstOrDefault(a => a.bulletKindName == kindName);
+        }
+
+
+        private const int SearchEnemyTime = 10;//敵発見までの時間
+
+        private bool[] isSearched;
+        private Vector2DI gridIndex;
+        internal BuildingParameter Parameter;
+        /// <summary>
+        /// 建設状況の進行度合を取得、または設定します。
+        /// </summary>
+        public float Progress;
+        internal bool[] SearchedBuilding;
+        internal Vector2DF positionOnScreen;
+        private int bulletcount;
+        private ModifiedBulletParameter[] modifiedBulletParameters;
+        internal BulletParameter nowBullet;
+        #region 攻撃関連
+        private int hitTime; //最後に攻撃をくらった時間
+        #endregion
+
+        #region マップ関連
+        private bool isViewingChanged;
+
+        private RTS.ViewRangeParameter currentViewing;
+        private RTS.ViewRangeParameter nextViewing;
+        #endregion
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace thrts3
+{
+    public class Faction
+    {
+        int Score;
+        public int PlayerID { get; private set; }
+        public bool IsNeutral { get; set; }
+        public FactionParameter Parameter { get; private set; }
+        public World World { get; private set; }
+        /// <summary>
+        /// プレイヤーによって操作されているかどうからを表す値を取得、または設定します。
+        /// </summary>
+        public bool IsHuman { get; set; }
+        public FactionState State { get; internal set; }
+
+        internal int ActualMaxSupply { get; set; }
+        /// <summary>
+        /// Usable supply, clamped to 0 and capped by the parameter's MaxSupply, or 200 when no
+        /// parameter is set. E.g. ActualMaxSupply 230 with no parameter gives 200.
+        /// </summary>
+        public int Supply
+        {
+            get
+            {
+                if (Parameter != null)
+                {
+                    return Math.Min(Parameter.MaxSupply, Math.Max(ActualMaxSupply, 0));
+                }
+                else
+                {
+                    return Math.Min(200, Math.Max(ActualMaxSupply, 0));
+                }
+            }
+        }
+        public int Population { get; set; }
+
+        public string PlayerName = "";
+        public string Name = "";
+
+        /// <summary>
+        /// Four resource kinds; IncResource ignores indices outside 0..3.
+        /// </summary>
+        public int[] Resources = new int[4];
+        /// <summary>
+        /// Can be negative when Population exceeds Supply.
+        /// </summary>
+        public int FreeSupply { get { return Supply - Population; } }
+        internal int Age = 1;
+        public int UnitCount { get; set; }
+        public Dictionary<string, int> UnitCountByKinds { get; private set; }
+        public int BuildingCount { get; set; }
+        int TeamID;
+        public int BuildingPlannedCount { get; set; }
+        public Dictionary<string, int> BuildingCountByKinds { get; private set; }
+        public Dictionary<string, UnitParameter> UnitParameters = new Dictionary<string, UnitParameter>();
+        public Dictionary<string, BuildingParameter> BuildingParameters = new Dictionary<string, BuildingParameter>();
+        public Dictionary<string, BulletParameter> BulletParameters = new Dictionary<string, BulletParameter>();
+        public int Team { get { return TeamID; } set { TeamID = value; } }
+        public uint TeamFriend, TeamOthers;
+        public bool AbleToSeeAllObjects { get; set; }
+
+        internal thrts3.Model.UI.PlayerUI UI { get; private set; }
+
+        /// <summary>
+            /// 作業速度の倍率
+            /// </summary>
+        public int WorkSpeed = 1;
+
+        /// <summary>
+        /// クールダウン速度の倍率
+        /// </summary>
+        public int CoolDownSpeed = 1;
+
+        public int pointx;
+        public int pointy;
+
+        public Graph[] Graphs;
+
+        public struct Graph
+        {
+            public int[] Economy;
+            public int[] Military;
+            public int[] Score;
+        }
+
+        public int WinLose;
+
+        internal Faction(thrts3.Model.UI.PlayerUI playerUI)
+        {
+            BuildingCountByKinds = new Dictionary<string, int>();
+            UnitCountByKinds = new Dictionary<string, int>();
+            IsNeutral = false;
+            State = FactionState.Normal;
+            UI = playerUI;
+        }
+
+        /// <summary>
+        /// Team number sets a one-bit friend mask; tnum must be 0..7 to fit the eight team bits.
+        /// E.g. tnum 2 gives TeamFriend 0x04, TeamOthers 0xFB.
+        /// </summary>
+        public void Load(int pnum, int tnum)
+        {
+            PlayerID = pnum;
+            TeamID = tnum;
+            TeamFriend = (uint)(1 << tnum);
+            TeamOthers = 0xFF ^ TeamFriend;
+        }
+
+        public void Win()
+        {
+            State = FactionState.Win;
+        }
+
+        public void Lose()
+        {
+            State = FactionState.Lose;
+        }
+
+        /// <summary>
+        /// フォーカスしているカメラを操作します。
+        /// </summary>
+        /// <param name="position"></param>
+        public void SetCameraFocus(Vector3DF position)
+        {
+            // Factions with no UI, such as ones not shown on this view, ignore camera requests.
+            if (UI == null) return;
+            UI.CameraFocus = (ace.Vector3DF)position;
+        }
+
+        public void IncResource(int index, int value)
+        {
+            if (index < 0 || index >= Resources.Length)
+            {
+                return;
+            }
+
+            // No bound or overflow check; negative values can drive the amount below zero.
+            Resources[index] += value;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace thrts3
+{
+	/// <summary>
+	/// The visual shape of a resource.
+	/// </summary>
+	public enum ResourceShapeType
+	{
+		Tree,
+	}
+}

@@ -1,0 +1,60 @@
+namespace thrts3
+{
+    /// <summary>
+    /// Queues music actions for the view layer; nothing plays until the view runs the queued
+    /// commands.
+    /// </summary>
+    public class SoundManager
+    {
+        public World World { get; private set; }
+
+        internal SoundManager(World world)
+        {
+            World = world;
+        }
+
+        public void PlayBGM(BGMParameter parameter, float fadeInTime)
+        {
+            var field = World.FieldToViewCommand;
+
+            // The parameter is captured by the lambda and read only when the view runs it.
+            field.BGMs.Add
+            (
+                (bgm) =>
+                {
+                    bgm.LoadBGM(parameter.Path, parameter.LoopStartingPoint);
+                    bgm.PlayBGM(parameter.Path, fadeInTime);
+                }
+            );
+        }
+
+        public void StopBGM(float fadeOutTime)
+        {
+            var field = World.FieldToViewCommand;
+
+            field.BGMs.Add
+            (
+                (bgm) =>
+                {
+                    bgm.StopBGM(fadeOutTime);
+                }
+            );
+        }
+
+        public void CrossFadeBGM(BGMParameter parameter, float fadeTime)
+        {
+            var field = World.FieldToViewCommand;
+
+            field.BGMs.Add
+            (
+                (bgm) =>
+                {
+                    // The track is loaded before crossfading, as in PlayBGM, so the player holds
+                    // it by Path.
+                    bgm.LoadBGM(parameter.Path, parameter.LoopStartingPoint);
+                    bgm.CrossFadeBGM(parameter.Path, fadeTime);
+                }
+            );
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+
+namespace thrts3 {
+    /// <summary>
+    /// 陣営に属し、作業を行うオブジェクトです。
+    /// </summary>
+    public class WorkObject : Object {
+        public int RFrame;
+        private int hp;
+        public Faction faction;
+        internal int maxHP;
+        internal float attackUnitmaxRange;
+        internal float attackBuildingmaxRange;
+        internal float attackUnitminRange;
+        internal float attackBuildingminRange;
+        private int DEF;
+        private int BDEF;
+        protected float sight;
+        public int StationCount;
+        public bool IsStay;
+        private float speed;
+        private int hitTime;
+
+        public int[] Warnedtime {
+            get;
+            set;
+        }
+
+        public int[] DamageStore {
+            get;
+            set;
+        }
+
+        public bool CanStateNow {
+            get {
+                return canStateNow;
+            }
+            set {
+                canStateNow = value;
+            }
+        }
+
+        /// <summary>
+        /// 駐留しているユニットを取得します。
+        /// </summary>
+        public Unit[] StayedUnits {
+            get {
+                return StationList.ToArray();
+            }
+            set {
+            }
+        }
+
+        /// <summary>
+        /// 駐留しているユニットの数を取得します。
+        /// </summary>
+        public int StayedUnitCount {
+            get {
+                if (StationList == null) {
+                    return 0;
+                }
+                return StationList.Count;
+            }
+        }
+
+        public Dictionary<string, object> UserValues {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// 体力を取得、または設定します。
+        /// 0から最大体力までに収められます。
+        /// </summary>
+        public int HP {
+            get {
+                return hp;
+            }
+            set {
+                // HP is clamped to the range 0..maxHP, so maxHP must be set before HP is assigned.
+                hp = value > 0 ? System.Math.Min(maxHP, value) : 0;
+                // The object is flagged as changed on every assignment, even when the value is the
+                // same.
+                this.World.HPChangedObjects.Add(this);
+            }
+        }
+
+        /// <summary>
+        /// Large sentinel values; dividing by 4 leaves room to add to them without overflow.
+        /// </summary>
+        public float attackTime = float.MaxValue / 4;
+        public int attackingTime = int.MaxValue / 4;
+        public ushort[] StationFrame = new ushort[4];
+        private bool canStateToOther = true;
+        private bool canStateNow = true;
+        public List<Unit> StationList = new List<Unit>();
+        public sbyte TargetrType = -1;
+
+        internal WorkObject(World world, Vector3DF position, int id) :
+            base(world, position, id) {
+        }
+
+        public virtual bool IsHit(float posX, float posY, float radius) {
+            return false;
+        }
+    }
+}

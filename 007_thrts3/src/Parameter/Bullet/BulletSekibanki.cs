@@ -1,0 +1,30 @@
+using SlimDX;
+using thrts3.Parameter.Effect;
+namespace thrts3.Parameter.Bullet
+{
+    /// <summary>
+    /// Ranged attack for Sekibanki that reuses the BULLET_ALICE effect.
+    /// </summary>
+    public class BulletSekibanki : BulletParameter
+    {
+        public BulletSekibanki()
+        {
+            ConstParam.SetBullet_OneShot(this);
+            Effect = typeof(BULLET_ALICE).FullName;
+
+            MotionDelay = ConstParam.UniqueMotion;
+            Type = BulletType.Magic;
+            DamageType = BulletDamageType.Star;
+            // 16 * 10 gives a range of 160.
+            MaxRange = 16.0f * 10.0f;
+
+            AttackDelay = ConstParam.UniqueDelay;
+            AttackRigor = 0;
+            AttackSpeed = 20;
+            Speed = ConstParam.BulletNormalSpeed;
+            Gravity = 0.0f;
+            // Attack of 26, with no bonuses.
+            Attack = 26.0;
+        }
+    }
+}

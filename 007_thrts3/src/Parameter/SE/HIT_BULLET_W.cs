@@ -1,0 +1,13 @@
+namespace thrts3.Parameter.SE
+{
+    /// <summary>
+    /// Sound effect whose file sits under the ATTACK folder.
+    /// </summary>
+    public class HIT_BULLET_W : SEParameter
+    {
+        public HIT_BULLET_W()
+        {
+            Path = "thrts3/SE/Game/ATTACK/HIT_BULLET_W.wav";
+        }
+    }
+}
