@@ -24,7 +24,8 @@ namespace libNetTrans.ConnectLayer
     public enum TransType
     {
         Broadcast = 0,
-        Unicast
+        Unicast,
+        Multi = Broadcast
     }
 
     public enum BufferType
