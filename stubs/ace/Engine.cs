@@ -42,7 +42,7 @@ namespace ace
 		static int closingLeft, openingLeft;
 		static readonly List<(long frame, string[] words)> script = new List<(long, string[])>();
 
-		public static File File { get; } = new File();
+		public static FileSystem File { get; } = new FileSystem();
 		public static Graphics Graphics { get; } = new Graphics();
 		public static Sound Sound { get; private set; } = new Sound();
 		public static Mouse Mouse { get; private set; } = new Mouse();

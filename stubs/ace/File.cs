@@ -1,10 +1,12 @@
 // Stand-in for the game engine (ace): resource files, looked up in the root folders added with AddRootDirectory.
+// The class is reached as Engine.File; its own name differs from System.IO.File so that files importing both
+// namespaces still bind File.Exists and the like to System.IO.
 using System.Collections.Generic;
 using System.IO;
 
 namespace ace
 {
-	public class File
+	public class FileSystem
 	{
 		readonly List<string> roots = new List<string>();
 
