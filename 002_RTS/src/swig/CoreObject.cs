@@ -34,12 +34,14 @@ namespace RTS.swig {
 
 		public void ChangeToMovable(float radius) {
 			lock(World) {
+				if(IsFixed) {
+					World.InvalidateFootprints();
+				}
 				IsFixed = false;
 				Radius = radius;
 				// GetGridSize is a width in world units: Utls.cs passes it as the width and height of
 				// a building next to world positions, so a sword's range of 16 reaches a wall.
 				GridSize = (int)Math.Ceiling(radius * 2);
-				World.InvalidateFootprints();
 			}
 		}
 
@@ -54,8 +56,10 @@ namespace RTS.swig {
 
 		public void SetPathfindingMask(uint mask) {
 			lock(World) {
+				if(IsFixed && mask != PathfindingMask) {
+					World.InvalidateFootprints();
+				}
 				PathfindingMask = mask;
-				World.InvalidateFootprints();
 			}
 		}
 
@@ -278,7 +282,9 @@ namespace RTS.swig {
 						Rank.Remove(this);
 					}
 					World.Objects.Remove(this);
-					World.InvalidateFootprints();
+					if(IsFixed) {
+						World.InvalidateFootprints();
+					}
 				}
 				return Ref;
 			}
