@@ -13,10 +13,16 @@ namespace thrts3.Tests.NetTrans
 {
 	/// <summary>
 	/// 003's relay server and clients over 127.0.0.1. Each test starts its own server on a free
-	/// port, since two bad keys from one address ban it for the server's lifetime.
+	/// port, since two bad keys from one address ban it for the server's lifetime. Clients use
+	/// the game's input delay of 3 frames.
 	/// </summary>
 	public class TransTcpTests
 	{
+		public TransTcpTests()
+		{
+			Pool.Grow();
+		}
+
 		static int FreePort()
 		{
 			var l = new TcpListener(IPAddress.Loopback, 0);
@@ -36,7 +42,7 @@ namespace thrts3.Tests.NetTrans
 		/// <summary>Starts a client and waits until the handshake ends either way.</summary>
 		static TransTcpClient Connect(int port, int key = 0, byte[] auth = null)
 		{
-			var client = new TransTcpClient("127.0.0.1", port) { Key = key, AuthData = auth, PrintsDebug = false };
+			var client = new TransTcpClient("127.0.0.1", port) { Key = key, AuthData = auth, PrintsDebug = false, Delay = 3 };
 			Assert.True(client.Start());
 			var sw = Stopwatch.StartNew();
 			while (client.State == ClientState.Connecting && sw.ElapsedMilliseconds < 5000)

@@ -535,6 +535,8 @@ namespace libNetTrans.ConnectLayer
                 _sentClientIDs.Clear();
                 _recivData.Clear();
                 _collectStartEvent.Set();
+                // Buffers that came early for this round are still queued: look at them now.
+                _recvBufEvent.Set();
 
                 isTimeout = !_collectCompleteEvent.WaitOne(ClientTimeout);
             }
