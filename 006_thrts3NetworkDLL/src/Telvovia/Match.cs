@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Net;
 using System.Text.RegularExpressions;
-using libTrans;
+using libNetTrans.ConnectLayer;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
@@ -25,7 +25,7 @@ namespace thrts3NetworkDLL.Telvovia
             AUTOMATCH_TEST = 15
         }
 
-        private const string baseUrl = "http://lobby.example/php/match/";
+        private static readonly string baseUrl = Core.ServerUrl + "match/";
 
         // ユーザ情報
         public string username { get; set; }
