@@ -136,6 +136,7 @@ namespace ace
 	{
 		static int nextHandle;
 		Effect effect;
+		bool playing;
 
 		public void SetEffect(Effect effect)
 		{
@@ -145,7 +146,26 @@ namespace ace
 		/// <summary>Starts the set effect and returns a new handle.</summary>
 		public int Play()
 		{
+			playing = true;
 			return ++nextHandle;
+		}
+
+		/// <summary>Stops every playing instance at once.</summary>
+		public void Stop()
+		{
+			playing = false;
+		}
+
+		/// <summary>Stops the roots; with nothing drawn, the instances end with them.</summary>
+		public void StopRoot()
+		{
+			playing = false;
+		}
+
+		/// <summary>True from Play until Stop or StopRoot: a headless effect has no length of its own.</summary>
+		public bool IsPlaying()
+		{
+			return playing;
 		}
 
 		internal override string Content => "effect=" + effect?.Path;
