@@ -155,10 +155,22 @@ namespace thrts3 {
 
             return b;
         }
+        /// <summary>
+        /// 指定したパラメータの建物が存在するかを返します。
+        /// </summary>
+        public bool Exist(BuildingParameter parameter) {
+            foreach (var b in this.buildings) {
+                if (b != null && b.Exists() && b.Parameter == parameter) return true;
+            }
+            return false;
+        }
+
         internal void Update() {
             // Slots can be null (free indices), so they are skipped.
             foreach (var b in this.buildings) {
                 if (b != null) {
+                    b.StatusEffectManager_.Update();
+                    b.StatusEffectManager_.StatusUpdate();
                     b.Update();
                 } else {
                     continue;

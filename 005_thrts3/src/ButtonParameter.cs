@@ -43,6 +43,11 @@ namespace thrts3
 		public bool IsBuildingCompleted = true;
 
 		/// <summary>
+		/// ボタンが対象とするパラメータの型名を格納したプロパティです。
+		/// </summary>
+		public string TargetParameter = "";
+
+		/// <summary>
 		/// ボタンを表示するかどうかを取得します。
 		/// </summary>
 		/// <param name="o">選択オブジェクト</param>

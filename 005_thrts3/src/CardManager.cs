@@ -1,6 +1,6 @@
 using System.Drawing;
 
-using asd;
+using ace;
 
 namespace thrts3
 {

@@ -1,4 +1,4 @@
-using asd;
+using ace;
 using System;
 
 namespace thrts3

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using asd;
+using ace;
 
 namespace thrts3
 {

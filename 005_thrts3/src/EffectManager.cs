@@ -47,6 +47,15 @@ namespace thrts3
             return effect;
         }
 
+        /// <summary>
+        /// Creates the effect named by its EffectParameter type name. The view draws effects
+        /// without angle or scale, so those are not sent.
+        /// </summary>
+        public Effect Create(string name, Vector3DF position, float angle = 0.0f, float scale = 1.0f)
+        {
+            return Create(Script.Cache.GetCache<EffectParameter>(name).Create(), position);
+        }
+
         internal void Update()
         {
             foreach (var effect in effects)

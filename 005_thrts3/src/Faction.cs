@@ -10,7 +10,7 @@ namespace thrts3
         public int PlayerID { get; private set; }
         public bool IsNeutral { get; set; }
         public FactionParameter Parameter { get; private set; }
-        public World World { get; private set; }
+        public World World { get; internal set; }
         /// <summary>
         /// プレイヤーによって操作されているかどうからを表す値を取得、または設定します。
         /// </summary>
@@ -50,6 +50,10 @@ namespace thrts3
         /// </summary>
         public int FreeSupply { get { return Supply - Population; } }
         internal int Age = 1;
+        /// <summary>
+        /// 勢力レベルの研究の進み具合
+        /// </summary>
+        public int FactionLevelProgress;
         public int UnitCount { get; set; }
         public Dictionary<string, int> UnitCountByKinds { get; private set; }
         public int BuildingCount { get; set; }
@@ -129,6 +133,26 @@ namespace thrts3
             // Factions with no UI, such as ones not shown on this view, ignore camera requests.
             if (UI == null) return;
             UI.CameraFocus = (ace.Vector3DF)position;
+        }
+
+        /// <summary>
+        /// Gives the faction's units and buildings the values of their edited parameters that
+        /// they copied when made: the maximum HP, and a unit's speed.
+        /// </summary>
+        public void ReloadParameters()
+        {
+            foreach (var unit in World.UnitManager.Units)
+            {
+                if (unit == null || unit.faction != this) continue;
+                unit.maxHP = unit.Parameter.HP;
+                unit.RTSObject.SetSpeed(unit.Parameter.Speed);
+            }
+
+            foreach (var building in World.BuildingManager.Buildings)
+            {
+                if (building == null || building.faction != this) continue;
+                building.maxHP = building.Parameter.HP;
+            }
         }
 
         public void IncResource(int index, int value)

@@ -21,6 +21,47 @@ namespace thrts3
 		public PlayerParameter[] PlayerParameters = new PlayerParameter[0];
 
 		/// <summary>
+		/// パラメータをバイト列に変換します。
+		/// </summary>
+		public byte[] Serialize()
+		{
+			var exporter = new Utils.BufferExporter();
+
+			exporter.Export(Mission);
+			exporter.Export(TheNumberOfTeam);
+			exporter.Export(PlayerParameters.Length);
+			foreach (var player in PlayerParameters)
+			{
+				exporter.Export(player.Name);
+				exporter.Export(player.Team);
+				exporter.Export(player.Faction);
+				exporter.Export(player.IsHuman);
+			}
+
+			return exporter.GetBuffer();
+		}
+
+		/// <summary>
+		/// Serializeで変換したバイト列を、offsetの位置から読み込みます。
+		/// </summary>
+		public void Deserialize(byte[] buffer, int offset)
+		{
+			var importer = new Utils.BufferImporter(buffer, offset);
+
+			Mission = importer.ImportAsString();
+			TheNumberOfTeam = importer.ImportAsInt();
+			PlayerParameters = new PlayerParameter[importer.ImportAsInt()];
+			for (int i = 0; i < PlayerParameters.Length; i++)
+			{
+				PlayerParameters[i] = new PlayerParameter();
+				PlayerParameters[i].Name = importer.ImportAsString();
+				PlayerParameters[i].Team = importer.ImportAsInt();
+				PlayerParameters[i].Faction = importer.ImportAsString();
+				PlayerParameters[i].IsHuman = importer.ImportAsBool();
+			}
+		}
+
+		/// <summary>
 		/// プレイヤーのパラメータを定義したクラスです。
 		/// </summary>
 		public class PlayerParameter
@@ -39,6 +80,11 @@ namespace thrts3
 			/// 陣営を格納したプロパティです。
 			/// </summary>
 			public string Faction = "";
+
+			/// <summary>
+			/// 人間が操作するかどうかを格納したプロパティです。
+			/// </summary>
+			public bool IsHuman = false;
 		}
 	}
 }

@@ -58,7 +58,7 @@ namespace thrts3
         /// Builds a row-major tile list, index x + width * y, all Plain, then marks cells holding
         /// rectangular resources as Tree.
         /// </summary>
-        internal void GenerateMapTips(ref List<MapTipType> tips, ref int width, ref int height)
+        internal void GenerateMapTips(out List<MapTipType> tips, out int width, out int height)
         {
             tips = new List<MapTipType>();
 

@@ -107,7 +107,7 @@ namespace thrts3
 			/// Index into Factions; -1 is the default when none is set.
 			/// </summary>
 			public int FactionIndex = -1;
-			public asd.Vector2DF Position;
+			public ace.Vector2DF Position;
 
 			internal void Import(BufferImporter importer)
 			{
@@ -129,7 +129,7 @@ namespace thrts3
 		{
 			public string Kind = string.Empty;
 			public int FactionIndex = -1;
-			public asd.Vector2DI Position;
+			public ace.Vector2DI Position;
 
 			internal void Import(BufferImporter importer)
 			{
@@ -154,8 +154,8 @@ namespace thrts3
 		public class Resource
 		{
 			public string Kind = string.Empty;
-			public asd.Vector2DF Position_Circle;
-			public asd.Vector2DI Position_Square;
+			public ace.Vector2DF Position_Circle;
+			public ace.Vector2DI Position_Square;
 			public float Angle;
 			public int ModelIndex;
 
@@ -221,7 +221,7 @@ namespace thrts3
 		public class MapAccessory
 		{
 			public string Kind = string.Empty;
-			public asd.Vector2DF Position;
+			public ace.Vector2DF Position;
 			public float Angle;
 			public int ModelIndex;
 

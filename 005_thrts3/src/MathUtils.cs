@@ -14,11 +14,6 @@ namespace thrts3
 			dst = v1 * (1 - p) + v2 * p;
 		}
 
-		public static void Lerp(out Vector3DF dst, ref ace.Vector3DF v1, ref ace.Vector3DF v2, float p)
-		{
-			dst = v1 * (1 - p) + v2 * p;
-		}
-
 		public static void Lerp(out float dst, ref float v1, ref float v2, float p)
 		{
 			dst = v1 * (1 - p) + v2 * p;

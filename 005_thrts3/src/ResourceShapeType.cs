@@ -6,5 +6,6 @@ namespace thrts3
 	public enum ResourceShapeType
 	{
 		Tree,
+		Rectangular,
 	}
 }

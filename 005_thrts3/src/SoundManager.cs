@@ -13,6 +13,18 @@ namespace thrts3
             World = world;
         }
 
+        /// <summary>
+        /// Plays the sound effect named by its SEParameter type name. The view plays sound effects
+        /// without a position, so the position is not sent.
+        /// </summary>
+        public void PlaySE(string name, Vector3DF position)
+        {
+            if (string.IsNullOrEmpty(name)) return;
+
+            var parameter = Script.Cache.GetCache<SEParameter>(name).Create();
+            World.FieldToViewCommand.SoundEffects.Add(parameter.Path);
+        }
+
         public void PlayBGM(BGMParameter parameter, float fadeInTime)
         {
             var field = World.FieldToViewCommand;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using asd;
+using ace;
 
 namespace thrts3
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using asd;
+using ace;
 
 namespace thrts3
 {

@@ -73,6 +73,17 @@ namespace thrts3
 
 	class UIInformation
 	{
+		/// <summary>
+		/// The kind of object under the mouse, for the mouse-over information.
+		/// </summary>
+		public enum SelectedObjectType
+		{
+			None,
+			ManaContainer,
+			Tree,
+			Faith,
+		}
+
 		public int FactionLevel;
 
 		public int[] Resources = new int[4];

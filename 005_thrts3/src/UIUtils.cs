@@ -126,5 +126,18 @@ namespace thrts3
 			// neighbouring buttons never overlap.
 			return bx <= x && x <= bx + UIUtils.ButtonSize && by <= y && y <= by + UIUtils.ButtonSize;
 		}
+
+		/// <summary>
+		/// ヘルプパネルのボタンの上に乗っているか。
+		/// </summary>
+		public static bool IsOnHelpPanelButton(int index, int x, int y)
+		{
+			// The buttons are a row along the top right, from the right edge leftwards, with the
+			// same size and pitch as the game buttons.
+			int bx = 1280 - 10 - UIUtils.ButtonSize - 55 * index;
+			int by = 10;
+
+			return bx <= x && x <= bx + UIUtils.ButtonSize && by <= y && y <= by + UIUtils.ButtonSize;
+		}
 	}
 }

@@ -43,6 +43,11 @@ namespace thrts3
 
 		public bool IsControl = true;
 
+		/// <summary>
+		/// 発動中のスペル
+		/// </summary>
+		public Spell NowSpell;
+
 		internal ActionManager ActionManager_ { get; private set; }
 
 		private Vector3DF[] positionLog = new Vector3DF[3];

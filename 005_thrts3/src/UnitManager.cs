@@ -120,6 +120,14 @@ namespace thrts3
 		}
 
 		/// <summary>
+		/// 指定したパラメータのユニットが存在するかを取得します。
+		/// </summary>
+		public bool Exist(UnitParameter parameter)
+		{
+			return units.Any(a => a != null && a.Exists() && a.Parameter == parameter);
+		}
+
+		/// <summary>
 		/// ゲームの実行をステップ単位で更新します。
 		/// </summary>
 		internal void Update()
@@ -128,7 +136,12 @@ namespace thrts3
 			// step's unit state.
 			foreach (var unit in units)
 			{
-				if (unit != null) unit.Update();
+				if (unit == null) continue;
+
+				// Status effects are updated first, then their status part, then the unit.
+				unit.StatusEffectManager_.Update();
+				unit.StatusEffectManager_.StatusUpdate();
+				unit.Update();
 			}
 
 			RankUpdate();

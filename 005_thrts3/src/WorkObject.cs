@@ -96,8 +96,16 @@ namespace thrts3 {
         public List<Unit> StationList = new List<Unit>();
         public sbyte TargetrType = -1;
 
+        /// <summary>
+        /// 状態異常を受けている間は正(StatusEffectManagerが更新ごとに1減らす)。
+        /// </summary>
+        public int IsEffected;
+
+        public StatusEffectManager StatusEffectManager_ { get; private set; }
+
         internal WorkObject(World world, Vector3DF position, int id) :
             base(world, position, id) {
+            StatusEffectManager_ = new StatusEffectManager(this);
         }
 
         public virtual bool IsHit(float posX, float posY, float radius) {

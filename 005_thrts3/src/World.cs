@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RTS = Library.RTS;
-using RTS_AI = Library.RTS_AI;
 
 using System.ComponentModel;
 using thrts3.Command;
 
 using thrts3.Model.UI;
-using thrts3.Model.UI.UIControl;
 
 using thrts3.Script;
 using thrts3.Utils;
@@ -317,6 +314,7 @@ namespace thrts3
             for (var i = 0; i < Factions.Length; i++)
             {
                 Factions[i] = new Faction(PlayerUI);
+                Factions[i].World = this;
                 Factions[i].Load(i, initParam.PlayerParameters[i].Team);
 
                 var factionParameter = Cache.GetCache<FactionParameter>(initParam.PlayerParameters[i].Faction).Create();
@@ -371,7 +369,7 @@ namespace thrts3
                     command.IsProggressed = CanProgressGames();
                     // Marks the last command of this batch.
                     command.StopOrder = (i == uiCommands.Count - 1);
-                    Game.UIToViewCommands.Enqueue(uiCommands);
+                    Game.UIToViewCommands.Enqueue(command);
                 }
 
                 // Cleared so that the same commands are not sent again by the first UI tick.
@@ -822,7 +820,7 @@ namespace thrts3
                 command.CurrentUITimeOnModelTime = CurrentUITimeOnModelTime;
                 command.IsProggressed = CanProgressGames();
                 command.StopOrder = (i == uiCommands.Count - 1);
-                Game.UIToViewCommands.Enqueue(uiCommands);
+                Game.UIToViewCommands.Enqueue(command);
             }
 
             UI.UIToViewCommands.Clear();

@@ -22,7 +22,7 @@ namespace thrts3.Network
             _isLoggingReceiveWait = isLoggingReceiveWait;
         }
 
-        public bool Start(int port, string host = null, int? connectKey = null, byte[] authKey = null)
+        public bool Start(int port, string host = null, int? connectKey = null, byte[] pass = null)
         {
             Thrts3Networking.Instance.Reset(true);
             Thrts3Networking.Instance.Delay = _delay;
@@ -35,9 +35,9 @@ namespace thrts3.Network
                 Thrts3Networking.Instance.ConnectKey = connectKey.Value;
             }
 
-            if (authKey != null)
+            if (pass != null)
             {
-                Thrts3Networking.Instance.SetAuthKey(authKey);
+                Thrts3Networking.Instance.SetAuthKey(pass);
             }
 
             bool connected = false;
@@ -57,9 +57,9 @@ namespace thrts3.Network
             return connected;
         }
 
-        public bool CreatHost(int port, int? connectKey = null, byte[] authKey = null)
+        public bool CreatHost(int port, int? connectKey = null, byte[] pass = null)
         {
-            return Start(port, null, connectKey, authKey);
+            return Start(port, null, connectKey, pass);
         }
 
         public bool ConnectToHost(int port, string host, int? connectKey = null, byte[] authKey = null)

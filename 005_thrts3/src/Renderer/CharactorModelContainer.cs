@@ -9,7 +9,7 @@ namespace thrts3.Renderer
 	/// </summary>
 	class CharactorModelContainer
 	{
-		Dictionary<string, Model> modelContainer = new Dictionary<string, Model>();
+		Dictionary<string, ace.Model> modelContainer = new Dictionary<string, ace.Model>();
 		Dictionary<string, MaterialPropertyBlock> materialBlockContainer = new Dictionary<string, MaterialPropertyBlock>();
 
 		public CharactorModelContainer()
@@ -39,7 +39,7 @@ namespace thrts3.Renderer
 			modelContainer.Add(fullPath, model);
 		}
 
-		public Model Load(string path)
+		public ace.Model Load(string path)
 		{
 			Preload(path);
 			return modelContainer[path];

@@ -1,13 +1,13 @@
-using asd;
+using ace;
 
 namespace thrts3.Renderer
 {
 	/// <summary>
 	/// A 3D effect object that loads its data through the field layer's effect container.
 	/// </summary>
-	public class Effect : asd.EffectObject3D
+	public class Effect : ace.EffectObject3D
 	{
-		asd.Effect effect;
+		ace.Effect effect;
 
 		public FieldLayer FieldBase;
 

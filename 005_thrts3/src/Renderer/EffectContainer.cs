@@ -5,7 +5,7 @@ namespace thrts3.Renderer
 {
 	class EffectContainer
 	{
-		Dictionary<string, Effect> effectContainer = new Dictionary<string, Effect>();
+		Dictionary<string, ace.Effect> effectContainer = new Dictionary<string, ace.Effect>();
 
 		public EffectContainer()
 		{
@@ -34,11 +34,11 @@ namespace thrts3.Renderer
 		/// <summary>
 		/// Returns null when the effect could not be created.
 		/// </summary>
-		public Effect Load(string path)
+		public ace.Effect Load(string path)
 		{
 			Preload(path);
 
-			Effect e = null;
+			ace.Effect e = null;
 			effectContainer.TryGetValue(path, out e);
 			return e;
 		}

@@ -9,6 +9,7 @@ namespace thrts3.Renderer
         public bool LightweightMode;
         public bool LightBloom;
         public bool AO;
+        public bool MinimumObjects;
 
         /// <summary>
         /// This constructor is private, so new RenderSettings() yields all fields false rather than

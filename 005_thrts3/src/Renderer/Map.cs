@@ -87,7 +87,7 @@ namespace thrts3.Renderer
             {
                 for (x = 0; x < widthCount; x++)
                 {
-                    if (maptips[x + y * widthCount] == MapTipType.Normal || maptips[x + y * widthCount] == MapTipType.Tree)
+                    if (maptips[x + y * widthCount] == MapTipType.Plain || maptips[x + y * widthCount] == MapTipType.Tree)
                     {
                         tips[x + y * widthCount] = 1.0f;
                     }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using asd;
+using ace;
 
 namespace thrts3.Renderer
 {
@@ -9,10 +9,10 @@ namespace thrts3.Renderer
 	/// </summary>
 	public class Model
 	{
-		public asd.Model Data { get; private set; }
+		public ace.Model Data { get; private set; }
 		public Dictionary<string, float> Motions { get; private set; }
 
-		public Model(asd.Model model)
+		public Model(ace.Model model)
 		{
 			this.Data = model;
 

@@ -5,7 +5,7 @@ namespace thrts3.Renderer
 {
     class ModelContainer
     {
-        Dictionary<string, Model> modelContainer = new Dictionary<string, Model>();
+        Dictionary<string, ace.Model> modelContainer = new Dictionary<string, ace.Model>();
         Dictionary<string, MaterialPropertyBlock> materialBlockContainer = new Dictionary<string, MaterialPropertyBlock>();
 
         public ModelContainer()
@@ -41,7 +41,7 @@ namespace thrts3.Renderer
             modelContainer.Add(path_, m);
         }
 
-        public Model Load(string path, bool withoutAO)
+        public ace.Model Load(string path, bool withoutAO)
         {
             Preload(path, withoutAO);
 

@@ -1,5 +1,5 @@
 using System;
-using asd;
+using ace;
 
 namespace thrts3.Renderer
 {

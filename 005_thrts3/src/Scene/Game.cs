@@ -5,11 +5,10 @@ using ace;
 using thrts3.Command;
 using thrts3.Script;
 using thrts3.View;
-using thrts3.Serialize;
 using thrts3.Utils;
 using thrts3.Renderer;
-using thrts3.Extensions;
 using System.Threading;
+using libNetTrans.ConnectLayer;
 
 namespace thrts3.Scene
 {

@@ -13,7 +13,7 @@ namespace thrts3.View
         int during;
         int currentTime;
 
-        Effect effect;
+        ace.Effect effect;
 
         public FieldLayer Field { get; private set; }
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using ace;
 using thrts3.Network;
-using thrts3.Science;
 
 namespace thrts3.View
 {

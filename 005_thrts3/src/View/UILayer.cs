@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using ace;
 using thrts3.Command;
-using thrts3.View.Battle;
 
 namespace thrts3.View
 {
+	using thrts3.View.Battle;
+
 	/// <summary>
 	/// Owns the 2D overlay for both modes and swaps its child objects whenever the field command
 	/// flips between battle and conversation.
@@ -73,10 +74,10 @@ namespace thrts3.View
 		Minimap batMinimap = null;
 		MessageManager batMessageMng = null;
 		FPS batFPS = null;
-		Resource batResource0 = null;
-		Resource batResource1 = null;
-		Resource batResource2 = null;
-		Resource batResource3 = null;
+		Battle.Resource batResource0 = null;
+		Battle.Resource batResource1 = null;
+		Battle.Resource batResource2 = null;
+		Battle.Resource batResource3 = null;
 		Population batPopulation = null;
 		Status batStatus = null;
 		FactionLevel batFactonLevel = null;
@@ -384,10 +385,10 @@ namespace thrts3.View
 			this.batMinimap = new Minimap();
 			this.batMessageMng = new MessageManager(this);
 			this.batFPS = new FPS();
-			this.batResource0 = new Resource(this.World.UI, 0);
-			this.batResource1 = new Resource(this.World.UI, 1);
-			this.batResource2 = new Resource(this.World.UI, 2);
-			this.batResource3 = new Resource(this.World.UI, 3);
+			this.batResource0 = new Battle.Resource(this.World.UI, 0);
+			this.batResource1 = new Battle.Resource(this.World.UI, 1);
+			this.batResource2 = new Battle.Resource(this.World.UI, 2);
+			this.batResource3 = new Battle.Resource(this.World.UI, 3);
 			this.batPopulation = new Population(this.World.UI);
 			this.batStatus = new Status(this.World.UI);
 			this.batFactonLevel = new FactionLevel(this.World.UI);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using thrts3.Scene;
 using thrts3.Command;
-using thrts3.Asset;
 using ace;
 
 namespace thrts3.Model.UI

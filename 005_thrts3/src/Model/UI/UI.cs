@@ -826,7 +826,7 @@ namespace thrts3.Model.UI
 					cell.Position.Z = gridY * 16f;
 
 					var state = this.World.BuildingManager.CalcBuildingGridState( bp, gridX, gridY );
-					cell.Enabled = state == BuildingGridState.Buildable;
+					cell.Enabled = state == BuildingGridState.Success;
 					area.Add( cell );
 				}
 			}

@@ -1,4 +1,4 @@
-using asd;
+using ace;
 
 namespace thrts3.View.Battle
 {

@@ -9,5 +9,10 @@ namespace thrts3.View.Battle
         /// the base panel.
         /// </summary>
         static public int PriorityBattleUI = 91;
+
+        /// <summary>
+        /// Cut-ins slide over the whole battle UI.
+        /// </summary>
+        static public int PriorityBattleUICutin = PriorityBattleUI + 10;
     }
 }
