@@ -145,7 +145,7 @@ namespace thrts3.Renderer
             ChangeLightBloom(IsLightBloomEnabled(rs));
             
             var settings = new ace.RenderSettings();
-            settings.VisualizedBuffer = VisualizedBufferType.No;
+            settings.VisualizedBuffer = ace.VisualizedBufferType.No;
             if (rs.LightweightMode)
             {
                 settings.IsLightweightMode = true;
@@ -217,7 +217,7 @@ namespace thrts3.Renderer
             // Settings is copied out, changed and assigned back so that the change is applied to
             // the layer.
             var s = this.Settings;
-            s.VisualizedBuffer = VisualizedBuffer;
+            s.VisualizedBuffer = (ace.VisualizedBufferType)VisualizedBuffer;
             this.Settings = s;
         }
 

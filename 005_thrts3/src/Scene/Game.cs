@@ -50,7 +50,7 @@ namespace thrts3.Scene
 		public RecycleContainer<FieldToViewCommand.BulletCommand> RecycledBulletCommands { get; private set; }
 		public RecycleContainer<FieldToViewCommand.EffectCommand> RecycledEffectCommands { get; private set; }
 
-		public RenderSettings RenderSetting
+		public Renderer.RenderSettings RenderSetting
 		{
 			get;
 			private set;
@@ -60,7 +60,7 @@ namespace thrts3.Scene
 		/// <summary>
 		/// Bloom is turned on only when lightweight mode is off and the setting asks for it.
 		/// </summary>
-		public Game(RenderSettings renderSetting)
+		public Game(Renderer.RenderSettings renderSetting)
 		{
 			RenderSetting = renderSetting;
 

@@ -480,14 +480,14 @@ namespace thrts3.View
                     if (objectCommand.Object == ObjectType.Unit)
                     {
                         var u = Units[objectCommand.ID];
-                        u.SetFrameValues(ref objectCommand.PositionFrom, ref objectCommand.PositionTo, objectCommand.FrontAngleFrom, objectCommand.FrontAngleTo);
+                        u.SetFrameValues(ref objectCommand.PositionFrom, ref objectCommand.PositionTo, objectCommand.FrontAngleFrom, objectCommand.FrontAngleTo, false);
                         u.SetMotionState(objectCommand.MotionState);
                         changedUnits.Add(u);
                     }
                     else if (objectCommand.Object == ObjectType.Building)
                     {
                         var b = Buildings[objectCommand.ID];
-                        b.SetFrameValues(ref objectCommand.PositionFrom, ref objectCommand.PositionTo, objectCommand.FrontAngleFrom, objectCommand.FrontAngleTo);
+                        b.SetFrameValues(ref objectCommand.PositionFrom, ref objectCommand.PositionTo, objectCommand.FrontAngleFrom, objectCommand.FrontAngleTo, false);
                         changedBuildings.Add(b);
                     }
                 }

@@ -186,30 +186,60 @@ namespace thrts3.Model.UI
                 var selectableOBject = ((SelectableObject)(hitObject).UserData);
                 // Accessories can be hit by the ray but have no Object, so they are never added to
                 // SelectedObjects.
-                if (selectableOBject.Object != null)
+                if (selectableOBject.Object != null && IsSelectable(selectableOBject.Object, faction))
                 {
-                    // A null faction turns off visibility filtering, and every hit object is
-                    // returned.
-                    if (faction != null)
-                    {
-                        // Resources count if the faction has searched them or can currently see
-                        // them. All other objects count only while shown.
-                        if (selectableOBject.Object is Resource)
-                        {
-                            if (!(selectableOBject.Object.IsSearched(faction) || selectableOBject.Object.IsShown(faction)))
-                            {
-                                continue;
-                            }
-                        }
-                        else if (!selectableOBject.Object.IsShown(faction))
-                        {
-                            continue;
-                        }
-                    }
-
                     SelectedObjects.Add(selectableOBject.Object);
                 }
             }
+        }
+
+        /// <summary>
+        /// Selects the objects whose position, projected onto a screen of the given size, lies in
+        /// the area (edges included); the accessories in the area go to AccessoryObjects.
+        /// </summary>
+        public void GetObject(ref Vector2DF screenSize, ref RectF area, ref Matrix44 projectionMatrix, Faction faction)
+        {
+            SelectedObjects.Clear();
+            AccessoryObjects.Clear();
+
+            foreach (var collisionObject in collisionObjects)
+            {
+                var so = (SelectableObject)collisionObject.UserData;
+
+                // Normalized device coordinates to pixels, Y flipped, as the HP bars do.
+                var p = projectionMatrix.Transform3D(so.Position);
+                var x = (p.X + 1.0f) * screenSize.X / 2;
+                var y = -(p.Y - 1.0f) * screenSize.Y / 2;
+                if (x < area.X || area.X + area.Width < x || y < area.Y || area.Y + area.Height < y)
+                {
+                    continue;
+                }
+
+                if (so.Accessory != null)
+                {
+                    AccessoryObjects.Add(so.Accessory);
+                }
+                else if (IsSelectable(so.Object, faction))
+                {
+                    SelectedObjects.Add(so.Object);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A null faction turns off visibility filtering. Resources count if the faction has
+        /// searched them or can currently see them; all other objects count only while shown.
+        /// </summary>
+        static bool IsSelectable(Object o, Faction faction)
+        {
+            if (faction == null) return true;
+
+            if (o is Resource)
+            {
+                return o.IsSearched(faction) || o.IsShown(faction);
+            }
+
+            return o.IsShown(faction);
         }
 
         public Object GetSingleObject(ref Vector3DF from, ref Vector3DF to, Faction faction)

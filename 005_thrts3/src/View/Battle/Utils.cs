@@ -8,7 +8,7 @@ namespace thrts3.View.Battle
         /// Draws a 50x50 button icon at position, in layers: image (+2), fill gauge (+3), frame
         /// (+4), number (+5). Hidden buttons draw nothing. The texture is requested on every call.
         /// </summary>
-        static public void DrawIcon(Object2D o, thrts3.View.Battle.ButtonInformation button, Vector2DF position)
+        static public void DrawIcon(Object2D o, thrts3.ButtonInformation button, Vector2DF position)
         {
             if (!button.IsShown) return;
 
