@@ -32,7 +32,7 @@ namespace thrts3
 		{
 			// Listed by full type name, so moving or renaming MagicalForest changes the string
 			// this mission offers.
-			SelectableMaps = new string[] { typeof(MagicalForest).FullName };
+			SelectableMaps = new string[] { typeof(thrts3.Parameter.Map.MagicalForest).FullName };
 		}
 		
 		public override void OnInitialize(World world)

@@ -6,15 +6,10 @@ using thrts3.Parameter;
 using thrts3.Parameter.Faction;
 using thrts3.Parameter.Unit;
 using thrts3.Parameter.Bullet;
-using thrts3.Parameter.Terrain;
 using thrts3.Parameter.Button;
 using thrts3.Parameter.Map;
-using thrts3.Parameter.Mission;
-using thrts3.Parameter.Chip;
 using thrts3.Parameter.Building;
-using thrts3.Parameter.Skill;
 
-using thrts3.Parameter.Story;
 
 namespace thrts3
 {

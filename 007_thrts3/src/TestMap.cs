@@ -1,5 +1,4 @@
 using thrts3;
-using thrts3.Parameter.Map.Special;
 
 using thrts3.Parameter.Resource;
 

@@ -8,7 +8,6 @@ using thrts3.Parameter.Resource;
 using thrts3.Parameter.Building;
 using thrts3.Parameter.Unit;
 
-using thrts3.Parameter.UI;
 using thrts3.MapAccessory;
 using thrts3.Parameter.BGM;
 

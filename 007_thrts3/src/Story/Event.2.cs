@@ -164,7 +164,7 @@ namespace thrts3.Story
 		string targetName  = string.Empty;
 
 		// イベントを作る
-		public EnoughCreateUnitEvent( World world, Faction targetFaction, string targetName, int targetCount, int period )
+		public EnoughCreateUnitEvent( World world, Faction targetFaction, string targetName, int targetCount, int period = 1 )
 		{
 			this.world         = world;
 			this.targetFaction = targetFaction;
@@ -211,7 +211,7 @@ namespace thrts3.Story
 		List<string> targetNames = new List<string>();
 
 		// イベントを作る
-		public EnoughCreateBuildingEvent( World world, Faction targetFaction, string targetName, int targetCount, int period )
+		public EnoughCreateBuildingEvent( World world, Faction targetFaction, string targetName, int targetCount, int period = 1 )
 		{
 			this.world          = world;
 			this.targetFaction  = targetFaction;
@@ -225,7 +225,7 @@ namespace thrts3.Story
 		}
 
 		// イベントを作る
-		public EnoughCreateBuildingEvent( World world, Faction targetFaction, string[] targetNames, int targetCount, int period )
+		public EnoughCreateBuildingEvent( World world, Faction targetFaction, string[] targetNames, int targetCount, int period = 1 )
 		{
 			this.world          = world;
 			this.targetFaction  = targetFaction;

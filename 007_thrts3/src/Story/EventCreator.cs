@@ -111,7 +111,7 @@ namespace thrts3.Story
 		}
 
 		// イベントを作る
-		public ConditionEvent( System.Func<bool> condition, int period )
+		public ConditionEvent( System.Func<bool> condition, int period = 1 )
 		{
 			this.condition = condition;
 			freq           = period;

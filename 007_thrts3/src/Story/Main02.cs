@@ -174,7 +174,7 @@ namespace thrts3.Story
         {
             // Integer or float division by 5. Sample2 multiplies by 5 to restore it, so with
             // integer truncation the value may not return exactly.
-            world.Factions[0].BuildingParameters[typeof(HomeCenter).FullName].MakingTime /= 5;
+            world.Factions[0].BuildingParameters[typeof(Parameter.Building.Heroine.HomeCenter).FullName].MakingTime /= 5;
             world.Factions[1].UnitParameters[typeof(Shinmyoumaru).FullName].HP *= 2;
             world.Factions[1].UnitParameters[typeof(Shinmyoumaru).FullName].BDEF += (float)0.1;
             world.Factions[1].UnitParameters[typeof(Shinmyoumaru).FullName].SDEF += (float)0.1;
@@ -184,7 +184,7 @@ namespace thrts3.Story
             //霊夢パワー☆
             world.EffectBulletManager.Create(new Aura(), 0, this.shinmyoumaru.Position, this.shinmyoumaru);
             //入力を受け付ける☆
-            world.Factions[0].BuildingParameters[typeof(HomeCenter).FullName].ButtonParameters.FindAll(b =>
+            world.Factions[0].BuildingParameters[typeof(Parameter.Building.Heroine.HomeCenter).FullName].ButtonParameters.FindAll(b =>
             {
                 return b.Selectors.Length > 0;
             }
@@ -201,7 +201,7 @@ namespace thrts3.Story
         /// </summary>
         private void Sample2(World world)
         {
-            world.Factions[0].BuildingParameters[typeof(HomeCenter).FullName].MakingTime *= 5;
+            world.Factions[0].BuildingParameters[typeof(Parameter.Building.Heroine.HomeCenter).FullName].MakingTime *= 5;
         }
 
         private void CreateSmokeEffect(World world)
@@ -386,7 +386,7 @@ namespace thrts3.Story
 
                 new ActionEvent(world, Sample),
 
-                new CreateBuildingEvent(world, world.Factions[0], typeof(HomeCenter).FullName, new Vector2DI(102, 94), 60),
+                new CreateBuildingEvent(world, world.Factions[0], typeof(Parameter.Building.Heroine.HomeCenter).FullName, new Vector2DI(102, 94), 60),
 
                 new ActionEvent(world, Sample2),
 

@@ -1,4 +1,3 @@
-using SlimDX;
 using thrts3.Parameter.Effect;
 using thrts3.Parameter.SE;
 

@@ -55,7 +55,7 @@ namespace thrts3.Parameter.Map
 			// order and count.
 			for (int i = 0; i < world.Factions.Count(); i++)
 			{
-				Faction faction = world.Factions[i];
+				thrts3.Faction faction = world.Factions[i];
 				Vector2DI location = factionLocations[ i ];
 
 				#region Place Stronghold
@@ -73,7 +73,7 @@ namespace thrts3.Parameter.Map
 				#endregion
 				
 				// Place a stronghold
-				Building stronghold = world.BuildingManager.Create(buildingparam.Value.GetType().FullName, faction, location, 1000000000, false, null, true);
+				thrts3.Building stronghold = world.BuildingManager.Create(buildingparam.Value.GetType().FullName, faction, location, 1000000000, false, null, true);
 
 				// Place sameple unit
 				MapUtils.SetReserved(ref reserved, location, 30);

@@ -50,7 +50,7 @@ namespace thrts3.Parameter.Map
 			Vector2DI[] factionLocations = MapUtils.CalculateFactionPosition(world.Factions, size, this.rand);
 			for (int i = 0; i < world.Factions.Count(); i++)
 			{
-				Faction faction = world.Factions[i];
+				thrts3.Faction faction = world.Factions[i];
 				Vector2DI location = factionLocations[i];
 
 				#region Place Stronghold
@@ -66,7 +66,7 @@ namespace thrts3.Parameter.Map
 				#endregion
 				
 				// Place a stronghold
-				Building stronghold = world.BuildingManager.Create(buildingparam.Value.GetType().FullName, faction, location, 1000000000, false, null, true);
+				thrts3.Building stronghold = world.BuildingManager.Create(buildingparam.Value.GetType().FullName, faction, location, 1000000000, false, null, true);
 
 				// Place sameple unit
 				MapUtils.SetReserved(ref reserved, location, 30);

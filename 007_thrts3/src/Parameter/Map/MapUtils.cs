@@ -11,7 +11,7 @@ namespace thrts3.Parameter.Map
         /// position in world units (16 per grid cell). Example: i = 5 gives x offset 16*(1-1) = 0
         /// and z offset 16*(6+1) = 112.
         /// </summary>
-        public static void CreateInitalizeUnits(World world, Faction faction, Vector3DF strongholdPosition)
+        public static void CreateInitalizeUnits(World world, thrts3.Faction faction, Vector3DF strongholdPosition)
         {
             for (int i = 0; i < 12; i++)
             {
@@ -76,7 +76,7 @@ namespace thrts3.Parameter.Map
         /// or the write throws. Each team gets an equal sector of the circle, and its members share
         /// the first half of that sector.
         /// </summary>
-        public static Vector2DI[] CalculateFactionPosition(Faction[] factions, Vector2DI mapSize, Random rand)
+        public static Vector2DI[] CalculateFactionPosition(thrts3.Faction[] factions, Vector2DI mapSize, Random rand)
         {
             var factionPositions = new Vector2DI[factions.Count()];
 

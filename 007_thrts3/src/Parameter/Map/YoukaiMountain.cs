@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Etker;
 
 namespace thrts3.Parameter.Map
 {

@@ -1,5 +1,3 @@
-using Etker;
-
 namespace thrts3.Parameter.Resource
 {
     /// <summary>
@@ -17,7 +15,7 @@ namespace thrts3.Parameter.Resource
             // The footprint scales by 16 per size unit: 96 x 32 x 96.
             ClickedSize = new Vector3DF(16 * Size, 32, 16 * Size);
             RType = (int)ResourceType.Alchol;
-            Shape = ResourceShapeType.Rect;
+            Shape = ResourceShapeType.Rectangular;
         }
     }
 }

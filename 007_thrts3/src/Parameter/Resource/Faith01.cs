@@ -1,5 +1,3 @@
-using Etker;
-
 namespace thrts3.Parameter.Resource
 {
     /// <summary>
@@ -18,7 +16,7 @@ namespace thrts3.Parameter.Resource
             Size = 6;
             ClickedSize = new Vector3DF(16 * Size, 32, 16 * Size);
             RType = (int)ResourceType.Faith;
-            Shape = ResourceShapeType.Cirecle;
+            Shape = ResourceShapeType.Circle;
         }
     }
 }

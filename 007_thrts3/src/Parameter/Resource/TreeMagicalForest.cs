@@ -1,5 +1,3 @@
-using Etker;
-
 namespace thrts3.Parameter.Resource
 {
     /// <summary>

@@ -19,8 +19,8 @@ namespace thrts3.Parameter.Technology
 
         public override bool TechAction(object o)
         {
-            if(o is Faction){
-                Faction f = o as Faction;
+            if(o is thrts3.Faction){
+                thrts3.Faction f = o as thrts3.Faction;
                 // Buildings matching a tag are added ahead of the explicit targets, without
                 // duplicates. TechTargets is replaced, so the expansion stays on this instance.
                 if (TechTargetTags.Length > 0) {

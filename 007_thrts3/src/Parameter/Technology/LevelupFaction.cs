@@ -18,9 +18,9 @@ namespace thrts3.Parameter.Technology
 
         public override bool TechAction(object o)
         {
-            if(o is Faction)
+            if(o is thrts3.Faction)
             {
-                Faction f = o as Faction;
+                thrts3.Faction f = o as thrts3.Faction;
                 return f.LevelupAge();
             }
             return false;
@@ -34,8 +34,8 @@ namespace thrts3.Parameter.Technology
         {
             TechAction(o);
             System.Console.WriteLine("Tech {0}", index);
-            if(o is Faction){
-                Faction f = o as Faction;
+            if(o is thrts3.Faction){
+                thrts3.Faction f = o as thrts3.Faction;
                 f.SelectedNum.Add(index);
             }
             return true;

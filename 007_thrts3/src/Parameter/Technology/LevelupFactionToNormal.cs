@@ -21,8 +21,8 @@ namespace thrts3.Parameter.Technology
         public override bool TechAction(object o,int index)
         {
             base.TechAction(o,index);
-            if(o is Faction){
-                Faction f = o as Faction;
+            if(o is thrts3.Faction){
+                thrts3.Faction f = o as thrts3.Faction;
                 var botan = f.BuildingParameters.Where(b => b.Value.IsStronghold).FirstOrDefault().Value.ButtonParameters.Where(b => b is thrts3.Parameter.Button.TechnologyHardUpgradeWithSelector).FirstOrDefault();
                 botan.Selectors[index].IsEnabled = false;
             }

@@ -20,8 +20,8 @@ namespace thrts3.Parameter.Technology
         public override bool TechAction(object o)
         {
 
-            if(o is Faction){
-                Faction f = o as Faction;
+            if(o is thrts3.Faction){
+                thrts3.Faction f = o as thrts3.Faction;
                 foreach(var tt in TechTargets){
                     var p = f.UnitParameters[tt];
                     if(p != null){

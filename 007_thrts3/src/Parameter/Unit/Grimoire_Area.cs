@@ -31,10 +31,10 @@ namespace thrts3.Parameter.Unit
       BDEF = 0.6f;
       SDEF = 0.6f;
       //建設コストの設定
-      Costs[(int)StockType.木]  = 0;
-      Costs[(int)StockType.鉄]  = 5;
-      Costs[(int)StockType.魔] = 15;
-      Costs[(int)StockType.食] = 0;
+      Costs[(int)thrts3.Resource.Kind.Wood]  = 0;
+      Costs[(int)thrts3.Resource.Kind.Stone]  = 5;
+      Costs[(int)thrts3.Resource.Kind.Point] = 15;
+      Costs[(int)thrts3.Resource.Kind.Item] = 0;
       // This takes two seconds of frames at whatever Define.FPS is.
       MakingTime = Define.FPS * 2;
       PopulationWeight = 2;

@@ -33,10 +33,10 @@ namespace thrts3.Parameter.Unit
       SDEF = 0.6f;
 
       //建設コストの設定
-      Costs[(int)StockType.木] = 0;
-      Costs[(int)StockType.鉄] = 15;
-      Costs[(int)StockType.魔] = 15;
-      Costs[(int)StockType.食] = 0;
+      Costs[(int)thrts3.Resource.Kind.Wood] = 0;
+      Costs[(int)thrts3.Resource.Kind.Stone] = 15;
+      Costs[(int)thrts3.Resource.Kind.Point] = 15;
+      Costs[(int)thrts3.Resource.Kind.Item] = 0;
       MakingTime = Define.FPS * 2;
       // Population weight 3 versus Area's 2, along with 15 iron instead of 5.
       PopulationWeight = 3;

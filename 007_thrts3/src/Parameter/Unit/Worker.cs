@@ -82,7 +82,7 @@ namespace thrts3.Parameter.Unit
             BuildingsMade.Add(typeof(CavalrySquareEast).FullName);
             BuildingsMade.Add(typeof(MageSquareEast).FullName);
             BuildingsMade.Add(typeof(TowerEast).FullName);
-            if (factionname == typeof(Heroine).FullName)
+            if (factionname == typeof(Faction.Heroine).FullName)
             {
                 // BuldingHomeCenter is shared between factions, so each faction sets its own
                 // target through Last(), which must follow the Add directly.
@@ -93,7 +93,7 @@ namespace thrts3.Parameter.Unit
                 BuildingsMade.Add(typeof(Building.Heroine.AlicesHouse).FullName);
             }
             // A faction that matches neither name gets only the eight shared buildings.
-            if (factionname == typeof(Kishinjyou).FullName)
+            if (factionname == typeof(Faction.Kishinjyou).FullName)
             {
                 ButtonParameters.Add(new BuldingHomeCenter());
                 ButtonParameters.Last().TargetParameter = typeof(Building.Kishinjyou.HomeCenter).FullName;

@@ -1,4 +1,3 @@
-using SlimDX;
 using thrts3.Parameter.Effect;
 
 namespace thrts3.Parameter.Bullet.Kishinjyou

@@ -1,5 +1,3 @@
-using SlimDX;
-using SlimDX.Direct3D9;
 using thrts3.Parameter.Bullet;
 using thrts3.Parameter.Button.Heroine;
 using thrts3.Parameter.Effect;
@@ -47,10 +45,10 @@ namespace thrts3.Parameter.Unit.Heroine
             BDEF = 0;
             SDEF = 0;
 
-            Costs[(int)Resource.Kind.Wood] = 0;
-            Costs[(int)Resource.Kind.Stone] = 0;
-            Costs[(int)Resource.Kind.Point] = ConstParam.UniqueCost;
-            Costs[(int)Resource.Kind.Item] = 0;
+            Costs[(int)thrts3.Resource.Kind.Wood] = 0;
+            Costs[(int)thrts3.Resource.Kind.Stone] = 0;
+            Costs[(int)thrts3.Resource.Kind.Point] = ConstParam.UniqueCost;
+            Costs[(int)thrts3.Resource.Kind.Item] = 0;
             // Build time is counted in frames, so 30 seconds is Define.FPS * 30.
             MakingTime = Define.FPS * 30;
 

@@ -1,6 +1,3 @@
-using SlimDX;
-using SlimDX.Direct3D9;
-using thrts3.AI.ArtificialIntelligence;
 using thrts3.Parameter.Bullet;
 using thrts3.Parameter.Effect;
 using thrts3.Parameter.SE;
@@ -47,10 +44,10 @@ namespace thrts3.Parameter.Unit.Heroine
             // Only SDEF is nonzero, so this unit resists that damage type alone.
             SDEF = 0.35;
 
-            Costs[(int)Resource.Kind.Wood] = 0;
-            Costs[(int)Resource.Kind.Stone] = 0;
-            Costs[(int)Resource.Kind.Point] = 0;
-            Costs[(int)Resource.Kind.Item] = 0;
+            Costs[(int)thrts3.Resource.Kind.Wood] = 0;
+            Costs[(int)thrts3.Resource.Kind.Stone] = 0;
+            Costs[(int)thrts3.Resource.Kind.Point] = 0;
+            Costs[(int)thrts3.Resource.Kind.Item] = 0;
             // 45 seconds counted in frames, longer than the paid troops, because it costs nothing.
             MakingTime = Define.FPS * 45;
 

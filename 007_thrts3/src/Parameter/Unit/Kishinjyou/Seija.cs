@@ -1,6 +1,3 @@
-using SlimDX;
-using SlimDX.Direct3D9;
-using thrts3.AI.ArtificialIntelligence;
 using thrts3.Parameter.Bullet;
 using thrts3.Parameter.Effect;
 using thrts3.Parameter.SE;
@@ -45,11 +42,11 @@ namespace thrts3.Parameter.Unit.Kishinjyou
             BDEF = 0;
             SDEF = 0;
 
-            Costs[(int)Resource.Kind.Wood] = 0;
-            Costs[(int)Resource.Kind.Stone] = 0;
+            Costs[(int)thrts3.Resource.Kind.Wood] = 0;
+            Costs[(int)thrts3.Resource.Kind.Stone] = 0;
             // Points only, at the shared unique cost.
-            Costs[(int)Resource.Kind.Point] = ConstParam.UniqueCost;
-            Costs[(int)Resource.Kind.Item] = 0;
+            Costs[(int)thrts3.Resource.Kind.Point] = ConstParam.UniqueCost;
+            Costs[(int)thrts3.Resource.Kind.Item] = 0;
             // Build time of 30 seconds in frames.
             MakingTime = Define.FPS * 30;
 

@@ -1,6 +1,3 @@
-using SlimDX;
-using SlimDX.Direct3D9;
-using thrts3.AI.ArtificialIntelligence;
 using thrts3.Parameter.Bullet;
 using thrts3.Parameter.Effect;
 using thrts3.Parameter.SE;
@@ -48,10 +45,10 @@ namespace thrts3.Parameter.Unit.Kishinjyou
             SDEF = 0.2;
 
             // Same cost and build time as the archer.
-            Costs[(int)Resource.Kind.Wood] = 25;
-            Costs[(int)Resource.Kind.Stone] = 25;
-            Costs[(int)Resource.Kind.Point] = 0;
-            Costs[(int)Resource.Kind.Item] = 0;
+            Costs[(int)thrts3.Resource.Kind.Wood] = 25;
+            Costs[(int)thrts3.Resource.Kind.Stone] = 25;
+            Costs[(int)thrts3.Resource.Kind.Point] = 0;
+            Costs[(int)thrts3.Resource.Kind.Item] = 0;
             MakingTime = Define.FPS * 15;
 
             PopulationWeight = 1;
