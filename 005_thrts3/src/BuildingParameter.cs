@@ -15,7 +15,7 @@ namespace thrts3
 		/// <summary>
 		/// HPを格納したプロパティです。
 		/// </summary>
-		public int HP = 0;
+		public double HP = 0;
 		
 		/// <summary>
 		/// 人口管理における施設の制限数を格納したプロパティです。
@@ -105,12 +105,17 @@ namespace thrts3
 		/// <summary>
 		/// 防御力を格納したプロパティです
 		/// </summary>
-		public int DEF = 0;
+		public double DEF = 0;
 
 		/// <summary>
 		/// BDEFの値を格納したプロパティです
 		/// </summary>
-		public int BDEF = 0;
+		public double BDEF = 0;
+
+		/// <summary>
+		/// SDEFの値を格納したプロパティです
+		/// </summary>
+		public double SDEF = 0;
 
 		/// <summary>
 		/// 最大射程距離を格納するプロパティです
@@ -176,6 +181,42 @@ namespace thrts3
 		/// 資源回収速度を格納したプロパティです。
 		/// </summary>
 		public int[] ResourcesSpeed = new int[4] { 0, 0, 0, 0 };
+
+		/// <summary>
+		/// 拠点かどうかを格納したプロパティです。
+		/// </summary>
+		public bool IsStronghold;
+
+		/// <summary>
+		/// 農民のみ駐留できるかどうかを格納したプロパティです。
+		/// </summary>
+		public bool IsFarmerStateOnly;
+
+		/// <summary>
+		/// 存在している間のエフェクトの名称を格納したプロパティです。
+		/// </summary>
+		public string EffectOnExisting = "";
+
+		/// <summary>
+		/// 建設完了時のエフェクトの名称を格納したプロパティです。
+		/// </summary>
+		public string EffectOnCompleteBuilding = "";
+
+		/// <summary>
+		/// 建設完了時の効果音の名称を格納したプロパティです。
+		/// </summary>
+		public string SEOnCompleteBuilding = "";
+
+		/// <summary>
+		/// 弾数の初期値、最大値、駐留した農民と兵士一体ごとの増加量を格納したプロパティです。
+		/// </summary>
+		public int BulletDefaultCount;
+
+		public int BulletMAXCount;
+
+		public float BulletFarmerIncCount;
+
+		public float BulletArmyIncCount;
 
 	}
 }

@@ -14,6 +14,11 @@ namespace thrts3
 		/// 厳密でない
 		/// </summary>
 		NotExact,
+
+		/// <summary>
+		/// 目標を追わない
+		/// </summary>
+		NonTargeting,
 	}
 
 	/// <summary>
@@ -25,6 +30,11 @@ namespace thrts3
 		/// 当たったら消える
 		/// </summary>
 		Once,
+
+		/// <summary>
+		/// 一体に当たったら消える(Onceと同じ)
+		/// </summary>
+		ToOne = Once,
 
 		/// <summary>
 		/// 貫通
@@ -61,6 +71,16 @@ namespace thrts3
 		/// 特殊
 		/// </summary>
 		Special,
+
+		/// <summary>
+		/// 目標に一発だけ当てる
+		/// </summary>
+		OneShot,
+
+		/// <summary>
+		/// 落下
+		/// </summary>
+		Drop,
 	}
 
 	/// <summary>
@@ -77,6 +97,46 @@ namespace thrts3
 		/// 中距離飛び道具
 		/// </summary>
 		LongRange,
+
+		/// <summary>
+		/// 放物線
+		/// </summary>
+		Parabola,
+
+		/// <summary>
+		/// 直進
+		/// </summary>
+		Direct,
+
+		/// <summary>
+		/// 魔法弾
+		/// </summary>
+		Magic,
+
+		/// <summary>
+		/// 近接攻撃
+		/// </summary>
+		Attack,
+
+		/// <summary>
+		/// 弾
+		/// </summary>
+		Bullet,
+
+		/// <summary>
+		/// 砲弾
+		/// </summary>
+		Cannon,
+
+		/// <summary>
+		/// 塊
+		/// </summary>
+		Lump,
+
+		/// <summary>
+		/// 目標に直接当たる武器
+		/// </summary>
+		TargetArms,
 	}
 
 	/// <summary>
@@ -93,5 +153,10 @@ namespace thrts3
 		/// 矩形の当たり判定
 		/// </summary>
 		Square,
+
+		/// <summary>
+		/// 目標にのみ当たる
+		/// </summary>
+		OnlyTarget,
 	}
 }

@@ -27,7 +27,12 @@ namespace thrts3
 		/// <summary>
 		/// 攻撃力を格納したプロパティです。
 		/// </summary>
-		public float Attack;
+		public double Attack;
+
+		/// <summary>
+		/// ダメージの種類を格納したプロパティです。
+		/// </summary>
+		public BulletDamageType DamageType;
 
 
 		/// <summary>
@@ -43,7 +48,7 @@ namespace thrts3
 		/// <summary>
 		/// 対象の特徴ごとの火力補正を格納したプロパティです。
 		/// </summary>
-		public List<Bonus> DamageBonus;
+		public List<Bonus> DamageBonus = new List<Bonus>();
 
 		/// <summary>
 		/// 弾が味方に当たるかどうかを判定するプロパティ
@@ -195,6 +200,23 @@ namespace thrts3
 		/// 弾を視覚的に再現するエフェクトへのパスを格納したプロパティです
 		/// </summary>
 		public string EffectPath = string.Empty;
+
+		/// <summary>
+		/// 弾のエフェクトの名称を格納したプロパティです
+		/// </summary>
+		public string Effect = string.Empty;
+
+		/// <summary>
+		/// 命中時のエフェクトと効果音の名称を格納したプロパティです
+		/// </summary>
+		public string EffectOnHit = string.Empty;
+
+		public string SEOnHit = string.Empty;
+
+		/// <summary>
+		/// 攻撃モーションから弾が出るまでの遅延フレーム数を格納したプロパティです。
+		/// </summary>
+		public int MotionDelay;
 
 		/// <summary>
 		/// 攻撃タイプを格納したプロパティです。

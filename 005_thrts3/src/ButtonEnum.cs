@@ -7,6 +7,7 @@ namespace thrts3
 	{
 		Self,
 		Ally,
+		Friend = Ally,
 		Enemy,
 		All,
 	}
@@ -19,5 +20,15 @@ namespace thrts3
 		ExecuteDirectly,
 		ExecuteWithPosition,
 		ExecuteBuilding,
+		EXECUTE = ExecuteDirectly,
+		OnlyExecute = ExecuteDirectly,
+		POSITION = ExecuteWithPosition,
+		BUILD = ExecuteBuilding,
+		BUILD_AND_CREATE,
+		CreateTarget,
+		TECHNOLOGY,
+		TECHNOLOGY_WITH_SELECTOR,
+		Observed,
+		Portal,
 	}
 }

@@ -30,7 +30,37 @@ namespace thrts3
 		/// <summary>
 		/// キーを格納したプロパティです。
 		/// </summary>
-		public string Key = "";
+		public string HotKey = "";
+
+		/// <summary>
+		/// ボタンの説明を格納したプロパティです。
+		/// </summary>
+		public string Description = "";
+
+		/// <summary>
+		/// 生産、建設、研究の対象のパラメータ名を格納したプロパティです。
+		/// </summary>
+		public string TargetParameter = "";
+
+		/// <summary>
+		/// 押下に必要な時代を格納したプロパティです。
+		/// </summary>
+		public int RequireAge = 1;
+
+		/// <summary>
+		/// 押下に必要な、陣営が選択した選択肢の番号を格納したプロパティです。負の値は不要を表します。
+		/// </summary>
+		public int RequireSelectedNum = -1;
+
+		/// <summary>
+		/// ボタン範囲の動作を格納したプロパティです。
+		/// </summary>
+		public ButtonAreaBehavior AreaBehavior;
+
+		/// <summary>
+		/// 研究時に選ぶ選択肢を格納したプロパティです。
+		/// </summary>
+		public Selector[] Selectors = new Selector[0];
 
 		/// <summary>
 		/// 施設のパラメータ名を格納したプロパティです。

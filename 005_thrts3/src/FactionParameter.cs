@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace thrts3
 {
 	/// <summary>
@@ -33,12 +35,12 @@ namespace thrts3
 		/// <summary>
 		/// 配下のユニットの名称を格納したプロパティです。
 		/// </summary>
-		public string[] Units = new string[0];
+		public List<string> Units = new List<string>();
 
 		/// <summary>
 		/// 配下の施設の名称を格納したプロパティです。
 		/// </summary>
-		public string[] Buildings = new string[0];
+		public List<string> Buildings = new List<string>();
 
 		/// <summary>
 		/// 配下の弾の名称を格納したプロパティです。
@@ -48,11 +50,16 @@ namespace thrts3
 		/// <summary>
 		/// 配下の技術の名称を格納したプロパティです。
 		/// </summary>
-		public string[] Technologies = new string[0];
+		public List<string> Technologies = new List<string>();
 
 		/// <summary>
 		/// 配下のエフェクトの名称を格納したプロパティです。
 		/// </summary>
 		public string[] Effects = new string[0];
+
+		/// <summary>
+		/// COMが操作する時の思考(Com)の型名を格納したプロパティです。
+		/// </summary>
+		public string Com = "";
 	}
 }

@@ -11,6 +11,11 @@ namespace thrts3
 		Normal,
 
 		/// <summary>
+		/// プレイ中(Normalと同じ)
+		/// </summary>
+		Playing = Normal,
+
+		/// <summary>
 		/// この陣営が勝利した。
 		/// </summary>
 		Win,

@@ -11,6 +11,18 @@ namespace thrts3
         Ranged,
         //錬金
         Spell,
+        //物理
+        Physical,
+        //魔法
+        Magical,
+        //星
+        Star,
+        //射撃
+        Shoot,
+        //通常
+        Normal,
+        //なし
+        Non,
     }
 
     /// <summary>
@@ -22,6 +34,8 @@ namespace thrts3
         ExecuteOneUnit,
         //クリックした時点以降の選択したユニットについて実行
         ExecuteAllUnit,
+        //通常(ExecuteOneUnit)
+        NORMAL = ExecuteOneUnit,
     }
 
     /// <summary>

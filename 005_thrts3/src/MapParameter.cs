@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace thrts3
 {
 	/// <summary>
@@ -5,6 +7,29 @@ namespace thrts3
 	/// </summary>
 	public class MapParameter
 	{
+		/// <summary>
+		/// 名称を格納したプロパティです。
+		/// </summary>
+		public string Name = "";
+
+		/// <summary>
+		/// マップファイルへのパスを格納したプロパティです。
+		/// </summary>
+		public string ParameterFilePath = "";
+
+		/// <summary>
+		/// マップを生成します。最初にマップのサイズ(Vector2DI)を返し、ワールドにオブジェクトを配置した後、
+		/// 地形を描く処理(Action&lt;MapTerrainEditor&gt;)を返します。
+		/// </summary>
+		/// <param name="world">ワールド</param>
+		/// <param name="size">マップの大きさ</param>
+		/// <param name="seed">乱数の種</param>
+		public virtual IEnumerable<object> Generate(World world, MapSize size, int seed)
+		{
+			// The base map places nothing; its size is GetMapSize's.
+			yield return GetMapSize();
+		}
+
 		/// <summary>
 		/// マップのサイズを取得します。
 		/// </summary>

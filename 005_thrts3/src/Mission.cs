@@ -11,6 +11,11 @@ namespace thrts3
 		public string[] SelectableMaps = new string[0];
 
 		/// <summary>
+		/// ミッションで選ぶことのできる陣営の名前を格納したプロパティです。
+		/// </summary>
+		public string[] SelectableFactions = new string[0];
+
+		/// <summary>
 		/// ミッションのモードを格納したプロパティです。
 		/// </summary>
 		public MissionMode Mode;
@@ -36,5 +41,17 @@ namespace thrts3
 		/// </summary>
 		/// <param name="world">ワールド</param>
 		public virtual void OnUpdate(World world) { }
+
+		/// <summary>
+		/// ミッションを強制的に勝利させる処理を登録したメソッドです。
+		/// </summary>
+		/// <param name="world">ワールド</param>
+		public virtual void ForceToWin(World world) { }
+
+		/// <summary>
+		/// ミッションの主目的を表示する処理を登録したメソッドです。
+		/// </summary>
+		/// <param name="world">ワールド</param>
+		protected virtual void ShowMainAims(World world) { }
 	}
 }

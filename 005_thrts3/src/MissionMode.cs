@@ -7,5 +7,6 @@ namespace thrts3
 	{
 		Story,
 		VS,
+		Competition = VS,
 	}
 }

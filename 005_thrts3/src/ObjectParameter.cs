@@ -52,6 +52,21 @@ namespace thrts3
 		public string ModelPath = "";
 
 		/// <summary>
+		/// パラメータファイルへのパスを格納したプロパティです。
+		/// </summary>
+		public string ParameterFilePath = "";
+
+		/// <summary>
+		/// 破壊時のエフェクトの名称を格納したプロパティです。
+		/// </summary>
+		public string EffectOnDestroyed = "";
+
+		/// <summary>
+		/// 破壊時の効果音の名称を格納したプロパティです。
+		/// </summary>
+		public string SEOnDestroyed = "";
+
+		/// <summary>
 		/// 描画後のクリック判定用モデルの大きさを格納したプロパティです。
 		/// </summary>
 		public Vector3DF ClickedSize = new Vector3DF();

@@ -13,6 +13,11 @@ namespace thrts3
         public ResourceShapeType Shape;
 
         /// <summary>
+        /// 配置ごとに一つを選ぶ、3Dモデルへのパスを取得、または設定する。
+        /// </summary>
+        public string[] ModelPaths = new string[0];
+
+        /// <summary>
         /// 種類を取得、または設定する。
         /// </summary>
         public int RType;

@@ -6,5 +6,8 @@ namespace thrts3
 	public enum ResourceShapeType
 	{
 		Tree,
+		Normal,
+		Circle,
+		Rectangular,
 	}
 }

@@ -98,6 +98,7 @@ namespace thrts3
 		public enum UnitActualAction
 		{
 			Free,
+			Stop = Free,
 			Move,
 			Attack,
 			Privilege,

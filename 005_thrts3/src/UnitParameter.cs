@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ace;
 
 namespace thrts3
@@ -22,7 +23,7 @@ namespace thrts3
         /// <summary>
         /// HPを取得、または設定する。
         /// </summary>
-        public int HP;
+        public double HP;
 
         /// <summary>
         /// 半径を取得、または設定する。
@@ -90,9 +91,11 @@ namespace thrts3
         /// </summary>
         public int Capacity;
 
-        public float DEF;
+        public double DEF;
 
-        public float BDEF;
+        public double BDEF;
+
+        public double SDEF;
 
         /// <summary>
         /// 攻撃力を取得、または設定する。
@@ -177,7 +180,31 @@ namespace thrts3
         /// <summary>
         /// 建設リストを取得、または設定する。
         /// </summary>
-        public string[] BuildingsMade = new string[0];
+        public List<string> BuildingsMade = new List<string>();
+
+        /// <summary>
+        /// スペルカードの名前を取得、または設定する。
+        /// </summary>
+        public string[] Spells = new string[0];
+
+        /// <summary>
+        /// 生成時のエフェクトの名前を取得、または設定する。
+        /// </summary>
+        public string EffectOnCreating = string.Empty;
+
+        /// <summary>
+        /// 生成時の効果音の名前を取得、または設定する。
+        /// </summary>
+        public string SEOnCreating = string.Empty;
+
+        /// <summary>
+        /// 移動、攻撃、作業のモーション名を取得、または設定する。
+        /// </summary>
+        public string[] MoveMotionNames = new string[0];
+
+        public string[] AttackMotionNames = new string[0];
+
+        public string[] WorkMotionNames = new string[0];
 
         /// <summary>
         /// リソースの回収速度を取得、または設定する。
@@ -196,6 +223,14 @@ namespace thrts3
                 // per gathering cycle.
                 ResourcesSpeed[i] = Define.FPS * 2;
             }
+        }
+
+        /// <summary>
+        /// 陣営に読み込まれた後、陣営固有の設定を加える。
+        /// </summary>
+        /// <param name="factionName">陣営のパラメータ名</param>
+        public virtual void Inheritance(string factionName)
+        {
         }
     }
 }

@@ -14,7 +14,7 @@ namespace thrts3
         {
             // Any other size leaves the default Vector2DI.
             Vector2DI size = new Vector2DI();
-            if (mapsize == MapSize.Medium)
+            if (mapsize == MapSize.Standard)
                 size = new Vector2DI(192, 192);
             if (mapsize == MapSize.Large)
                 size = new Vector2DI(256, 256);

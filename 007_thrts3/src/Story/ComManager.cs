@@ -135,7 +135,7 @@ namespace thrts3.Story
 
             for (int i = 0; i < this.building.Parameter.ButtonParameters.Count; i++)
             {
-                if (this.building.Parameter.ButtonParameters[i].Behavior == ButtonBehavior.BuildUnit &&
+                if (this.building.Parameter.ButtonParameters[i].Behavior == ButtonBehavior.BUILD_AND_CREATE &&
                     this.building.Parameter.ButtonParameters[i].TargetParameter == unitParameter)
                 {
                     buttonIndex = i;

@@ -563,7 +563,7 @@ namespace thrts3.Model.UI
 								{
 									if( button == this.pressedButton )
 									{
-										if( button.Key == this.pressedButton.Key )
+										if( button.HotKey == this.pressedButton.HotKey )
 										{
 											if( button.Behavior == this.pressedButton.Behavior )
 											{

@@ -272,9 +272,9 @@ namespace thrts3.Parameter.Button
             Behavior = ButtonBehavior.POSITION;
         }
 
-        public override Common.Color GetGaugeColor(Object o)
+        public override Color GetGaugeColor(Object o)
         {
-            return new Common.Color(255, 255, 255, 100);
+            return new Color(255, 255, 255, 100);
         }
 
         public override float GetGaugeValue(Object o)

@@ -10,7 +10,7 @@ namespace thrts3.Parameter.Button
       Name = "勢力レベルNormalへのアップグレード";
       PositionIndex = 12;
       IconPath = "thrts3/Image/Icon/Normal.png";
-      Behavior = ButtonBehavior.Technology;
+      Behavior = ButtonBehavior.TECHNOLOGY;
       // The target is stored as the full type name string, so renaming LevelupFactionToNormal
       // breaks this button.
       TargetParameter = typeof(Technology.LevelupFactionToNormal).FullName;

@@ -19,9 +19,9 @@ namespace thrts3.Parameter.Map
         {
             var mapSize = new Vector2DI();
             // Any other MapSize value leaves a 0-by-0 map.
-            if (mapsize == MapSize.Small) { mapSize = new Vector2DI(192, 192); }
-            if (mapsize == MapSize.Medium) { mapSize = new Vector2DI(256, 256); }
-            if (mapsize == MapSize.Large) { mapSize = new Vector2DI(512, 512); }
+            if (mapsize == MapSize.Standard) { mapSize = new Vector2DI(192, 192); }
+            if (mapsize == MapSize.Large) { mapSize = new Vector2DI(256, 256); }
+            if (mapsize == MapSize.Huge) { mapSize = new Vector2DI(512, 512); }
             // The caller receives the map size first, before any objects are placed.
             yield return mapSize;
 

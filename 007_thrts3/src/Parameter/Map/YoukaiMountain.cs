@@ -29,9 +29,9 @@ namespace thrts3.Parameter.Map
             Vector2DI field = default(Vector2DI);
 
             // Any other MapSize leaves field at its default, so w and h stay 0.
-            if (mapsize == MapSize.Normal) field = new Vector2DI(192, 192);
+            if (mapsize == MapSize.Standard) field = new Vector2DI(192, 192);
             if (mapsize == MapSize.Large) field = new Vector2DI(256, 256);
-            if (mapsize == MapSize.VeryLarge) field = new Vector2DI(512, 512);
+            if (mapsize == MapSize.Huge) field = new Vector2DI(512, 512);
             yield return field;
 
             int w = field.X;
@@ -52,7 +52,7 @@ namespace thrts3.Parameter.Map
             // rebuilds the same layout.
             rand = new Random(seed);
 
-            // One Grid per cell, e.g. 192 * 192 = 36864 entries for Normal.
+            // One Grid per cell, e.g. 192 * 192 = 36864 entries for Standard.
             var reserved = new Grid[w * h];
             for (int i = 0; i < reserved.Length; i++)
             {
