@@ -113,7 +113,7 @@ namespace thrts3 {
             this.faction = fac;
             this.Progress = prog;
             this.Index = idx;
-            this.maxHP = param.HP;
+            this.maxHP = (int)param.HP;
             
             // 障害物を設置
             float size = param.Size * 16f;

@@ -172,7 +172,7 @@ namespace thrts3 {
 
 
 
-            this.Attack = Parameter.Attack;
+            this.Attack = (float)Parameter.Attack;
             this.MaxRange = Parameter.MaxRange;
             this.MinRange = Parameter.MinRange;
             this.Radius = Parameter.Radius;

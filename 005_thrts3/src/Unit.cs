@@ -132,7 +132,7 @@ namespace thrts3
 		{
 			Parameter = param;
 			faction = fac;
-			maxHP = param.HP;
+			maxHP = (int)param.HP;
 
 			ChangeToMovableObject(param.Radius);
 			RTSObject.SetCollisionGroup(1u);

@@ -684,11 +684,11 @@ namespace thrts3
                 {
                     var unitParameter = (UnitParameter)objectParameter;
                     statusInformation.ObjectType = ObjectType.Unit;
-                    statusInformation.HP = unitParameter.HP;
-                    statusInformation.MaxHP = unitParameter.HP;
+                    statusInformation.HP = (int)unitParameter.HP;
+                    statusInformation.MaxHP = (int)unitParameter.HP;
                     statusInformation.Sight = unitParameter.Sight;
-                    statusInformation.DEF = unitParameter.DEF;
-                    statusInformation.BDEF = unitParameter.BDEF;
+                    statusInformation.DEF = (float)unitParameter.DEF;
+                    statusInformation.BDEF = (float)unitParameter.BDEF;
                     statusInformation.ATK = unitParameter.ATK;
                     statusInformation.Range = unitParameter.Range;
                     statusInformation.MinRange = unitParameter.Range;
@@ -699,11 +699,11 @@ namespace thrts3
                 {
                     var buildingParameter = (BuildingParameter)objectParameter;
                     statusInformation.ObjectType = ObjectType.Building;
-                    statusInformation.HP = buildingParameter.HP;
-                    statusInformation.MaxHP = buildingParameter.HP;
+                    statusInformation.HP = (int)buildingParameter.HP;
+                    statusInformation.MaxHP = (int)buildingParameter.HP;
                     statusInformation.Sight = buildingParameter.Sight;
-                    statusInformation.DEF = buildingParameter.DEF;
-                    statusInformation.BDEF = buildingParameter.BDEF;
+                    statusInformation.DEF = (float)buildingParameter.DEF;
+                    statusInformation.BDEF = (float)buildingParameter.BDEF;
                     statusInformation.ATK = buildingParameter.ATK;
                     statusInformation.Range = buildingParameter.Range;
                     statusInformation.MinRange = buildingParameter.Range;
