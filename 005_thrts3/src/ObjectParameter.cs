@@ -75,5 +75,28 @@ namespace thrts3
 		/// 操作UIのボタンのパラメータを格納したプロパティです。
 		/// </summary>
 		public List<ButtonParameter> ButtonParameters = new List<ButtonParameter>();
+
+		/// <summary>
+		/// 強化の段階を格納したプロパティです。
+		/// </summary>
+		public int Upgrade;
+
+		/// <summary>
+		/// 段階ごとの強化後のパラメータ名を格納したプロパティです。
+		/// </summary>
+		public string[] UpgradeList = new string[0];
+
+		/// <summary>
+		/// 強化後のパラメータの値を写します。強化の段階と強化後のパラメータ名は残します。
+		/// </summary>
+		/// <param name="upgraded">強化後のパラメータ</param>
+		public void UpgradeParamater(ObjectParameter upgraded)
+		{
+			foreach (var field in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+			{
+				if (field.Name == "Upgrade" || field.Name == "UpgradeList" || !field.DeclaringType.IsInstanceOfType(upgraded)) continue;
+				field.SetValue(this, field.GetValue(upgraded));
+			}
+		}
 	}
 }

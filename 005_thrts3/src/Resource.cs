@@ -7,6 +7,17 @@ namespace thrts3
     /// </summary>
     public class Resource : Object
     {
+        /// <summary>
+        /// The four resource slots (Faction.Resources, Costs), by index.
+        /// </summary>
+        public enum Kind
+        {
+            Wood,
+            Stone,
+            Point,
+            Item,
+        }
+
         internal ResourceParameter Parameter;
         int hp = 0;
         /// <summary>

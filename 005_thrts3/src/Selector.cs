@@ -20,5 +20,10 @@ namespace thrts3
 		/// 説明を格納したプロパティです。
 		/// </summary>
 		public string Description = "";
+
+		/// <summary>
+		/// 選べるかどうかを格納したプロパティです。
+		/// </summary>
+		public bool IsEnabled = true;
 	}
 }

@@ -13,8 +13,9 @@ namespace thrts3 {
         internal float attackBuildingmaxRange;
         internal float attackUnitminRange;
         internal float attackBuildingminRange;
-        private int DEF;
-        private int BDEF;
+        public double DEF;
+        public double BDEF;
+        public double SDEF;
         protected float sight;
         public int StationCount;
         public bool IsStay;
