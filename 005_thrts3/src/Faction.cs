@@ -144,14 +144,14 @@ namespace thrts3
             foreach (var unit in World.UnitManager.Units)
             {
                 if (unit == null || unit.faction != this) continue;
-                unit.maxHP = unit.Parameter.HP;
+                unit.maxHP = (int)unit.Parameter.HP;
                 unit.RTSObject.SetSpeed(unit.Parameter.Speed);
             }
 
             foreach (var building in World.BuildingManager.Buildings)
             {
                 if (building == null || building.faction != this) continue;
-                building.maxHP = building.Parameter.HP;
+                building.maxHP = (int)building.Parameter.HP;
             }
         }
 

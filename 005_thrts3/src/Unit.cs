@@ -103,6 +103,7 @@ namespace thrts3
 		public enum UnitActualAction
 		{
 			Free,
+			Stop = Free,
 			Move,
 			Attack,
 			Privilege,
@@ -136,7 +137,7 @@ namespace thrts3
 		{
 			Parameter = param;
 			faction = fac;
-			maxHP = param.HP;
+			maxHP = (int)param.HP;
 
 			ChangeToMovableObject(param.Radius);
 			RTSObject.SetCollisionGroup(1u);
