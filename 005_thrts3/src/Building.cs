@@ -99,6 +99,20 @@ namespace thrts3 {
         }
 
         /// <summary>
+        /// 生産した兵士、農民の集合地点と、それを使うかどうかを取得、または設定します。
+        /// </summary>
+        public Vector3DF GatherPointForArmy;
+        public Vector3DF GatherPointForWorker;
+        public bool IsGatherPointForArmyEnabled;
+        public bool IsGatherPointForWorkerEnabled;
+
+        /// <summary>
+        /// 更新されるたび、ユニットを生産したときに呼ばれます。
+        /// </summary>
+        public event System.Action<Building> Updated;
+        public event System.Action<Building, Unit> UnitCreated;
+
+        /// <summary>
         /// この建物のインデックスを取得します。
         /// </summary>
         public int Index {
@@ -113,6 +127,7 @@ namespace thrts3 {
             this.faction = fac;
             this.Progress = prog;
             this.Index = idx;
+            this.QueueCollection = new ActionQueue();
             this.maxHP = (int)param.HP;
             
             // 障害物を設置
@@ -218,6 +233,36 @@ namespace thrts3 {
                     isSearched[i] = this.World.Map.IsShownArea(this.World.Factions[i], gridIndex);
                 }
             }
+
+            if (Updated != null) Updated(this);
+        }
+
+        /// <summary>
+        /// 指定したユニットの生産をキューに加えます。
+        /// </summary>
+        /// <param name="unitParameter">ユニットのパラメータ名</param>
+        public void StartCreatingUnit(string unitParameter) {
+            QueueCollection.Add(new ProductionQueueElement(Name, this, unitParameter, World.UniqueID++));
+        }
+
+        /// <summary>
+        /// 格子状の位置(PositionIndex)のボタンを押します。
+        /// </summary>
+        public void PushButton(int index) {
+            var button = Parameter.ButtonParameters.FirstOrDefault(b => b.PositionIndex == index && b.IsShown(this) && b.IsEnabled(this));
+            if (button == null) return;
+            if (button.Behavior == ButtonBehavior.ExecuteDirectly) button.ExecuteDirectly(this);
+            if (button.Behavior == ButtonBehavior.BUILD_AND_CREATE) StartCreatingUnit(button.TargetParameter);
+        }
+
+        /// <summary>
+        /// 駐留している全ユニットを解放します。
+        /// </summary>
+        public void ReleaseAllUnit() {
+            foreach (var unit in StationList) {
+                unit.IsStay = false;
+            }
+            StationList.Clear();
         }
 
         internal override ObjectParameter GetObjectParameter() {
@@ -288,7 +333,7 @@ namespace thrts3 {
 
         private bool[] isSearched;
         private Vector2DI gridIndex;
-        internal BuildingParameter Parameter;
+        public BuildingParameter Parameter;
         /// <summary>
         /// 建設状況の進行度合を取得、または設定します。
         /// </summary>

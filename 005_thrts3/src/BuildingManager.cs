@@ -165,6 +165,17 @@ namespace thrts3 {
             return false;
         }
 
+        /// <summary>
+        /// 建物を建造します。内容(thrts3System)は、進行度の後に二つの真偽値を渡します。
+        /// その意味は呼び出し側から分からないため、まだ読みません。
+        /// </summary>
+        /// <param name="flag1">内容は常にfalseを渡す</param>
+        /// <param name="flag2">マップの拠点と、ストーリーで労働者に建てさせる建物でtrue</param>
+        public Building Create(string parameter, Faction faction, Vector2DI gridPosition,
+            float progress, bool flag1, Faction belongto = null, bool flag2 = false) {
+            return Create(parameter, faction, gridPosition, progress, belongto);
+        }
+
         internal void Update() {
             // Slots can be null (free indices), so they are skipped.
             foreach (var b in this.buildings) {

@@ -17,7 +17,7 @@ namespace thrts3
         public bool IsHuman { get; set; }
         public FactionState State { get; internal set; }
 
-        internal int ActualMaxSupply { get; set; }
+        public int ActualMaxSupply { get; set; }
         /// <summary>
         /// Usable supply, clamped to 0 and capped by the parameter's MaxSupply, or 200 when no
         /// parameter is set. E.g. ActualMaxSupply 230 with no parameter gives 200.
@@ -93,6 +93,71 @@ namespace thrts3
 
         public int WinLose;
 
+        /// <summary>
+        /// 負けない(Loseの判定をしない)陣営かどうか
+        /// </summary>
+        public bool NeverLose;
+
+        /// <summary>
+        /// プレイヤーがユニットに命令を出せるかどうか、カメラを操作できるかどうか
+        /// </summary>
+        public bool IsControllable = true;
+
+        public bool IsCameraControlable = true;
+
+        /// <summary>
+        /// カメラの注視点、距離、回転(UIのカメラ)
+        /// </summary>
+        public Vector3DF CameraFocus
+        {
+            get { return UI == null ? new Vector3DF() : (Vector3DF)UI.CameraFocus; }
+            set { SetCameraFocus(value); }
+        }
+
+        public float CameraDistance
+        {
+            get { return UI == null ? 0 : UI.CameraDistance; }
+            set { if (UI != null) UI.CameraDistance = value; }
+        }
+
+        public float CameraRotation
+        {
+            get { return UI == null ? 0 : UI.CameraRotation; }
+            set { if (UI != null) UI.CameraRotation = value; }
+        }
+
+        public float CameraDistanceMin { get { return Utils.CameraUtils.CameraDistanceMin; } }
+
+        /// <summary>
+        /// カメラが目標へ毎回近づく割合(1で即座)と、その目標
+        /// </summary>
+        public float CameraTracingSpeed = 1.0f;
+
+        public Vector3DF TargetCameraFocus;
+
+        public float TargetCameraDistance;
+
+        public float TargetCameraRotation;
+
+        /// <summary>
+        /// 選択肢付きの研究で選んだ番号
+        /// </summary>
+        public List<int> SelectedNum = new List<int>();
+
+        /// <summary>
+        /// 資源ごとの累計の獲得量
+        /// </summary>
+        public int[] TotalAcquisitionResource = new int[4];
+
+        /// <summary>
+        /// 表示を求められたカットインの画像へのパス
+        /// </summary>
+        public string CutinPath { get; private set; }
+
+        public SpellManager SpellManager { get; private set; }
+
+        public TechnologyManager TechnologyManager { get; private set; }
+
         internal Faction(thrts3.Model.UI.PlayerUI playerUI)
         {
             BuildingCountByKinds = new Dictionary<string, int>();
@@ -100,6 +165,7 @@ namespace thrts3
             IsNeutral = false;
             State = FactionState.Normal;
             UI = playerUI;
+            SpellManager = new SpellManager();
         }
 
         /// <summary>
@@ -112,6 +178,65 @@ namespace thrts3
             TeamID = tnum;
             TeamFriend = (uint)(1 << tnum);
             TeamOthers = 0xFF ^ TeamFriend;
+            TechnologyManager = new TechnologyManager(World, this);
+        }
+
+        public int GetAge()
+        {
+            return Age;
+        }
+
+        /// <summary>
+        /// 勢力レベルを一つ上げます。
+        /// </summary>
+        /// <returns>常にtrue</returns>
+        public bool LevelupAge()
+        {
+            Age++;
+            return true;
+        }
+
+        /// <summary>
+        /// プレイヤーがユニットを選択しているかどうかを取得します。
+        /// </summary>
+        public bool IsObjectSelected(Unit unit)
+        {
+            return UI != null && UI.SelectedObjects.Contains(unit);
+        }
+
+        public void ShowCutin(string path)
+        {
+            CutinPath = path;
+        }
+
+        /// <summary>
+        /// 指定した位置の周りを見えるようにします。
+        /// </summary>
+        public void AddView(Vector3DF position, float radius)
+        {
+            var view = GetView(position, radius);
+            World.RTSWorld.Map.AddView(ref view);
+        }
+
+        /// <summary>
+        /// AddViewで加えた視界を取り除きます。
+        /// </summary>
+        public void RemoveView(Vector3DF position, float radius)
+        {
+            // Changing the view to one that no player owns takes it away.
+            var none = new RTS.ViewRangeParameter();
+            var view = GetView(position, radius);
+            World.RTSWorld.Map.ChangeView(ref none, ref view);
+        }
+
+        RTS.ViewRangeParameter GetView(Vector3DF position, float radius)
+        {
+            var view = new RTS.ViewRangeParameter();
+            view.Center.X = position.X;
+            view.Center.Y = position.Z;
+            view.Radius = radius;
+            view.Players = 1 << PlayerID;
+            return view;
         }
 
         public void Win()
@@ -164,6 +289,7 @@ namespace thrts3
 
             // No bound or overflow check; negative values can drive the amount below zero.
             Resources[index] += value;
+            if (value > 0) TotalAcquisitionResource[index] += value;
         }
     }
 }

@@ -11,6 +11,11 @@ namespace thrts3
         public World World { get; private set; }
         public MapParameter Parameter { get; private set; }
         public Dictionary<string, ResourceParameter> ResourceParameters = new Dictionary<string, ResourceParameter>();
+
+        /// <summary>
+        /// 名前の付いた範囲(マップファイルのイベント範囲)
+        /// </summary>
+        public List<EventArea> EventAreas = new List<EventArea>();
         List<MapAccessory> mapAccessories = new List<MapAccessory>();
 
         internal void Initialize(World world, MapParameter parameter, int gridWidthCount, int gridHeightCount)
@@ -39,7 +44,9 @@ namespace thrts3
         /// <summary>
         /// Position is truncated to its grid cell; negative coordinates round toward zero.
         /// </summary>
-        public void AddMapAccessory(MapAccessoryParameter parameter, Vector3DF position)
+        /// <param name="angle">回転(度)</param>
+        /// <param name="modelIndex">パラメータのModelPathsから使うモデルの番号</param>
+        public void AddMapAccessory(MapAccessoryParameter parameter, Vector3DF position, float angle = 0, int modelIndex = 0)
         {
             // グリッドを求める
             Vector2DI gridIndex;
@@ -47,6 +54,8 @@ namespace thrts3
             gridIndex.Y = (int)(position.Z / Define.GridSize);
 
             var mapAccessory = new MapAccessory(parameter, position, gridIndex, World.UniqueID);
+            mapAccessory.Angle = angle;
+            mapAccessory.ModelIndex = modelIndex;
             World.UniqueID++;
 
             mapAccessories.Add(mapAccessory);
@@ -97,6 +106,8 @@ namespace thrts3
         public int ID { get; private set; }
         public Vector3DF Position { get; private set; }
         public Vector2DI GridIndex { get; private set; }
+        public float Angle { get; set; }
+        public int ModelIndex { get; set; }
 
         public MapAccessory(MapAccessoryParameter parameter, Vector3DF position, Vector2DI gridInd, int id)
         {

@@ -15,6 +15,9 @@ namespace thrts3
             public Faction Sender;
             public TargetableTeamType TargetableTeam;
             public string Message_;
+            public string IconPath;
+            public string Name;
+            public int Time;
             public bool Sent;
         }
 
@@ -95,6 +98,18 @@ namespace thrts3
             message_.TargetableTeam = targetableTeam;
             message_.Message_ = message;
             messages.Add(message_);
+        }
+
+        /// <param name="iconPath">話し手の画像へのパス</param>
+        /// <param name="name">話し手の名前</param>
+        /// <param name="time">表示する時間</param>
+        public void SendMessage(Faction sender, TargetableTeamType targetableTeam, string iconPath, string name, string message, int time)
+        {
+            SendMessage(sender, targetableTeam, message);
+            var message_ = messages[messages.Count - 1];
+            message_.IconPath = iconPath;
+            message_.Name = name;
+            message_.Time = time;
         }
 
         public void SendAlertPing(Faction sender, TargetableTeamType targetableTeam, Vector3DF position)

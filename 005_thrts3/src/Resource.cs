@@ -19,6 +19,12 @@ namespace thrts3
         }
 
         internal ResourceParameter Parameter;
+
+        /// <summary>
+        /// 大きさの倍率と、見た目(モデル)を選ぶための乱数
+        /// </summary>
+        public float Scale = 1;
+        public int Variation;
         int hp = 0;
         /// <summary>
         /// HP is clamped at 0 and every assignment, even an unchanged value, queues the object for

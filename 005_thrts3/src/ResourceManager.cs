@@ -83,7 +83,10 @@ namespace thrts3
         /// <summary>
         /// Places a circular resource at a free position; returns null unless Radius is positive.
         /// </summary>
-        public Resource CreateCircular(string parameter, Vector3DF position)
+        /// <param name="angle">回転(度)</param>
+        /// <param name="scale">大きさの倍率</param>
+        /// <param name="variation">見た目(モデル)を選ぶための乱数</param>
+        public Resource CreateCircular(string parameter, Vector3DF position, float angle = 0, float scale = 1, int variation = 0)
         {
             // マップチップから放置物パラメータ取得
             var resourceParam = World.Map.ResourceParameters[parameter];
@@ -105,6 +108,9 @@ namespace thrts3
             }
 
             var resource = new Resource(World, position, World.UniqueID, resourceParam);
+            resource.FrontAngle = angle;
+            resource.Scale = scale;
+            resource.Variation = variation;
             resources[index] = resource;
             uniqueIDToObject.Add(resource.ID, resource);
             World.CreatedObjects.Add(resource);

@@ -40,6 +40,15 @@ namespace thrts3
             );
         }
 
+        /// <summary>
+        /// BGMParameterの型名で指定したBGMを流します。
+        /// </summary>
+        /// <param name="index">番号(内容は0を渡す)</param>
+        public void PlayBGM(int index, string name, float fadeInTime)
+        {
+            PlayBGM(Script.Cache.GetCache<BGMParameter>(name).Create(), fadeInTime);
+        }
+
         public void StopBGM(float fadeOutTime)
         {
             var field = World.FieldToViewCommand;

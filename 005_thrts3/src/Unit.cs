@@ -9,11 +9,11 @@ namespace thrts3
 	/// </summary>
 	public class Unit : WorkObject
 	{
-		internal UnitParameter Parameter;
+		public UnitParameter Parameter;
 
 		internal float direction;
 		internal Vector2DF positionOnScreen;
-		internal float speed;
+		public float speed;
 		internal Vector2DF Velocity;
 
 		private ModifiedBulletParameter[] modifiedBulletParameters;
@@ -493,7 +493,7 @@ namespace thrts3
 			orders.Clear();
 		}
 
-		void ClearOrder()
+		public void ClearOrder()
 		{
 			ClearOrderQueue();
 			this.RTSObject.ResignFromRank();
@@ -503,6 +503,32 @@ namespace thrts3
 		public void StopOrder()
 		{
 			ActionManager_.StopOrderActually();
+		}
+
+		/// <summary>
+		/// 実際の行動を取得する。
+		/// </summary>
+		public UnitActualAction ActualAction
+		{
+			get { return ActionManager_.ActualAction; }
+		}
+
+		/// <summary>
+		/// 指定した位置の方を向く。
+		/// </summary>
+		public void ChangeDirection(Vector3DF target)
+		{
+			// The same angle as the one taken from movement: degrees from the Z axis toward X.
+			FrontAngle = (float)(Math.Atan2(target.X - Position.X, target.Z - Position.Z) / Math.PI * 180.0);
+		}
+
+		/// <summary>
+		/// 移動の速さを変える。
+		/// </summary>
+		public void SetSpeed(float speed)
+		{
+			this.speed = speed;
+			RTSObject.SetSpeed(speed);
 		}
 
 		#endregion

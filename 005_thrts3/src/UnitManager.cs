@@ -241,6 +241,40 @@ namespace thrts3
 		}
 
 		/// <summary>
+		/// 指定したオブジェクトを対象とした基本命令を指定したユニット群に発行します。建物へは、その建物を目標として移動します。
+		/// </summary>
+		/// <param name="isAttackMoveMode">攻撃しながら移動するかどうか</param>
+		public void ClickObject(ICollection<int> ids, thrts3.Object obj, bool isShiftPressed, bool isAttackMoveMode)
+		{
+			if (obj is Building) SelectTarget(ids, (Building)obj, isShiftPressed, isAttackMoveMode);
+			else ClickObject(ids, obj, isShiftPressed);
+		}
+
+		/// <summary>
+		/// 指定した建物を目標とした移動命令を指定したユニット群に発行します。
+		/// </summary>
+		/// <param name="ids">対象とするユニット群のIDのコレクション</param>
+		/// <param name="target">目標の建物</param>
+		/// <param name="isAppend">既存の命令に追加するかどうか</param>
+		/// <param name="isAttackMoveMode">攻撃しながら移動するかどうか</param>
+		public void SelectTarget(ICollection<int> ids, Building target, bool isAppend, bool isAttackMoveMode)
+		{
+			var move = new UnitOrderMove(target, isAttackMoveMode);
+			var list = ids.Where(id => uniqueIDToObject.ContainsKey(id)).Select(id => uniqueIDToObject[id]).Where(u => !u.IsEscaping).ToList();
+
+			foreach (var unit in list)
+			{
+				unit.AddOrder(move, isAppend);
+				move.AddUnit(unit);
+			}
+
+			// As for a position: a rank only for two or more units.
+			if (list.Count() > 1) move.unitrank.rank = RTS.Rank.Create(World.RTSWorld);
+
+			orders.AddLast(move);
+		}
+
+		/// <summary>
 		/// 指定した座標を対象とした基本命令を指定したユニット群に発行します。
 		/// </summary>
 		/// <param name="ids">対象とするユニット群のIDのコレクション</param>

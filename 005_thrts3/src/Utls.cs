@@ -1,9 +1,69 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace thrts3
 {
     public class Utls
     {
+        /// <summary>
+        /// GetHitCircle and GetHitRectangle search with this attribute, set up like ActionCollision's:
+        /// SetGroup takes the object kinds (Define.UnitMask...), SetMask the teams.
+        /// </summary>
+        static RTS.ObjectAttribute hitAttribute = new RTS.ObjectAttribute();
+
+        public static void SetGroup(uint group)
+        {
+            hitAttribute.TypeGroup = group;
+            hitAttribute.Group = group;
+        }
+
+        public static void SetMask(uint mask)
+        {
+            hitAttribute.TypeMask = mask;
+        }
+
+        /// <summary>
+        /// 円に当たるオブジェクトを探します。結果はGetHitObjectsで取得します。
+        /// </summary>
+        public static void GetHitCircle(World world, float x, float z, float radius)
+        {
+            world.RTSWorld.GetHitCircle(x, z, radius, ref hitAttribute);
+        }
+
+        /// <summary>
+        /// 回転した矩形に当たるオブジェクトを探します。angleはGetAnglePIの角度で、heightがその向きの長さです。
+        /// </summary>
+        public static void GetHitRectangle(World world, float x, float z, float width, float height, float angle)
+        {
+            // The RTS rectangle turns from X toward Z, the other way round from GetAnglePI.
+            world.RTSWorld.GetHitRectangle(x, z, width, height, -angle, ref hitAttribute);
+        }
+
+        /// <summary>
+        /// 直前のGetHitCircle、GetHitRectangleで当たったオブジェクトを取得します。
+        /// </summary>
+        public static IEnumerable<Object> GetHitObjects(World world)
+        {
+            return world.RTSWorld.HitObjects.Select(o => o.UserData as Object).ToList();
+        }
+
+        /// <summary>
+        /// 向き(x, z)の角度を、Z軸からX軸への度(ユニットのFrontAngleと同じ)で取得します。
+        /// </summary>
+        public static float GetAngle(float x, float z)
+        {
+            return (float)(Math.Atan2(x, z) / Math.PI * 180.0);
+        }
+
+        /// <summary>
+        /// GetAngleと同じ角度をラジアンで取得します。
+        /// </summary>
+        public static float GetAnglePI(float x, float z)
+        {
+            return (float)Math.Atan2(x, z);
+        }
+
         /// <summary>
         /// Distance between the edges of two objects. A unit uses its radius; a non-unit uses its
         /// grid size as a footprint. Null input, or two non-units, gives 0.

@@ -112,5 +112,28 @@ namespace thrts3 {
         public virtual bool IsHit(float posX, float posY, float radius) {
             return false;
         }
+
+        /// <summary>
+        /// 攻撃を受けます。ダメージは、特徴ごとの補正(百分率)を掛け、種類に応じた防御(Melee:DEF, Ranged:BDEF, Spell:SDEF)で減らします。
+        /// </summary>
+        /// <param name="attacker">攻撃したユニット</param>
+        /// <param name="damage">ダメージ</param>
+        /// <param name="bonuses">対象の特徴ごとの補正</param>
+        /// <param name="damageType">ダメージの種類</param>
+        public void BeDamaged(Unit attacker, int damage, List<Bonus> bonuses, BulletDamageType damageType) {
+            double value = damage;
+            var types = Type();
+            if (types != null && bonuses != null) {
+                foreach (var bonus in bonuses) {
+                    if (types.Contains(bonus.name)) value *= (100 + bonus.damage) / 100.0;
+                }
+            }
+
+            double def = 0;
+            if (damageType == BulletDamageType.Melee) def = DEF;
+            if (damageType == BulletDamageType.Ranged) def = BDEF;
+            if (damageType == BulletDamageType.Spell) def = SDEF;
+            HP -= (int)System.Math.Ceiling(value * (1 - def));
+        }
     }
 }

@@ -56,6 +56,17 @@ namespace thrts3
         public EffectManager EffectManager { get; private set; }
         public MessageManager MessageManager { get; private set; }
         public SoundManager SoundManager { get; private set; }
+        public EffectBulletManager EffectBulletManager { get; private set; }
+
+        /// <summary>
+        /// ミッションの目的とヘルプパネル
+        /// </summary>
+        public Story Story { get; private set; }
+
+        /// <summary>
+        /// ミッションに渡す任意のデータ
+        /// </summary>
+        public object AnyData { get; set; }
 
         public Faction[] Factions { get; private set; }
 
@@ -253,6 +264,8 @@ namespace thrts3
             EffectManager = new EffectManager(this);
             ResourceManager = new ResourceManager(this);
             SoundManager = new SoundManager(this);
+            EffectBulletManager = new EffectBulletManager(this);
+            Story = new Story(this);
             Map = new Map();
             Minimap = new Minimap(this);
             PlayerUI = new PlayerUI();
@@ -607,6 +620,8 @@ namespace thrts3
                 RTSWorld.Update();
                 MessageManager.Update();
                 EffectManager.Update();
+                EffectBulletManager.Update();
+                Story.Update();
             }
 
             // Blocks until every UI tick of this frame has finished. The minimap readback,

@@ -44,6 +44,6 @@ namespace thrts3
         /// <summary>
         /// Simulation ticks per second.
         /// </summary>
-        internal static int FPS = 20;
+        public static int FPS = 20;
     }
 }
