@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using thrts3.Command;
+using thrts3.Model.UI;
 using thrts3.Script;
 using thrts3.Utils;
 using Xunit;
@@ -119,6 +120,34 @@ namespace thrts3.Tests.Core
 			Assert.Equal("sample.wav", first.Path);
 			Assert.NotSame(first, entry.Create());
 			Assert.Throws<TypeLoadException>(() => Cache.GetCache<SEParameter>("thrts3.Parameter.SE.Missing"));
+		}
+
+		[Fact]
+		public void SelectionWorld_RectangleQuery_TakesWhatProjectsIntoTheArea()
+		{
+			var focus = new ace.Vector3DF(100, 0, 100);
+			ace.Vector3DF f, position;
+			float fov, znear, zfar;
+			CameraUtils.CalcCameraParameters(focus, 800, 0, out f, out position, out fov, out znear, out zfar);
+			var matrix = CameraUtils.CalcCameraProjectionMatrix(ref f, ref position, ref fov, ref znear, ref zfar);
+
+			// The camera stands on the +Z side of the focus, so a point further in -Z and +X is
+			// drawn up and to the right of the screen centre.
+			var world = new SelectionWorld();
+			var at = new ace.Vector3DF(250, 0, -50);
+			var size = new ace.Vector3DF(10, 10, 10);
+			var accessory = new MapAccessory(new MapAccessoryParameter(), at, new ace.Vector2DI(15, 0), 1);
+			world.AddObject(accessory, ref at, ref size);
+
+			var screen = new ace.Vector2DF(1280, 720);
+			var upperRight = new ace.RectF { X = 640, Y = 0, Width = 640, Height = 360 };
+			world.GetObject(ref screen, ref upperRight, ref matrix, null);
+			Assert.Equal(new[] { accessory }, world.AccessoryObjects);
+
+			var lowerLeft = new ace.RectF { X = 0, Y = 360, Width = 640, Height = 360 };
+			world.GetObject(ref screen, ref lowerLeft, ref matrix, null);
+			Assert.Empty(world.AccessoryObjects);
+			world.Terminate();
 		}
 
 		[Fact]
