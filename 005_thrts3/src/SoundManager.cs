@@ -13,6 +13,18 @@ namespace thrts3
             World = world;
         }
 
+        /// <summary>
+        /// Plays the sound effect named by its SEParameter type name. The view plays sound effects
+        /// without a position, so the position is not sent.
+        /// </summary>
+        public void PlaySE(string name, Vector3DF position)
+        {
+            if (string.IsNullOrEmpty(name)) return;
+
+            var parameter = Script.Cache.GetCache<SEParameter>(name).Create();
+            World.FieldToViewCommand.SoundEffects.Add(parameter.Path);
+        }
+
         public void PlayBGM(BGMParameter parameter, float fadeInTime)
         {
             var field = World.FieldToViewCommand;
@@ -26,6 +38,15 @@ namespace thrts3
                     bgm.PlayBGM(parameter.Path, fadeInTime);
                 }
             );
+        }
+
+        /// <summary>
+        /// BGMParameterの型名で指定したBGMを流します。
+        /// </summary>
+        /// <param name="index">番号(内容は0を渡す)</param>
+        public void PlayBGM(int index, string name, float fadeInTime)
+        {
+            PlayBGM(Script.Cache.GetCache<BGMParameter>(name).Create(), fadeInTime);
         }
 
         public void StopBGM(float fadeOutTime)

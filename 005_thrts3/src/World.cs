@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RTS = Library.RTS;
-using RTS_AI = Library.RTS_AI;
 
 using System.ComponentModel;
 using thrts3.Command;
 
 using thrts3.Model.UI;
-using thrts3.Model.UI.UIControl;
 
 using thrts3.Script;
 using thrts3.Utils;
@@ -59,6 +56,17 @@ namespace thrts3
         public EffectManager EffectManager { get; private set; }
         public MessageManager MessageManager { get; private set; }
         public SoundManager SoundManager { get; private set; }
+        public EffectBulletManager EffectBulletManager { get; private set; }
+
+        /// <summary>
+        /// ミッションの目的とヘルプパネル
+        /// </summary>
+        public Story Story { get; private set; }
+
+        /// <summary>
+        /// ミッションに渡す任意のデータ
+        /// </summary>
+        public object AnyData { get; set; }
 
         public Faction[] Factions { get; private set; }
 
@@ -256,6 +264,8 @@ namespace thrts3
             EffectManager = new EffectManager(this);
             ResourceManager = new ResourceManager(this);
             SoundManager = new SoundManager(this);
+            EffectBulletManager = new EffectBulletManager(this);
+            Story = new Story(this);
             Map = new Map();
             Minimap = new Minimap(this);
             PlayerUI = new PlayerUI();
@@ -317,6 +327,7 @@ namespace thrts3
             for (var i = 0; i < Factions.Length; i++)
             {
                 Factions[i] = new Faction(PlayerUI);
+                Factions[i].World = this;
                 Factions[i].Load(i, initParam.PlayerParameters[i].Team);
 
                 var factionParameter = Cache.GetCache<FactionParameter>(initParam.PlayerParameters[i].Faction).Create();
@@ -371,7 +382,7 @@ namespace thrts3
                     command.IsProggressed = CanProgressGames();
                     // Marks the last command of this batch.
                     command.StopOrder = (i == uiCommands.Count - 1);
-                    Game.UIToViewCommands.Enqueue(uiCommands);
+                    Game.UIToViewCommands.Enqueue(command);
                 }
 
                 // Cleared so that the same commands are not sent again by the first UI tick.
@@ -609,6 +620,8 @@ namespace thrts3
                 RTSWorld.Update();
                 MessageManager.Update();
                 EffectManager.Update();
+                EffectBulletManager.Update();
+                Story.Update();
             }
 
             // Blocks until every UI tick of this frame has finished. The minimap readback,
@@ -684,11 +697,11 @@ namespace thrts3
                 {
                     var unitParameter = (UnitParameter)objectParameter;
                     statusInformation.ObjectType = ObjectType.Unit;
-                    statusInformation.HP = unitParameter.HP;
-                    statusInformation.MaxHP = unitParameter.HP;
+                    statusInformation.HP = (int)unitParameter.HP;
+                    statusInformation.MaxHP = (int)unitParameter.HP;
                     statusInformation.Sight = unitParameter.Sight;
-                    statusInformation.DEF = unitParameter.DEF;
-                    statusInformation.BDEF = unitParameter.BDEF;
+                    statusInformation.DEF = (float)unitParameter.DEF;
+                    statusInformation.BDEF = (float)unitParameter.BDEF;
                     statusInformation.ATK = unitParameter.ATK;
                     statusInformation.Range = unitParameter.Range;
                     statusInformation.MinRange = unitParameter.Range;
@@ -699,11 +712,11 @@ namespace thrts3
                 {
                     var buildingParameter = (BuildingParameter)objectParameter;
                     statusInformation.ObjectType = ObjectType.Building;
-                    statusInformation.HP = buildingParameter.HP;
-                    statusInformation.MaxHP = buildingParameter.HP;
+                    statusInformation.HP = (int)buildingParameter.HP;
+                    statusInformation.MaxHP = (int)buildingParameter.HP;
                     statusInformation.Sight = buildingParameter.Sight;
-                    statusInformation.DEF = buildingParameter.DEF;
-                    statusInformation.BDEF = buildingParameter.BDEF;
+                    statusInformation.DEF = (float)buildingParameter.DEF;
+                    statusInformation.BDEF = (float)buildingParameter.BDEF;
                     statusInformation.ATK = buildingParameter.ATK;
                     statusInformation.Range = buildingParameter.Range;
                     statusInformation.MinRange = buildingParameter.Range;
@@ -822,7 +835,7 @@ namespace thrts3
                 command.CurrentUITimeOnModelTime = CurrentUITimeOnModelTime;
                 command.IsProggressed = CanProgressGames();
                 command.StopOrder = (i == uiCommands.Count - 1);
-                Game.UIToViewCommands.Enqueue(uiCommands);
+                Game.UIToViewCommands.Enqueue(command);
             }
 
             UI.UIToViewCommands.Clear();
