@@ -125,7 +125,9 @@ namespace thrts3 {
         {
             this.Parameter = param;
             this.faction = fac;
-            this.Progress = prog;
+            // Progress at or past the completion value (missions pass 1000000000) is a finished
+            // building.
+            this.Progress = System.Math.Min(prog, Define.ProgressComplete);
             this.Index = idx;
             this.QueueCollection = new ActionQueue();
             this.maxHP = (int)param.HP;

@@ -9,7 +9,7 @@ namespace thrts3
         int Score;
         public int PlayerID { get; private set; }
         public bool IsNeutral { get; set; }
-        public FactionParameter Parameter { get; private set; }
+        public FactionParameter Parameter { get; internal set; }
         public World World { get; internal set; }
         /// <summary>
         /// プレイヤーによって操作されているかどうからを表す値を取得、または設定します。

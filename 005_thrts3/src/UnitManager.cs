@@ -75,8 +75,12 @@ namespace thrts3
             // while limits are counted against belongto.
             if (belongto == null) belongto = faction;
             if (faction == null) return null;
-            // Throws if faction has no parameter under this key; there is no null return for an
-            // unknown name.
+            // A kind the faction does not list (a mission's own unit) is loaded for it on first
+            // use; a name no content assembly has throws.
+            if (!faction.UnitParameters.ContainsKey(parameter))
+            {
+                faction.UnitParameters.Add(parameter, Script.Cache.GetCache<UnitParameter>(parameter).Create());
+            }
             var para = faction.UnitParameters[parameter];
 
             // Only kinds already present in UnitCountByKinds are limited and counted; other kinds

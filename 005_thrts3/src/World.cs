@@ -309,7 +309,12 @@ namespace thrts3
             var playerCount = initParam.PlayerParameters.Length;
 
             var mapParameter = Cache.GetCache<MapParameter>(mission.SelectableMaps[0]).Create();
-            var mapSize = mapParameter.GetMapSize();
+
+            // The map's generator first yields the size; it fills the world when it is stepped
+            // on, after the factions exist. Every peer uses the same seed, so the maps agree.
+            var generator = mapParameter.Generate(this, MapSize.Standard, 0).GetEnumerator();
+            generator.MoveNext();
+            var mapSize = (Vector2DI)generator.Current;
 
             RTSWorld = RTS.World.Create(mapSize.X, mapSize.Y, 16, playerCount, 120, 120);
 
@@ -331,13 +336,22 @@ namespace thrts3
                 Factions[i].Load(i, initParam.PlayerParameters[i].Team);
 
                 var factionParameter = Cache.GetCache<FactionParameter>(initParam.PlayerParameters[i].Faction).Create();
+                Factions[i].Parameter = factionParameter;
                 Factions[i].PlayerName = initParam.PlayerParameters[i].Name;
                 Factions[i].Name = factionParameter.Name;
+                Factions[i].IsNeutral = factionParameter.IsNeutral;
+                Factions[i].IsHuman = initParam.PlayerParameters[i].IsHuman;
 
                 foreach (var path in factionParameter.Units)
                 {
                     var obj = Cache.GetCache<UnitParameter>(path).Create();
+                    obj.Inheritance(initParam.PlayerParameters[i].Faction);
                     Factions[i].UnitParameters.Add(path, obj);
+                }
+
+                foreach (var path in factionParameter.Technologies)
+                {
+                    Factions[i].TechnologyManager.TechnologyParameters.Add(path, Cache.GetCache<TechnologyParameter>(path).Create());
                 }
 
                 foreach (var path in factionParameter.Buildings)
@@ -357,6 +371,14 @@ namespace thrts3
             // the command for tick 0.
             FieldToViewCommand = Game.RecycledFieldToViewCommands.PopBuffer();
             FieldToViewCommand.CurrentTime = -1;
+
+            // The map places its objects, then yields its terrain painter and 0. The painter is
+            // for a terrain editor this renderer does not have: the view paints the terrain from
+            // the map tips (Game.Load).
+            while (generator.MoveNext())
+            {
+                yield return null;
+            }
 
             mission.OnInitialize(this);
 
@@ -392,7 +414,6 @@ namespace thrts3
                 fpsUI = new FPSMeasure("UI");
             }
 
-            // Loading finishes in one step. The enumerator yields only once.
             yield return null;
         }
 
@@ -991,7 +1012,8 @@ namespace thrts3
             {
                 var c = Game.RecycledMapAccessoryCommands.PopBuffer();
                 c.Position = p.Position;
-                c.ModelPath = p.Parameter.ModelPath;
+                // A parameter with several models shows the one picked for this accessory.
+                c.ModelPath = p.Parameter.ModelPaths.Length > 0 ? p.Parameter.ModelPaths[p.ModelIndex] : p.Parameter.ModelPath;
                 c.ID = p.ID;
                 FieldToViewCommand.MapAccessoryCommands.Add(c);
             }

@@ -158,7 +158,7 @@ namespace thrts3.Network
 
             if (initParam != null)
             {
-                SendInitializationParameter(param);
+                ret1 = SendInitializationParameter(param);
             }
             else
             {

@@ -58,6 +58,17 @@ namespace thrts3.Scene
 		View.World viewWorld;
 
 		/// <summary>
+		/// Carries this player's commands to the others and brings back every player's; set by
+		/// Main before Initialize.
+		/// </summary>
+		internal Network.Connector Connector;
+
+		/// <summary>
+		/// この端末のプレイヤー(陣営)の番号
+		/// </summary>
+		internal int PlayerIndex;
+
+		/// <summary>
 		/// Bloom is turned on only when lightweight mode is off and the setting asks for it.
 		/// </summary>
 		public Game(Renderer.RenderSettings renderSetting)
@@ -156,6 +167,8 @@ namespace thrts3.Scene
 			var mission = missionSource.Create();
 
 			world = new World(this, initParam, mission);
+			world.PlayerUI.Index = PlayerIndex;
+			world.ChangeShownPlayer(PlayerIndex);
 
 			return true;
 		}
@@ -256,9 +269,9 @@ namespace thrts3.Scene
 
 				if (world.CanProgressGames() == true)
 				{
-					// networkCommands is filled by SendCommand on another thread without a lock
-					// here; commands are applied only when the world allows progress and stay
-					// queued otherwise.
+					// networkCommands is filled by SendCommand at the end of the previous
+					// World.Update on this thread; commands are applied only when the world allows
+					// progress and stay queued otherwise.
 					foreach (var uitofieldCommand in networkCommands)
 					{
 						world.ApplyUIToFieldCommand(uitofieldCommand);
@@ -284,20 +297,27 @@ namespace thrts3.Scene
 			}
 			else if (State == GameState.Loading)
 			{
+				Connector.TranslateOnLoading();
 				if (loadingEnumerator.MoveNext())
 				{
 					return;
 				}
 				else
 				{
-					// One extra frame passes in WaitLoading before the model thread starts.
+					// WaitLoading waits for every human player before the model thread starts.
 					State = GameState.WaitLoading;
 				}
 			}
 			else if (State == GameState.WaitLoading)
 			{
-				State = GameState.Playing;
-				StartPlaying();
+				// Tells the others this player has loaded, and starts when every human has.
+				bool startPlaying;
+				Connector.TranslateOnWaitStarting(PlayerIndex, out startPlaying);
+				if (startPlaying)
+				{
+					State = GameState.Playing;
+					StartPlaying();
+				}
 			}
 			else if (State == GameState.Playing)
 			{
@@ -468,12 +488,20 @@ namespace thrts3.Scene
 		}
 
 		/// <summary>
-		/// Called from outside the model thread; the commands are consumed and pooled in
-		/// UpdateModel.
+		/// Called by World.Update once a model tick: sends this player's commands through the
+		/// connector and keeps every player's commands it hands back; UpdateModel applies and
+		/// pools those. The sent commands go back to their pool here.
 		/// </summary>
 		public void SendCommand(IEnumerable<UIToFieldCommand> commands)
 		{
-			networkCommands.AddRange(commands);
+			var sent = commands.ToList();
+			int recvFrame;
+			Connector.TranslateOnPlaying(PlayerIndex, world.CurrentTime, sent, out recvFrame, networkCommands);
+
+			foreach (var command in sent)
+			{
+				RecycledUIToFieldCommands.DiscardBuffer(command);
+			}
 		}
 	}
 }
