@@ -196,6 +196,9 @@ namespace thrts3.Scene
 		{
 			isModelThreadRunning = true;
 			updateModelThread = new Thread(UpdateModel);
+			// A game the title started (Main.CreateScene) is never terminated; the thread must not
+			// keep the process alive once the engine has closed.
+			updateModelThread.IsBackground = true;
 			updateModelThread.Start();
 
 			Input.AsyncInput.Start();
