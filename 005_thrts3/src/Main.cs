@@ -21,7 +21,7 @@ namespace thrts3
 			op.GraphicsDevice = ace.GraphicsDeviceType.DirectX11;
 			op.IsFullScreen = false;
 
-			if (!ace.Engine.Initialize("幻想戦略譚～Age of Ethanols III～", 1280, 720, op))
+			if (!ace.Engine.Initialize("thrts3", 1280, 720, op))
 			{
 				return false;
 			}
