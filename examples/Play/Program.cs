@@ -1,8 +1,13 @@
-// Example start: does the launcher's part (004 Program.RunOffline, RunPlain, RunStory) for one game mode and hands
-// over to thrts3.Main.Run on the engine stand-in. Run it from the output folder, where thrts3System.dll and
-// Data00.pack are:  mono Play.exe offline | plain | story N
+// Example start: does the launcher's part (004 Program.RunOffline, RunPlain, RunStory, RunOnlineServer,
+// RunOnlineClient, RunOnlineSingle) for one game mode and hands over to thrts3.Main.Run on the engine stand-in.
+// Run it from the output folder, where thrts3System.dll and Data00.pack are:
+//   mono Play.exe offline | plain | story N | host PORT [password] | join HOST:PORT [password] | online-single
+// host registers its room with the server named by the setting ServerUrl (Play.exe.config), when there is one.
 using System;
+using System.Configuration;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using thrts3;
 using thrts3.Network;
 using thrts3.Renderer;
@@ -15,12 +20,72 @@ namespace Play
 		{
 			var mode = args.Length > 0 ? args[0] : "offline";
 			InitializationParameter param;
+			Connector connector = new ConnectorForOffline();
+			int playerId = 0;
 			if (mode == "offline") param = Players("thrts3.TestMission", 3);
 			else if (mode == "plain") param = Players("thrts3.PlainMission", 3);
 			else if (mode == "story" && args.Length > 1) param = Players("thrts3.Story.Main" + int.Parse(args[1]).ToString("00"), 2);
+			else if (mode == "online-single")
+			{
+				// RunOnlineSingle: one human, hosting alone on 12800.
+				param = Players("thrts3.TestMission", 3);
+				var co = new ConnectorForOnline(param.TheNumberOfTeam, param.PlayerParameters.Length);
+				if (!co.CreatHost(12800))
+				{
+					Console.Error.WriteLine("Start Online Failed.");
+					return 1;
+				}
+				connector = co;
+			}
+			else if (mode == "host" && args.Length > 1)
+			{
+				// RunOnlineServer: humans in slots 0 and 1, the room's password as MD5, then the room is registered.
+				param = Players("thrts3.TestMission", 3);
+				param.PlayerParameters[1].IsHuman = true;
+				int port = int.Parse(args[1]);
+				var roomPass = args.Length > 2 ? args[2] : null;
+				var co = new ConnectorForOnline(param.TheNumberOfTeam, param.PlayerParameters.Length);
+				if (!co.CreatHost(port, pass: Md5(roomPass)))
+				{
+					Console.Error.WriteLine("Start Online Failed.");
+					return 1;
+				}
+				connector = co;
+				if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings["ServerUrl"]))
+				{
+					// Main's first exchange with the server (its refusal is not waited on here), then the room.
+					thrts3NetworkDLL.Telvovia.Core.Instance.SetVersion(9000, "v0");
+					thrts3NetworkDLL.Telvovia.Account.Instance.RequestNewSerial(null);
+					bool success = thrts3NetworkDLL.Telvovia.Match.Instance.RegisterMatch(port, 0, "testRoom", "testMission", roomPass, 0, false, false);
+					Console.WriteLine(success ? "Room registered: " + thrts3NetworkDLL.Telvovia.Match.Instance.MatchID : "Room not registered.");
+				}
+			}
+			else if (mode == "join" && args.Length > 1 && args[1].Contains(":"))
+			{
+				// RunOnlineClient with one server entry "host:port" and the room key RunOnlineServer registers (0).
+				param = Players("thrts3.TestMission", 3);
+				param.PlayerParameters[1].IsHuman = true;
+				var serverData = args[1].Split(':');
+				var co = new ConnectorForOnline(param.TheNumberOfTeam, param.PlayerParameters.Length);
+				bool success = false;
+				try
+				{
+					success = co.Start(int.Parse(serverData[1]), serverData[0], 0, pass: Md5(args.Length > 2 ? args[2] : null));
+				}
+				catch
+				{
+				}
+				if (!success)
+				{
+					Console.Error.WriteLine("Start Online Failed.");
+					return 1;
+				}
+				connector = co;
+				playerId = 1;
+			}
 			else
 			{
-				Console.Error.WriteLine("usage: Play.exe offline | plain | story N");
+				Console.Error.WriteLine("usage: Play.exe offline | plain | story N | host PORT [password] | join HOST:PORT [password] | online-single");
 				return 2;
 			}
 
@@ -34,12 +99,18 @@ namespace Play
 				MinimumObjects = false
 			};
 
-			if (!thrts3.Main.Run(renderSettings, new ConnectorForOffline(), 0, param, new Assembly[] { asm1 }))
+			if (!thrts3.Main.Run(renderSettings, connector, playerId, param, new Assembly[] { asm1 }))
 			{
 				Console.Error.WriteLine("The engine could not start.");
 				return 1;
 			}
 			return 0;
+		}
+
+		/// <summary>Program's room password: null for none, else the MD5 of the UTF-8 text.</summary>
+		static byte[] Md5(string roomPass)
+		{
+			return string.IsNullOrWhiteSpace(roomPass) ? null : MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(roomPass));
 		}
 
 		/// <summary>
