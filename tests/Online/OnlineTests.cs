@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using thrts3.Command;
+using thrts3.Network;
+using Xunit;
+
+namespace thrts3.Tests.Online
+{
+	/// <summary>
+	/// An online game over loopback: the host is Play.exe in another process (Program.RunOnlineServer's
+	/// parameters, its worker moved by move-worker.txt); this process joins as RunOnlineClient does,
+	/// through Main.CreateScene, and then steps the connector as Game does.
+	/// </summary>
+	[Collection("Game")]
+	public class OnlineTests
+	{
+		[Fact]
+		public void ClientJoinsAHostInAnotherProcessPlaysAndCommandsComeBackOnTheSameFrame()
+		{
+			NetTrans.Pool.Grow();
+			var port = FreePort();
+			using (var host = StartHost(port, "secret"))
+			{
+				try
+				{
+					// A wrong password: Start fails, as RunOnlineClient reports ("Start Online Failed.").
+					Assert.False(new ConnectorForOnline(2, 3).Start(port, "127.0.0.1", 0, pass: Md5("wrong")));
+
+					var co = new ConnectorForOnline(2, 3);
+					Assert.True(co.Start(port, "127.0.0.1", 0, pass: Md5("secret")));
+					var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
+					param.PlayerParameters = new[] { 0, 1, 0 }.Select((team, i) => new InitializationParameter.PlayerParameter
+					{
+						Name = "プレイヤー" + (i + 1), Faction = "thrts3.Parameter.Faction.Heroine", Team = team, IsHuman = i < 2
+					}).ToArray();
+					var content = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "thrts3System.dll"));
+					Environment.SetEnvironmentVariable("ACE_INPUT", null);
+					Assert.True(ace.Engine.Initialize("test", 1280, 720, new ace.EngineOption()));
+					var game = (Scene.Game)Main.CreateScene(new Renderer.RenderSettings(), co, 1, param, new[] { content });
+
+					// Loading, then WaitStarting until the host says start, as Game.OnUpdating steps them.
+					co.TranslateOnLoading();
+					bool start = false;
+					for (int i = 0; i < 2000 && !start; i++)
+					{
+						co.TranslateOnWaitStarting(1, out start);
+					}
+					Assert.True(start);
+
+					// Playing: a ClickPosition every tick until the host's move (a ClickPosition with its
+					// worker) comes back; the same tick's commands of both players come back together.
+					List<UIToFieldCommand> frame = null;
+					for (int f = 0; f < 3000 && frame == null; f++)
+					{
+						var mine = game.RecycledUIToFieldCommands.PopBuffer();
+						mine.Type = UIToFieldCommandType.ClickPosition;
+						mine.Position = new ace.Vector2DF(f, 7);
+						var recv = new List<UIToFieldCommand>();
+						int recvFrame;
+						Assert.Equal(Connector.State.Succeed, co.TranslateOnPlaying(1, f, new List<UIToFieldCommand> { mine }, out recvFrame, recv));
+						if (recv.Any(c => c.Objects.Count > 0))
+						{
+							frame = recv;
+						}
+					}
+					Assert.NotNull(frame);
+					var hostMove = frame.Single(c => c.Objects.Count > 0);
+					Assert.Equal(560, hostMove.Position.X, 0);
+					Assert.Contains(frame, c => c.Type == UIToFieldCommandType.ClickPosition && c.Objects.Count == 0 && c.Position.Y == 7);
+					co.Terminate();
+					ace.Engine.Terminate();
+				}
+				finally
+				{
+					if (!host.WaitForExit(60000))
+					{
+						host.Kill();
+					}
+				}
+			}
+		}
+
+		static Process StartHost(int port, string password)
+		{
+			var dir = AppDomain.CurrentDomain.BaseDirectory;
+			var exe = Path.Combine(dir, "Play.exe");
+			var mono = Type.GetType("Mono.Runtime") != null;
+			var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "host " + port + " " + password)
+			{
+				UseShellExecute = false,
+				WorkingDirectory = dir,
+				RedirectStandardOutput = true
+			};
+			start.EnvironmentVariables["ACE_FRAMES"] = "1200";
+			start.EnvironmentVariables["ACE_INPUT"] = "move-worker.txt";
+			start.EnvironmentVariables.Remove("ACE_PRINT_EVERY");
+			var p = Process.Start(start);
+			p.StandardOutput.ReadToEndAsync();
+			return p;
+		}
+
+		static byte[] Md5(string password)
+		{
+			return MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(password));
+		}
+
+		static int FreePort()
+		{
+			var l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			var port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+	}
+}
