@@ -41,6 +41,7 @@ namespace thrts3NetworkDLL
         private TransTcpServer _server;
         private TransTcpClient _client;
         private byte[] _authKey;
+        private volatile bool _peerLost;
         private readonly InputParameter _sendParam = new InputParameter();
         private readonly InputParameter _receivedParam = new InputParameter();
 
@@ -112,6 +113,9 @@ namespace thrts3NetworkDLL
                     }
                 }
                 _client = new TransTcpClient(host ?? IPAddress.Loopback.ToString(), port) { AuthData = _authKey, Delay = Delay, PrintsDebug = false };
+                // A peer that leaves ends the game: Send fails from then on.
+                _peerLost = false;
+                _client.OnRemoveClient = id => _peerLost = true;
                 _packer.Transporter = _client;
                 _packer.Uid = ConnectKey;
                 if (!_client.Start())
@@ -159,11 +163,11 @@ namespace thrts3NetworkDLL
 
         /// <summary>
         /// Hands the collected inputs to the transport; Recv sends them. clear: start the next
-        /// collection empty.
+        /// collection empty. False once disconnected or a peer has left.
         /// </summary>
         public bool Send(bool clear)
         {
-            if (!IsConnected)
+            if (!IsConnected || _peerLost)
             {
                 return false;
             }

@@ -17,7 +17,7 @@ namespace thrts3.Tests.Online
 	/// <summary>
 	/// An online game over loopback: the host is Play.exe in another process (Program.RunOnlineServer's
 	/// parameters, its worker moved by move-worker.txt); this process joins as RunOnlineClient does,
-	/// through Main.CreateScene, and then steps the connector as Game does.
+	/// through Main.CreateScene, and then steps the connector as Game does, until the host leaves.
 	/// </summary>
 	[Collection("Game")]
 	public class OnlineTests
@@ -43,6 +43,7 @@ namespace thrts3.Tests.Online
 					}).ToArray();
 					var content = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "thrts3System.dll"));
 					Environment.SetEnvironmentVariable("ACE_INPUT", null);
+					Environment.SetEnvironmentVariable("ACE_FRAMES", null);
 					Assert.True(ace.Engine.Initialize("test", 1280, 720, new ace.EngineOption()));
 					var game = (Scene.Game)Main.CreateScene(new Renderer.RenderSettings(), co, 1, param, new[] { content });
 
@@ -75,6 +76,13 @@ namespace thrts3.Tests.Online
 					var hostMove = frame.Single(c => c.Objects.Count > 0);
 					Assert.Equal(560, hostMove.Position.X, 0);
 					Assert.Contains(frame, c => c.Type == UIToFieldCommandType.ClickPosition && c.Objects.Count == 0 && c.Position.Y == 7);
+
+					// The host's engine stops (ACE_FRAMES): the game's next ticks find the peer gone and end the game.
+					for (int f = 0; f < 3000 && ace.Engine.DoEvents(); f++)
+					{
+						game.SendCommand(new UIToFieldCommand[0]);
+					}
+					Assert.False(ace.Engine.DoEvents());
 					co.Terminate();
 					ace.Engine.Terminate();
 				}
@@ -99,7 +107,7 @@ namespace thrts3.Tests.Online
 				WorkingDirectory = dir,
 				RedirectStandardOutput = true
 			};
-			start.EnvironmentVariables["ACE_FRAMES"] = "1200";
+			start.EnvironmentVariables["ACE_FRAMES"] = "600";
 			start.EnvironmentVariables["ACE_INPUT"] = "move-worker.txt";
 			start.EnvironmentVariables.Remove("ACE_PRINT_EVERY");
 			var p = Process.Start(start);

@@ -493,13 +493,18 @@ namespace thrts3.Scene
 		/// <summary>
 		/// Called by World.Update once a model tick: sends this player's commands through the
 		/// connector and keeps every player's commands it hands back; UpdateModel applies and
-		/// pools those. The sent commands go back to their pool here.
+		/// pools those. The sent commands go back to their pool here. A lost connection closes
+		/// the engine, which ends the game.
 		/// </summary>
 		public void SendCommand(IEnumerable<UIToFieldCommand> commands)
 		{
 			var sent = commands.ToList();
 			int recvFrame;
-			Connector.TranslateOnPlaying(PlayerIndex, world.CurrentTime, sent, out recvFrame, networkCommands);
+			if (Connector.TranslateOnPlaying(PlayerIndex, world.CurrentTime, sent, out recvFrame, networkCommands) == Network.Connector.State.Disconnected)
+			{
+				// A peer that dropped ends the game: nothing more can be played in step with it.
+				Engine.Close();
+			}
 
 			foreach (var command in sent)
 			{
