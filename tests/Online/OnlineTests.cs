@@ -8,8 +8,10 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml.Linq;
 using thrts3.Command;
 using thrts3.Network;
+using thrts3NetworkDLL.Telvovia;
 using Xunit;
 
 namespace thrts3.Tests.Online
@@ -20,7 +22,7 @@ namespace thrts3.Tests.Online
 	/// through Main.CreateScene, and then steps the connector as Game does, until the host leaves.
 	/// </summary>
 	[Collection("Game")]
-	public class OnlineTests
+	public class OnlineTests : IClassFixture<Net.LobbyFixture>
 	{
 		[Fact]
 		public void ClientJoinsAHostInAnotherProcessPlaysAndCommandsComeBackOnTheSameFrame()
@@ -96,12 +98,62 @@ namespace thrts3.Tests.Online
 			}
 		}
 
+		/// <summary>
+		/// RunOnlineServer hosts and registers its room; the room MainWindow.ReloadLobby lists (the
+		/// lounge's match element) leads a Play.exe join, through its first server entry, to the host.
+		/// (004's LobbyRoom is not in the build yet: the entry is read from the XML.)
+		/// </summary>
+		[Fact]
+		public void HostedRoomIsListedInTheLoungeAndAJoinThroughItsServerReachesTheHost()
+		{
+			NetTrans.Pool.Grow();
+			Core.Instance.SetVersion(9000, "v0");
+			Account.Instance.RequestNewSerial(null); // Main's first request; RegisterMatch needs an answer before it
+			var port = FreePort();
+			var co = new ConnectorForOnline(2, 3);
+			Assert.True(co.CreatHost(port, pass: Md5("secret")));
+			try
+			{
+				Assert.True(Match.Instance.RegisterMatch(port, 0, "testRoom", "testMission", "secret", 0, false, false));
+				var room = XElement.Parse(Match.Instance.GetLoungeXml()).Elements().Single(x => x.Name.LocalName == "match" && (int)x.Attribute("id") == Match.Instance.MatchID);
+				Assert.Equal("0", room.Attribute("key").Value);
+				Assert.Equal("true", room.Element("locked").Value);
+				var server = room.Element("server").Value.Split(',')[0];
+
+				using (var client = Start("join " + server + " secret"))
+				{
+					var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
+					param.PlayerParameters = Enumerable.Range(0, 3).Select(i => new InitializationParameter.PlayerParameter { IsHuman = i < 2 }).ToArray();
+					bool progress = false;
+					var sw = Stopwatch.StartNew();
+					while (!progress && sw.Elapsed.TotalSeconds < 30)
+					{
+						co.WaitPlayers(param, out progress);
+					}
+					if (!client.HasExited)
+					{
+						client.Kill();
+					}
+					Assert.True(progress);
+				}
+			}
+			finally
+			{
+				co.Terminate();
+			}
+		}
+
 		static Process StartHost(int port, string password)
+		{
+			return Start("host " + port + " " + password);
+		}
+
+		static Process Start(string arguments)
 		{
 			var dir = AppDomain.CurrentDomain.BaseDirectory;
 			var exe = Path.Combine(dir, "Play.exe");
 			var mono = Type.GetType("Mono.Runtime") != null;
-			var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "host " + port + " " + password)
+			var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + arguments)
 			{
 				UseShellExecute = false,
 				WorkingDirectory = dir,
