@@ -109,6 +109,7 @@ namespace thrts3.Tests.Online
 			NetTrans.Pool.Grow();
 			Core.Instance.SetVersion(9000, "v0");
 			Account.Instance.RequestNewSerial(null); // Main's first request; RegisterMatch needs an answer before it
+			Match.Instance.Reset(); // a new server counts its rooms from 1 again; another test's room is not this one
 			var port = FreePort();
 			var co = new ConnectorForOnline(2, 3);
 			Assert.True(co.CreatHost(port, pass: Md5("secret")));
@@ -120,11 +121,11 @@ namespace thrts3.Tests.Online
 				Assert.Equal("true", room.Element("locked").Value);
 				var server = room.Element("server").Value.Split(',')[0];
 
+				var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
+				param.PlayerParameters = Enumerable.Range(0, 3).Select(i => new InitializationParameter.PlayerParameter { IsHuman = i < 2 }).ToArray();
+				bool progress = false;
 				using (var client = Start("join " + server + " secret"))
 				{
-					var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
-					param.PlayerParameters = Enumerable.Range(0, 3).Select(i => new InitializationParameter.PlayerParameter { IsHuman = i < 2 }).ToArray();
-					bool progress = false;
 					var sw = Stopwatch.StartNew();
 					while (!progress && sw.Elapsed.TotalSeconds < 30)
 					{
@@ -134,8 +135,8 @@ namespace thrts3.Tests.Online
 					{
 						client.Kill();
 					}
-					Assert.True(progress);
 				}
+				Assert.True(progress);
 			}
 			finally
 			{
