@@ -37,7 +37,7 @@ namespace thrts3
         {
             // Queued instead of called; Close below fires Window_Closing, which saves the checkbox
             // choices.
-            QueueActions.Enqueue(Run);
+            QueueActions.Enqueue(RunTitle);
             this.Close();
         }
     }
