@@ -7,7 +7,24 @@ namespace thrts3
     /// </summary>
     public class Resource : Object
     {
+        /// <summary>
+        /// The four resource slots (Faction.Resources, Costs), by index.
+        /// </summary>
+        public enum Kind
+        {
+            Wood,
+            Stone,
+            Point,
+            Item,
+        }
+
         internal ResourceParameter Parameter;
+
+        /// <summary>
+        /// 大きさの倍率と、見た目(モデル)を選ぶための乱数
+        /// </summary>
+        public float Scale = 1;
+        public int Variation;
         int hp = 0;
         /// <summary>
         /// HP is clamped at 0 and every assignment, even an unchanged value, queues the object for

@@ -5,11 +5,10 @@ using ace;
 using thrts3.Command;
 using thrts3.Script;
 using thrts3.View;
-using thrts3.Serialize;
 using thrts3.Utils;
 using thrts3.Renderer;
-using thrts3.Extensions;
 using System.Threading;
+using libNetTrans.ConnectLayer;
 
 namespace thrts3.Scene
 {
@@ -51,7 +50,7 @@ namespace thrts3.Scene
 		public RecycleContainer<FieldToViewCommand.BulletCommand> RecycledBulletCommands { get; private set; }
 		public RecycleContainer<FieldToViewCommand.EffectCommand> RecycledEffectCommands { get; private set; }
 
-		public RenderSettings RenderSetting
+		public Renderer.RenderSettings RenderSetting
 		{
 			get;
 			private set;
@@ -61,7 +60,7 @@ namespace thrts3.Scene
 		/// <summary>
 		/// Bloom is turned on only when lightweight mode is off and the setting asks for it.
 		/// </summary>
-		public Game(RenderSettings renderSetting)
+		public Game(Renderer.RenderSettings renderSetting)
 		{
 			RenderSetting = renderSetting;
 

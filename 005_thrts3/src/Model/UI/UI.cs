@@ -563,7 +563,7 @@ namespace thrts3.Model.UI
 								{
 									if( button == this.pressedButton )
 									{
-										if( button.Key == this.pressedButton.Key )
+										if( button.HotKey == this.pressedButton.HotKey )
 										{
 											if( button.Behavior == this.pressedButton.Behavior )
 											{
@@ -826,7 +826,7 @@ namespace thrts3.Model.UI
 					cell.Position.Z = gridY * 16f;
 
 					var state = this.World.BuildingManager.CalcBuildingGridState( bp, gridX, gridY );
-					cell.Enabled = state == BuildingGridState.Buildable;
+					cell.Enabled = state == BuildingGridState.Success;
 					area.Add( cell );
 				}
 			}
