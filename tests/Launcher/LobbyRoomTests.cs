@@ -1,7 +1,11 @@
+extern alias launcher;
+
 using Xunit;
 
 namespace thrts3.Tests.Launcher
 {
+    using launcher::thrts3;
+
     public class LobbyRoomTests
     {
         [Fact]

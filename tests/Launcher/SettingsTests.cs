@@ -1,9 +1,13 @@
+extern alias launcher;
+
 using System;
 using System.IO;
 using Xunit;
 
 namespace thrts3.Tests.Launcher
 {
+    using launcher::thrts3;
+
     /// <summary>
     /// Settings reads and writes settings.dat in the current folder; each test puts back the file it found.
     /// </summary>
