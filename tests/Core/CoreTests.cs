@@ -7,7 +7,7 @@ using thrts3.Script;
 using thrts3.Utils;
 using Xunit;
 
-namespace thrts3.Tests.Core
+namespace thrts3.Tests.GameCore
 {
 	/// <summary>A sound effect type for Script.Cache to find in this assembly.</summary>
 	public class CacheSampleSE : SEParameter
@@ -15,6 +15,7 @@ namespace thrts3.Tests.Core
 		public CacheSampleSE() { Path = "sample.wav"; }
 	}
 
+	[Collection("Script.Cache")]
 	public class CoreTests
 	{
 		[Fact]
