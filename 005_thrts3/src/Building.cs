@@ -236,7 +236,14 @@ namespace thrts3 {
                 }
             }
 
+            // A finished building works its queue (production) at its faction's work speed.
+            if (IsComplete) QueueCollection.Update(faction.WorkSpeed);
+
             if (Updated != null) Updated(this);
+        }
+
+        internal void OnUnitCreated(Unit unit) {
+            if (UnitCreated != null) UnitCreated(this, unit);
         }
 
         /// <summary>

@@ -149,6 +149,8 @@ namespace thrts3 {
 
             buildings[idx] = b;
             uniqueIDToObject.Add(b.ID, b);
+            // A finished building raises its owner's supply (population cap).
+            if (b.IsComplete) belongto.ActualMaxSupply += bp.Supply;
 
             this.World.CreatedObjects.Add(b);
             this.World.UniqueID++;

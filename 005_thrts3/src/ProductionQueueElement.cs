@@ -151,6 +151,7 @@ namespace thrts3 {
         /// </summary>
         private void PutUnit(out Unit unit) {
             unit = this.Faction.World.UnitManager.Create(this.Name, this.Faction, this.Owner.Position, null);
+            if (unit != null && this.Owner is Building) ((Building)this.Owner).OnUnitCreated(unit);
         }
 
         /// <summary>

@@ -92,6 +92,7 @@ namespace thrts3
                 if (belongto.UnitCountByKinds[parameter] >= para.MaxExists) return null;
                 belongto.UnitCountByKinds[parameter]++;
             }
+            belongto.Population += para.PopulationWeight;
 
 
             int index = 0;

@@ -104,6 +104,11 @@ namespace thrts3
         Mission mission;
 
         /// <summary>
+        /// 人間でないファクションのCOM(添字はファクションと同じ。人間ならnull)。
+        /// </summary>
+        Com[] coms;
+
+        /// <summary>
         /// Recounts on every call. A non-neutral faction in the Win state decides the result at
         /// once. Otherwise the result is the only team that still has a Normal faction, null while
         /// two or more teams remain, and int.MinValue when no team remains, which Update reports as
@@ -329,6 +334,7 @@ namespace thrts3
 
             // ファクションを作る。
             Factions = new Faction[playerCount];
+            coms = new Com[playerCount];
             for (var i = 0; i < Factions.Length; i++)
             {
                 Factions[i] = new Faction(PlayerUI);
@@ -341,12 +347,14 @@ namespace thrts3
                 Factions[i].Name = factionParameter.Name;
                 Factions[i].IsNeutral = factionParameter.IsNeutral;
                 Factions[i].IsHuman = initParam.PlayerParameters[i].IsHuman;
+                if (!Factions[i].IsHuman && factionParameter.Com != "") coms[i] = Cache.GetCache<Com>(factionParameter.Com).Create();
 
                 foreach (var path in factionParameter.Units)
                 {
                     var obj = Cache.GetCache<UnitParameter>(path).Create();
                     obj.Inheritance(initParam.PlayerParameters[i].Faction);
                     Factions[i].UnitParameters.Add(path, obj);
+                    Factions[i].UnitCountByKinds[path] = 0;
                 }
 
                 foreach (var path in factionParameter.Technologies)
@@ -358,6 +366,7 @@ namespace thrts3
                 {
                     var obj = Cache.GetCache<BuildingParameter>(path).Create();
                     Factions[i].BuildingParameters.Add(path, obj);
+                    Factions[i].BuildingCountByKinds[path] = 0;
                 }
             }
 
@@ -381,6 +390,8 @@ namespace thrts3
             }
 
             mission.OnInitialize(this);
+            // The launcher chooses no difficulty for computer players.
+            for (var i = 0; i < coms.Length; i++) if (coms[i] != null) coms[i].OnInitialize(this, Factions[i], ComDifficulty.Normal);
 
             // Sends whatever mission.OnInitialize created and clears the change sets before the
             // first Update.
@@ -626,6 +637,7 @@ namespace thrts3
             if (CanProgressGames())
             {
                 mission.OnUpdate(this);
+                for (var i = 0; i < coms.Length; i++) if (coms[i] != null) coms[i].OnUpdate(this, Factions[i]);
             }
 
             // The UI ticks run on the worker while the model update below runs on this thread.
