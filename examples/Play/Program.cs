@@ -14,6 +14,7 @@ namespace Play
 		static int Main(string[] args)
 		{
 			var mode = args.Length > 0 ? args[0] : "offline";
+			if (mode == "title") return RunTitle();
 			InitializationParameter param;
 			if (mode == "offline") param = Players("thrts3.TestMission", 3);
 			else if (mode == "plain") param = Players("thrts3.PlainMission", 3);
@@ -39,6 +40,32 @@ namespace Play
 				Console.Error.WriteLine("The engine could not start.");
 				return 1;
 			}
+			return 0;
+		}
+
+		/// <summary>
+		/// title: MainLoop.Run's part (004 Program.RunTitle) for the host: the engine, the root folders and the
+		/// launcher's own Logo scene, which moves on to its Title scene; the loop runs until the engine closes.
+		/// </summary>
+		static int RunTitle()
+		{
+			var op = new ace.EngineOption();
+			op.GraphicsDevice = ace.GraphicsDeviceType.DirectX11;
+			op.IsFullScreen = false;
+			if (!ace.Engine.Initialize("thrts3", 1280, 720, op))
+			{
+				Console.Error.WriteLine("The engine could not start.");
+				return 1;
+			}
+			ace.Engine.File.AddRootDirectory("Data00.pack");
+			if (System.IO.File.Exists("Data01.pack")) ace.Engine.File.AddRootDirectory("Data01.pack");
+
+			ace.Engine.ChangeSceneWithTransition(new thrts3.Scene.Logo(), new ace.TransitionFade(0.5f, 0.5f));
+			while (ace.Engine.DoEvents())
+			{
+				ace.Engine.Update();
+			}
+			ace.Engine.Terminate();
 			return 0;
 		}
 
