@@ -246,6 +246,7 @@ namespace thrts3
 
         public void Lose()
         {
+            if (NeverLose) return;
             State = FactionState.Lose;
         }
 

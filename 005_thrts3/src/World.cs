@@ -310,6 +310,14 @@ namespace thrts3
 
             var mapParameter = Cache.GetCache<MapParameter>(mission.SelectableMaps[0]).Create();
 
+            // マップファイル(陣営の種類、ユニット、建物、イベント範囲)
+            var file = new MapParameterFile() { Factions = new MapParameterFile.Faction[0] };
+            if (mapParameter.ParameterFilePath != string.Empty) file.Load(ace.Engine.File.CreateStaticFile(mapParameter.ParameterFilePath).Buffer);
+            for (var i = 0; i < file.Factions.Length && i < playerCount; i++)
+            {
+                if (file.Factions[i].Kind != string.Empty) initParam.PlayerParameters[i].Faction = file.Factions[i].Kind;
+            }
+
             // The map's generator first yields the size; it fills the world when it is stepped
             // on, after the factions exist. Every peer uses the same seed, so the maps agree.
             var generator = mapParameter.Generate(this, MapSize.Standard, 0).GetEnumerator();
@@ -347,6 +355,9 @@ namespace thrts3
                     var obj = Cache.GetCache<UnitParameter>(path).Create();
                     obj.Inheritance(initParam.PlayerParameters[i].Faction);
                     Factions[i].UnitParameters.Add(path, obj);
+                    Factions[i].UnitCountByKinds.Add(path, 0);
+                    foreach (var b in obj.Bullets) if (!Factions[i].BulletParameters.ContainsKey(b)) Factions[i].BulletParameters.Add(b, Cache.GetCache<BulletParameter>(b).Create());
+                    foreach (var spell in obj.Spells) Factions[i].SpellManager.Spells.Add(new Spell(spell, Cache.GetCache<SpellParameter>(spell).Create(), Factions[i]));
                 }
 
                 foreach (var path in factionParameter.Technologies)
@@ -358,6 +369,8 @@ namespace thrts3
                 {
                     var obj = Cache.GetCache<BuildingParameter>(path).Create();
                     Factions[i].BuildingParameters.Add(path, obj);
+                    Factions[i].BuildingCountByKinds.Add(path, 0);
+                    foreach (var b in obj.Bullets) if (!Factions[i].BulletParameters.ContainsKey(b)) Factions[i].BulletParameters.Add(b, Cache.GetCache<BulletParameter>(b).Create());
                 }
             }
 
@@ -378,6 +391,13 @@ namespace thrts3
             while (generator.MoveNext())
             {
                 yield return null;
+            }
+
+            if (mapParameter.ParameterFilePath != string.Empty)
+            {
+                foreach (var u in file.Units) UnitManager.Create(u.Kind, Factions[u.FactionIndex], new Vector3DF(u.Position.X, 0, u.Position.Y));
+                foreach (var b in file.Buildings) BuildingManager.Create(b.Kind, Factions[b.FactionIndex], b.Position, 10000000);
+                Map.EventAreas.AddRange(file.EventAreas.Select(a => new EventArea { Name = a.Name, Starting = a.Starting, Ending = a.Ending }));
             }
 
             mission.OnInitialize(this);
