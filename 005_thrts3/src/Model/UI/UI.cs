@@ -200,7 +200,8 @@ namespace thrts3.Model.UI
 						isAnyDragReleased = true;
 					}
 
-					UpdateSync( input, playerUI, command );
+					// 操作できない陣営(ストーリーの演出中)は命令を出さない
+					if( World.Factions[playerUI.Index].IsControllable ) UpdateSync( input, playerUI, command );
 				}
 			}
 
@@ -1245,6 +1246,16 @@ namespace thrts3.Model.UI
 			// 子ウィンドウがActiveであるときには，MainWindowでActivateが呼ばれる時だけ遅延してカメラが動く
 			// 両方Deactiveなら，あるいはMainWindowだけアクティブなら，カメラは動く
 			// Mouse位置とWheel回転力はViewからコマンドでもらってくる
+
+			// カメラを操作できない間(ストーリーの演出中)は，陣営の目標へ追従する
+			var faction = World.Factions[playerUI.Index];
+			if( !faction.IsCameraControlable )
+			{
+				playerUI.CameraFocus += ( faction.TargetCameraFocus - playerUI.CameraFocus ) * faction.CameraTracingSpeed;
+				playerUI.CameraDistance += ( faction.TargetCameraDistance - playerUI.CameraDistance ) * faction.CameraTracingSpeed;
+				playerUI.CameraRotation += ( faction.TargetCameraRotation - playerUI.CameraRotation ) * faction.CameraTracingSpeed;
+				return;
+			}
 
 			if( Main.IsWindowActive )
 			{

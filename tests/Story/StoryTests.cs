@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ace;
+using thrts3.Network;
+using Xunit;
+
+namespace thrts3.Tests.Story
+{
+	/// <summary>
+	/// Story missions started as Program.RunStory starts them (Main.CreateScene), run on the engine stand-in with an
+	/// input script; the screen is printed every 100 frames.
+	/// </summary>
+	[Collection("Game")]
+	public class StoryTests
+	{
+		static (World world, string[] screen) Play(int stage, int frames, string input)
+		{
+			var param = new InitializationParameter { Mission = "thrts3.Story.Main" + stage.ToString("00"), TheNumberOfTeam = 2 };
+			param.PlayerParameters = new[] { 0, 1 }.Select(i => new InitializationParameter.PlayerParameter
+			{
+				Name = "プレイヤー" + (i + 1), Faction = "thrts3.Parameter.Faction.Heroine", Team = i, IsHuman = i == 0
+			}).ToArray();
+			// The map files and conversation scripts are read relative to the program's folder.
+			Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+			var content = Assembly.LoadFrom("thrts3System.dll");
+			var script = Path.GetTempFileName();
+			File.WriteAllText(script, input);
+
+			Environment.SetEnvironmentVariable("ACE_PRINT_EVERY", "100");
+			Environment.SetEnvironmentVariable("ACE_INPUT", script);
+			Environment.SetEnvironmentVariable("ACE_FRAMES", null);
+			var screen = new StringWriter();
+			var console = Console.Out;
+			Console.SetOut(screen);
+			try
+			{
+				Assert.True(ace.Engine.Initialize("test", 1280, 720, new EngineOption()));
+				var game = (thrts3.Scene.Game)Main.CreateScene(new Renderer.RenderSettings(), new ConnectorForOffline(), 0, param, new[] { content });
+				ace.Engine.ChangeSceneWithTransition(game, new TransitionFade(0, 0));
+				var world = (World)typeof(thrts3.Scene.Game).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+				for (int i = 0; i < frames; i++)
+				{
+					ace.Engine.Update();
+				}
+				game.Terminate();
+				ace.Engine.Terminate();
+				return (world, screen.ToString().Split('\n'));
+			}
+			finally
+			{
+				Console.SetOut(console);
+				Environment.SetEnvironmentVariable("ACE_PRINT_EVERY", null);
+				Environment.SetEnvironmentVariable("ACE_INPUT", null);
+				File.Delete(script);
+			}
+		}
+
+		[Fact]
+		public void Main01OpensWithItsConversationAndIsWonWhenReimuReachesTheFinish()
+		{
+			var (world, screen) = Play(1, 1900, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "story1-finish.txt")));
+
+			// Reimu stands where the map file places her; the opening conversation is on the screen before any click.
+			Assert.Contains(screen, l => l.Contains("thrts3.View.UniqueUnit at (480, 0, 480) model=thrts3/Model/UNIT/REIMU.mdl"));
+			var opening = Array.FindIndex(screen, l => l.Contains("NameText") && l.Contains("text=\"1-1\""));
+			Assert.InRange(opening, 0, Array.FindIndex(screen, l => l.StartsWith("=== frame 400")));
+			Assert.Contains(screen, l => l.Contains("ConversationText") && l.Contains("text=\"……\""));
+			// Reimu in the "finish" area brought the closing conversation and checked the first aim (added before).
+			Assert.Contains(screen, l => l.Contains("NameText") && l.Contains("text=\"1-3\""));
+			Assert.True(world.Story.GetIsCheckedMainAim(0));
+			// The enemy faction, which could not lose until then, lost: team 0 wins and the result shows.
+			Assert.Equal(0, world.GetWinner());
+			Assert.Contains(screen, l => l.Contains("thrts3.View.Battle.Result"));
+		}
+
+		[Fact]
+		public void Main02OpensWithItsConversationThenTheCameraGoesToShinmyoumaru()
+		{
+			var (world, screen) = Play(2, 700, "1 mouse 640 360\n310 left push\n312 left release\n");
+
+			// The map file makes player 2 Kishinjyou and places Shinmyoumaru for it.
+			Assert.Equal("thrts3.Parameter.Faction.Kishinjyou", world.Factions[1].Parameter.GetType().FullName);
+			var first = Array.FindIndex(screen, l => l.Contains("NameText") && l.Contains("text=\"2-1\""));
+			var camera = Array.FindIndex(screen, l => l.Contains("ace.CameraObject3D") && l.Contains("focus=(2400, 0, 1600)"));
+			var second = Array.FindIndex(screen, l => l.Contains("NameText") && l.Contains("text=\"2-2\""));
+			Assert.True(first >= 0 && first < camera && camera < second, string.Join("\n", screen.Where(l => l.StartsWith("===") || l.Contains("Camera") || l.Contains("NameText"))));
+		}
+	}
+}
