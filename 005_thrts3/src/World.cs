@@ -104,6 +104,11 @@ namespace thrts3
         Mission mission;
 
         /// <summary>
+        /// 人間でないファクションのCOM(添字はファクションと同じ。人間ならnull)。
+        /// </summary>
+        Com[] coms;
+
+        /// <summary>
         /// Recounts on every call. A non-neutral faction in the Win state decides the result at
         /// once. Otherwise the result is the only team that still has a Normal faction, null while
         /// two or more teams remain, and int.MinValue when no team remains, which Update reports as
@@ -310,6 +315,14 @@ namespace thrts3
 
             var mapParameter = Cache.GetCache<MapParameter>(mission.SelectableMaps[0]).Create();
 
+            // マップファイル(陣営の種類、ユニット、建物、イベント範囲)
+            var file = new MapParameterFile() { Factions = new MapParameterFile.Faction[0] };
+            if (mapParameter.ParameterFilePath != string.Empty) file.Load(ace.Engine.File.CreateStaticFile(mapParameter.ParameterFilePath).Buffer);
+            for (var i = 0; i < file.Factions.Length && i < playerCount; i++)
+            {
+                if (file.Factions[i].Kind != string.Empty) initParam.PlayerParameters[i].Faction = file.Factions[i].Kind;
+            }
+
             // The map's generator first yields the size; it fills the world when it is stepped
             // on, after the factions exist. Every peer uses the same seed, so the maps agree.
             var generator = mapParameter.Generate(this, MapSize.Standard, 0).GetEnumerator();
@@ -329,6 +342,7 @@ namespace thrts3
 
             // ファクションを作る。
             Factions = new Faction[playerCount];
+            coms = new Com[playerCount];
             for (var i = 0; i < Factions.Length; i++)
             {
                 Factions[i] = new Faction(PlayerUI);
@@ -341,12 +355,16 @@ namespace thrts3
                 Factions[i].Name = factionParameter.Name;
                 Factions[i].IsNeutral = factionParameter.IsNeutral;
                 Factions[i].IsHuman = initParam.PlayerParameters[i].IsHuman;
+                if (!Factions[i].IsHuman && factionParameter.Com != "") coms[i] = Cache.GetCache<Com>(factionParameter.Com).Create();
 
                 foreach (var path in factionParameter.Units)
                 {
                     var obj = Cache.GetCache<UnitParameter>(path).Create();
                     obj.Inheritance(initParam.PlayerParameters[i].Faction);
                     Factions[i].UnitParameters.Add(path, obj);
+                    Factions[i].UnitCountByKinds[path] = 0;
+                    foreach (var b in obj.Bullets) if (!Factions[i].BulletParameters.ContainsKey(b)) Factions[i].BulletParameters.Add(b, Cache.GetCache<BulletParameter>(b).Create());
+                    foreach (var spell in obj.Spells) Factions[i].SpellManager.Spells.Add(new Spell(spell, Cache.GetCache<SpellParameter>(spell).Create(), Factions[i]));
                 }
 
                 foreach (var path in factionParameter.Technologies)
@@ -358,6 +376,8 @@ namespace thrts3
                 {
                     var obj = Cache.GetCache<BuildingParameter>(path).Create();
                     Factions[i].BuildingParameters.Add(path, obj);
+                    Factions[i].BuildingCountByKinds[path] = 0;
+                    foreach (var b in obj.Bullets) if (!Factions[i].BulletParameters.ContainsKey(b)) Factions[i].BulletParameters.Add(b, Cache.GetCache<BulletParameter>(b).Create());
                 }
             }
 
@@ -380,7 +400,16 @@ namespace thrts3
                 yield return null;
             }
 
+            if (mapParameter.ParameterFilePath != string.Empty)
+            {
+                foreach (var u in file.Units) UnitManager.Create(u.Kind, Factions[u.FactionIndex], new Vector3DF(u.Position.X, 0, u.Position.Y));
+                foreach (var b in file.Buildings) BuildingManager.Create(b.Kind, Factions[b.FactionIndex], b.Position, 10000000);
+                Map.EventAreas.AddRange(file.EventAreas.Select(a => new EventArea { Name = a.Name, Starting = a.Starting, Ending = a.Ending }));
+            }
+
             mission.OnInitialize(this);
+            // The launcher chooses no difficulty for computer players.
+            for (var i = 0; i < coms.Length; i++) if (coms[i] != null) coms[i].OnInitialize(this, Factions[i], ComDifficulty.Normal);
 
             // Sends whatever mission.OnInitialize created and clears the change sets before the
             // first Update.
@@ -626,6 +655,7 @@ namespace thrts3
             if (CanProgressGames())
             {
                 mission.OnUpdate(this);
+                for (var i = 0; i < coms.Length; i++) if (coms[i] != null) coms[i].OnUpdate(this, Factions[i]);
             }
 
             // The UI ticks run on the worker while the model update below runs on this thread.

@@ -1,3 +1,5 @@
+extern alias launcher;
+
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -100,8 +102,8 @@ namespace thrts3.Tests.Online
 
 		/// <summary>
 		/// RunOnlineServer hosts and registers its room; the room MainWindow.ReloadLobby lists (the
-		/// lounge's match element) leads a Play.exe join, through its first server entry, to the host.
-		/// (004's LobbyRoom is not in the build yet: the entry is read from the XML.)
+		/// lounge's match element, made into a LobbyRoom) leads a Play.exe join, through its first server
+		/// entry, to the host.
 		/// </summary>
 		[Fact]
 		public void HostedRoomIsListedInTheLoungeAndAJoinThroughItsServerReachesTheHost()
@@ -116,10 +118,15 @@ namespace thrts3.Tests.Online
 			try
 			{
 				Assert.True(Match.Instance.RegisterMatch(port, 0, "testRoom", "testMission", "secret", 0, false, false));
-				var room = XElement.Parse(Match.Instance.GetLoungeXml()).Elements().Single(x => x.Name.LocalName == "match" && (int)x.Attribute("id") == Match.Instance.MatchID);
-				Assert.Equal("0", room.Attribute("key").Value);
-				Assert.Equal("true", room.Element("locked").Value);
-				var server = room.Element("server").Value.Split(',')[0];
+				// The room as MainWindow.ReloadLobby makes it from the lounge's match element.
+				var xml = XElement.Parse(Match.Instance.GetLoungeXml()).Elements().Single(x => x.Name.LocalName == "match" && (int)x.Attribute("id") == Match.Instance.MatchID);
+				var room = new launcher::thrts3.LobbyRoom(int.Parse(xml.Attribute("id").Value), int.Parse(xml.Attribute("key").Value),
+					xml.Element("server").Value, xml.Element("version").Value, xml.Element("name").Value, xml.Element("category").Value,
+					xml.Element("mode").Value, xml.Element("note").Value, xml.Element("locked").Value == "true");
+				Assert.Equal(0, room.Key);
+				Assert.Equal("testRoom", room.Name);
+				Assert.True(room.Locked);
+				var server = room.Server;
 
 				var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
 				param.PlayerParameters = Enumerable.Range(0, 3).Select(i => new InitializationParameter.PlayerParameter { IsHuman = i < 2 }).ToArray();
