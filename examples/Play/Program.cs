@@ -1,7 +1,7 @@
 // Example start: does the launcher's part (004 Program.RunOffline, RunPlain, RunStory, RunOnlineServer,
-// RunOnlineClient, RunOnlineSingle) for one game mode and hands over to thrts3.Main.Run on the engine stand-in.
+// RunOnlineClient, RunOnlineSingle, and MainLoop.Run for the title) for one game mode and hands over to thrts3.Main.Run on the engine stand-in.
 // Run it from the output folder, where thrts3System.dll and Data00.pack are:
-//   mono Play.exe offline | plain | story N | host PORT [password] | join HOST:PORT [password] | online-single
+//   mono Play.exe offline | plain | story N | title | host PORT [password] | join HOST:PORT [password] | online-single
 // host registers its room with the server named by the setting ServerUrl (Play.exe.config), when there is one.
 using System;
 using System.Configuration;
@@ -86,7 +86,7 @@ namespace Play
 			}
 			else
 			{
-				Console.Error.WriteLine("usage: Play.exe offline | plain | story N | host PORT [password] | join HOST:PORT [password] | online-single");
+				Console.Error.WriteLine("usage: Play.exe offline | plain | story N | title | host PORT [password] | join HOST:PORT [password] | online-single");
 				return 2;
 			}
 
