@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ace;
+using thrts3.Command;
+using thrts3.Network;
+using thrts3.Scene;
+using Xunit;
+
+namespace thrts3.Tests.Commands
+{
+	/// <summary>
+	/// Commands applied to the offline TestMission's world as Game.UpdateModel applies them: the model thread is
+	/// stopped after loading and the test steps World.Update itself.
+	/// </summary>
+	[Collection("Game")]
+	public class CommandTests : IDisposable
+	{
+		Scene.Game game;
+		World world;
+
+		public CommandTests()
+		{
+			var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
+			param.PlayerParameters = new[] { 0, 1, 0 }.Select((team, i) => new InitializationParameter.PlayerParameter
+			{
+				Name = "P" + (i + 1), Faction = "thrts3.Parameter.Faction.Heroine", Team = team, IsHuman = i == 0
+			}).ToArray();
+			var content = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "thrts3System.dll"));
+			Environment.SetEnvironmentVariable("ACE_PRINT_EVERY", null);
+			Environment.SetEnvironmentVariable("ACE_INPUT", null);
+			Environment.SetEnvironmentVariable("ACE_FRAMES", null);
+			ace.Engine.Initialize("test", 1280, 720, new EngineOption());
+			game = (Scene.Game)Main.CreateScene(new Renderer.RenderSettings(), new ConnectorForOffline(), 0, param, new[] { content });
+			ace.Engine.ChangeSceneWithTransition(game, new TransitionFade(0, 0));
+			for (int i = 0; i < 3000 && game.State != GameState.Playing; i++) ace.Engine.Update();
+			var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+			world = (World)typeof(Scene.Game).GetField("world", flags).GetValue(game);
+			typeof(Scene.Game).GetField("isModelThreadRunning", flags).SetValue(game, false);
+			((System.Threading.Thread)typeof(Scene.Game).GetField("updateModelThread", flags).GetValue(game)).Join();
+		}
+
+		public void Dispose()
+		{
+			game.Terminate();
+			ace.Engine.Terminate();
+		}
+
+		void Step(int ticks)
+		{
+			for (int i = 0; i < ticks; i++)
+			{
+				world.Update();
+				while (game.FieldToViewCommands.Count > 0) game.FieldToViewCommands.Dequeue();
+				while (game.UIToViewCommands.Count > 0) game.UIToViewCommands.Dequeue();
+			}
+		}
+
+		void Apply(UIToFieldCommandType type, Action<UIToFieldCommand> fill)
+		{
+			var command = new UIToFieldCommand { Type = type };
+			fill(command);
+			world.ApplyUIToFieldCommand(command);
+		}
+
+		Unit Worker { get { return world.UnitManager.Units.Last(); } }
+
+		[Fact]
+		public void WorkerClickedOnATreeGathersAndTheStockRises()
+		{
+			var tree = world.ResourceManager.Resources.First(r => r.Parameter.GetType().Name == "Tree01");
+			var before = world.Factions[0].Resources.ToArray();
+			Apply(UIToFieldCommandType.ClickObject, c => { c.Objects.Add(Worker.ID); c.TargetObjectType = ObjectType.Resource; c.TargetObjectID = tree.ID; });
+			Step(1500);
+			Assert.True(world.Factions[0].Resources.Sum() > before.Sum(), string.Join(",", before) + " -> " + string.Join(",", world.Factions[0].Resources));
+		}
+	}
+}
