@@ -159,6 +159,7 @@ namespace thrts3 {
                 // HP is assigned after maxHP has been set, so the clamp in the HP setter holds.
                 this.HP = maxHP;
                 State = BuildingStatus.Build;
+                fac.ActualMaxSupply += param.Supply;
             } else {
                 if (Progress > 0) {
                     this.HP = 1;
@@ -227,6 +228,7 @@ namespace thrts3 {
                 currentViewing = nextViewing;
                 isViewingChanged = false;
             }
+            if (IsComplete) QueueCollection.Update(1);
 
             // Once a faction has seen the building it stays seen, because the flag is only ever
             // set to true.
@@ -245,6 +247,15 @@ namespace thrts3 {
         /// <param name="unitParameter">ユニットのパラメータ名</param>
         public void StartCreatingUnit(string unitParameter) {
             QueueCollection.Add(new ProductionQueueElement(Name, this, unitParameter, World.UniqueID++));
+        }
+
+        /// <summary>
+        /// ボタンの研究をキューに加えます。選択肢のある研究は、有効な最初の選択肢を選びます。
+        /// </summary>
+        public void StartResearching(ButtonParameter button) {
+            var element = new ResearchQueueElement(Name, this, button.TargetParameter, World.UniqueID++);
+            ((Technology)element.Research).SelectedIndex = System.Array.FindIndex(button.Selectors, s => s.IsEnabled);
+            QueueCollection.Add(element);
         }
 
         /// <summary>

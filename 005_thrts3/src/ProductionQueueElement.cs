@@ -181,10 +181,8 @@ namespace thrts3 {
                 return false;
             }
             int count = 0;
-            // The lookup key is the parameter's type name, not this.Name.
-            if (!this.Faction.UnitCountByKinds.TryGetValue(_unitParam.GetType().FullName, out count)) {
-                return false;
-            }
+            // The lookup key is the parameter's type name, not this.Name. A kind with no entry counts as 0.
+            this.Faction.UnitCountByKinds.TryGetValue(_unitParam.GetType().FullName, out count);
             if (count >= _unitParam.MaxExists) {
                 return false;
             }

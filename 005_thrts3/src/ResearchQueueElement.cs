@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace thrts3 {
     /// <summary>
     /// 研究処理の作業キュー要素。
@@ -17,23 +19,22 @@ namespace thrts3 {
 
 
         private bool _isComplete;
+        private bool _isPaid;
         private readonly int _goal;
         private int _current;
 
         public ResearchQueueElement(string representedName, WorkObject owner, string name, int uniqueId) :
             base(representedName, owner, name, uniqueId) {
-            object param = new object();
-            // A freshly created object is never null, so this check always passes and the
-            // exception branch is never reached.
-            if (param != null) {
+            Technology param;
+            if (this.Faction.TechnologyManager.TryGetTechnology(name, out param)) {
                 _research = param;
             } else {
                 throw new NotFoundException("{0} : {1} が見つかりません。", owner.GetType().FullName, name);
             }
 
             this.Owner = owner;
-            // Name is replaced by param.ToString(), so it no longer holds the name passed in.
-            this.Name = param.ToString();
+            this.Name = param.Name;
+            _goal = param.Parameter.TechTime;
         }
 
         /// <summary>
@@ -66,6 +67,19 @@ namespace thrts3 {
         /// </summary>
         /// <returns></returns>
         public override bool OnAdd() {
+            var tech = (Technology)_research;
+            if (!this.Faction.TechnologyManager.CanExec(tech)) {
+                return false;
+            }
+            // 資源不足ならNG
+            if (this.Faction.Resources.Where((t, i) => tech.Parameter.Costs[i] > t).Any()) {
+                return false;
+            }
+            for (int i = 0; i < 4; i++) {
+                this.Faction.Resources[i] -= tech.Parameter.Costs[i];
+            }
+            _isPaid = true;
+            this.Faction.TechnologyManager.Add(this.Owner, tech);
             return true;
         }
 
@@ -74,6 +88,7 @@ namespace thrts3 {
         /// </summary>
         /// <returns></returns>
         public override bool OnCompleted() {
+            this.Faction.TechnologyManager.OnComplete((Technology)_research);
             return true;
         }
 
@@ -81,6 +96,14 @@ namespace thrts3 {
         /// ActionQueueでキャンセルした際の処理。
         /// </summary>
         public override void OnCanceled() {
+            if (!_isPaid) {
+                return;
+            }
+            var tech = (Technology)_research;
+            for (int i = 0; i < 4; i++) {
+                this.Faction.Resources[i] += tech.Parameter.Costs[i];
+            }
+            this.Faction.TechnologyManager.Cancel(tech);
         }
 
         /// <summary>
@@ -96,7 +119,6 @@ namespace thrts3 {
         /// </summary>
         /// <returns></returns>
         public override float GetProgress() {
-            // _goal is never assigned and stays 0, so this division yields Infinity or NaN.
             return (float)_current / _goal;
         }
     }

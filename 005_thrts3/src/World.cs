@@ -480,6 +480,19 @@ namespace thrts3
                         {
                             button.ExecuteDirectly(targetObject);
                         }
+                        // Production and research buttons are sent as direct buttons; their work goes into
+                        // the building's queue.
+                        else if (button.PositionIndex == command.ButtonIndex && targetObject is Building && button.IsShown(targetObject) && button.IsEnabled(targetObject))
+                        {
+                            if (button.Behavior == ButtonBehavior.BUILD_AND_CREATE)
+                            {
+                                (targetObject as Building).StartCreatingUnit(button.TargetParameter);
+                            }
+                            if (button.Behavior == ButtonBehavior.TECHNOLOGY || button.Behavior == ButtonBehavior.TECHNOLOGY_WITH_SELECTOR)
+                            {
+                                (targetObject as Building).StartResearching(button);
+                            }
+                        }
                     }
                 }
             }
@@ -562,7 +575,8 @@ namespace thrts3
                 buildingCoord.X = command.BuildingPosition.X;
                 buildingCoord.Y = command.BuildingPosition.Y;
 
-                var parameter = faction.BuildingParameters[buttonParameter.BuildingParameter];
+                var parameter = faction.BuildingParameters[buttonParameter.TargetParameter];
+                if (faction.Resources.Where((r, i) => r < parameter.Costs[i]).Any()) return;
 
                 float buildingHP = 0;
                 if (buttonParameter.IsBuildingCompleted)
@@ -571,7 +585,12 @@ namespace thrts3
                     buildingHP = 10000000;
                 }
 
-                var building = BuildingManager.Create(buttonParameter.BuildingParameter, faction, buildingCoord, buildingHP, null);
+                var building = BuildingManager.Create(buttonParameter.TargetParameter, faction, buildingCoord, buildingHP, null);
+                if (building != null)
+                {
+                    // 建設費を払う
+                    for (int i = 0; i < 4; i++) faction.Resources[i] -= parameter.Costs[i];
+                }
 
                 // Only units are sent to construct a planned building. Buildings that issue the
                 // order just create it.
@@ -635,6 +654,11 @@ namespace thrts3
             // モデルの更新
             if (CanProgressGames())
             {
+                // 人口は生きているユニットの重みの和
+                foreach (var faction in Factions)
+                {
+                    faction.Population = UnitManager.Units.Where(u => u.faction == faction).Sum(u => u.Parameter.PopulationWeight);
+                }
                 UnitManager.Update();
                 BuildingManager.Update();
                 BulletManager.Update();

@@ -75,5 +75,46 @@ namespace thrts3.Tests.Commands
 			Step(1500);
 			Assert.True(world.Factions[0].Resources.Sum() > before.Sum(), string.Join(",", before) + " -> " + string.Join(",", world.Factions[0].Resources));
 		}
+	
+		Building HomeCenter { get { return world.BuildingManager.Buildings.First(b => b.Parameter.IsStronghold); } }
+
+		[Fact]
+		public void WorkerBuildsAHouseOnAFreeCellAndPaysItsCost()
+		{
+			world.Factions[0].Resources[1] = 120;
+			int supply = world.Factions[0].Supply;
+			// The faction's own worker has the building buttons (TestMission's fairies have none).
+			var worker = world.UnitManager.Create("thrts3.Parameter.Unit.Worker", world.Factions[0], HomeCenter.Position + new Vector3DF(0, 0, 128));
+			// House button (slot 0) at grid (30, 45): free ground south of the home center.
+			Apply(UIToFieldCommandType.ExecuteButtonBuilding, c => { c.Objects.Add(worker.ID); c.ObjectType = ObjectType.Unit; c.ButtonIndex = 0; c.BuildingPosition = new Vector2DI(30, 45); });
+			Step(1);
+			Assert.Equal(2, world.BuildingManager.Buildings.Count(b => b.Parameter.GetType().Name == "HouseEast" && b.IsComplete));
+			Assert.Equal(70, world.Factions[0].Resources[1]);
+			Assert.Equal(supply + 10, world.Factions[0].Supply);
+		}
+
+		[Fact]
+		public void HomeCenterProducesAWorkerFromItsQueueAndPaysOnce()
+		{
+			world.Factions[0].Resources[0] = 60;
+			int units = world.UnitManager.Units.Count();
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Building; c.ObjectID = HomeCenter.ID; c.ButtonIndex = 0; });
+			Assert.Equal(10, world.Factions[0].Resources[0]);
+			Step(Define.FPS * 15 + 2);
+			Assert.Equal(units + 1, world.UnitManager.Units.Count());
+			Assert.Equal(units + 1, world.Factions[0].Population);
+		}
+
+		[Fact]
+		public void HomeCenterResearchesTheNormalLevelAndTheFactionRises()
+		{
+			world.Factions[0].Resources[0] = 1000;
+			world.Factions[0].Resources[1] = 1000;
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Building; c.ObjectID = HomeCenter.ID; c.ButtonIndex = 12; });
+			Assert.Equal(600, world.Factions[0].Resources[0]);
+			Step(Define.FPS * 50 + 2);
+			Assert.Equal(2, world.Factions[0].Age);
+			Assert.Contains(0, world.Factions[0].SelectedNum);
+		}
 	}
 }

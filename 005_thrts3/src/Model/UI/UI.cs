@@ -586,6 +586,9 @@ namespace thrts3.Model.UI
 						switch( this.pressedButton.Behavior )
 						{
 							case ButtonBehavior.ExecuteDirectly:
+							case ButtonBehavior.BUILD_AND_CREATE:
+							case ButtonBehavior.TECHNOLOGY:
+							case ButtonBehavior.TECHNOLOGY_WITH_SELECTOR:
 								// One ExecuteButtonDirectly command is sent per target object.
 								foreach( var o in this.buttonTargetObjects )
 								{
@@ -654,12 +657,12 @@ namespace thrts3.Model.UI
 										// The building definition is looked up in the first
 										// target's faction. If the key is not found, no state
 										// change happens and the click does nothing.
-										p.faction.BuildingParameters.TryGetValue( this.pressedButton.BuildingParameter, out building );
+										p.faction.BuildingParameters.TryGetValue( this.pressedButton.TargetParameter, out building );
 									}
 									else if( parameter is Building )
 									{
 										var p = parameter as Building;
-										p.faction.BuildingParameters.TryGetValue( this.pressedButton.BuildingParameter, out building );
+										p.faction.BuildingParameters.TryGetValue( this.pressedButton.TargetParameter, out building );
 									}
 
 									if( building != null )
