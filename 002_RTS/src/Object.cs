@@ -68,6 +68,13 @@ public class Object {
 		SwigObject.SetCollisionMask(mask);
 	}
 
+	/// <summary>
+	/// 検索条件(ObjectAttribute)のTypeGroup, TypeMaskと照らす種類と陣営のビットを設定します。
+	/// </summary>
+	public void SetObjectType(int type) {
+		SwigObject.SetObjectType(type);
+	}
+
 	public void SetPathfindingIndex(int index) {
 		SwigObject.SetPathfindingIndex(index);
 	}

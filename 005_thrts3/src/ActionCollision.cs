@@ -39,11 +39,13 @@ namespace thrts3
 		{
 			CollisionAttribute.TypeGroup = 3072u;
 			CollisionAttribute.Group = CollisionAttribute.TypeGroup;
+			CollisionAttribute.Mask = 1u;
 			// Only objects of teams other than the unit's own faction are hit-tested.
 			CollisionAttribute.TypeMask = unit.faction.TeamOthers;
 
 			world.RTSWorld.GetHitCircle(x, y, maxRadius, ref CollisionAttribute);
 			CollisionObjects = world.RTSWorld.HitObjects;
+			CollisionCount = CollisionObjects.Count;
 
 			Unit nearestUnit = null;
 			Building nearestBuilding = null;

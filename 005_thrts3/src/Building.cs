@@ -137,7 +137,8 @@ namespace thrts3 {
             ChangeToFixedObject(size);
             RTSObject.SetSpeed(0);
             RTSObject.SetCollisionGroup(1);
-            RTSObject.SetCollisionMask(1);
+            RTSObject.SetCollisionMask(1 | Define.BuildingMask);
+            RTSObject.SetObjectType((int)(Define.BuildingMask | fac.TeamFriend));
 
             uint pathfindGroup = 1;
             RTSObject.SetPathfindingIndex(0);

@@ -141,7 +141,9 @@ namespace thrts3
 
 			ChangeToMovableObject(param.Radius);
 			RTSObject.SetCollisionGroup(1u);
-			RTSObject.SetCollisionMask(1u);
+			// 種類と陣営のビットで攻撃対象の検索(ActionCollision, Utls)に当たる
+			RTSObject.SetCollisionMask(1u | Define.UnitMask);
+			RTSObject.SetObjectType((int)(Define.UnitMask | fac.TeamFriend));
 			RTSObject.SetPathfindingIndex(0);
 			RTSObject.SetPathfindingMask(1);
 			RTSObject.SetRadius(param.Radius);
@@ -1202,7 +1204,7 @@ namespace thrts3
 							{
 								var minRange = u.attackUnitminRange + u.Radius;
 								var maxRange = u.attackUnitmaxRange + u.Radius;
-								var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Y, minRange, maxRange, u.speed);
+								var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Z, minRange, maxRange, u.speed);
 								if (enemy != null)
 								{
 									Target = (WorkObject)enemy;
@@ -1289,7 +1291,7 @@ namespace thrts3
 						// is searched, so the unit never moves to find a target.
 						maxRange = Math.Max(u.Sight + u.Radius + FindRangePlus, u.attackUnitmaxRange + u.Radius);
 					}
-					var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Y, minRange, maxRange, u.speed);
+					var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Z, minRange, maxRange, u.speed);
 
 					if (enemy != null)
 					{
@@ -1390,7 +1392,7 @@ namespace thrts3
 
 								var newsearchRange = RTS.Utils.GetDistance(u.Position.X, u.Position.Y, Target.Position.X, Target.Position.Y);
 								var newminrange = u.nowBullet.MinRange + u.Radius;
-								var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Y, newminrange, newsearchRange, u.speed);
+								var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Z, newminrange, newsearchRange, u.speed);
 
 								if (Target != enemy)
 								{

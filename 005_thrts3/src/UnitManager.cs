@@ -239,6 +239,7 @@ namespace thrts3
 		{
 			var position = obj.Position;
 			if (obj is thrts3.Resource) SelectTarget(ids, (thrts3.Resource)obj, isShiftPressed);
+			else if (obj is WorkObject && ids.Any(id => uniqueIDToObject.ContainsKey(id) && !Helper.IsSameTeam(uniqueIDToObject[id].faction, ((WorkObject)obj).faction))) SelectTarget(ids, (WorkObject)obj, isShiftPressed);
 			else SelectTarget(ids, position, isShiftPressed);
 
 
@@ -324,6 +325,20 @@ namespace thrts3
 		/// <param name="ids">対象とするユニット群のIDのコレクション</param>
 		/// <param name="target">対象とする資源</param>
 		/// <param name="isAppend">既存の命令に追加するかどうか</param>
+		/// <summary>
+		/// 指定した敵を対象とした攻撃命令を指定したユニット群に発行します。
+		/// </summary>
+		public void SelectTarget(ICollection<int> ids, WorkObject target, bool isAppend)
+		{
+			var attack = new UnitOrderAttack(target);
+			foreach (var unit in ids.Where(id => uniqueIDToObject.ContainsKey(id)).Select(id => uniqueIDToObject[id]).Where(u => !u.IsEscaping))
+			{
+				unit.AddOrder(attack, isAppend);
+				attack.AddUnit(unit);
+			}
+			orders.AddLast(attack);
+		}
+
 		public void SelectTarget(ICollection<int> ids, Resource target, bool isAppend)
 		{
 			var list = new List<Unit>();

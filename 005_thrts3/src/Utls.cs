@@ -16,6 +16,7 @@ namespace thrts3
         {
             hitAttribute.TypeGroup = group;
             hitAttribute.Group = group;
+            hitAttribute.Mask = 1u;
         }
 
         public static void SetMask(uint mask)
