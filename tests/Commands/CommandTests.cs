@@ -116,5 +116,17 @@ namespace thrts3.Tests.Commands
 			Assert.Equal(2, world.Factions[0].Age);
 			Assert.Contains(0, world.Factions[0].SelectedNum);
 		}
+	
+		[Fact]
+		public void AlertAndRetreatPingsOfAnAllyReachTheViewAndAnEnemysDoNot()
+		{
+			Apply(UIToFieldCommandType.AlertPosition, c => { c.SenderIndex = 2; c.Position = new Vector2DF(300, 400); });
+			Apply(UIToFieldCommandType.RetreatPosition, c => { c.SenderIndex = 1; c.Position = new Vector2DF(500, 600); });
+			while (game.FieldToViewCommands.Count > 0) game.FieldToViewCommands.Dequeue();
+			world.Update();
+			var pings = game.FieldToViewCommands.Dequeue().PingCommands;
+			Assert.Equal(PingType.Alert, Assert.Single(pings).Ping);
+			Assert.Equal(new Vector3DF(300, 0, 400), pings[0].Position);
+		}
 	}
 }
