@@ -26,6 +26,10 @@ namespace thrts3
             foreach( var it in Spells )
             {
                 it.Update();
+                if( it.IsUsing )
+                {
+                    it.SpellUpdate();
+                }
             }
         }
     }

@@ -347,6 +347,14 @@ namespace thrts3
                     var obj = Cache.GetCache<UnitParameter>(path).Create();
                     obj.Inheritance(initParam.PlayerParameters[i].Faction);
                     Factions[i].UnitParameters.Add(path, obj);
+
+                    // ユニットのスペルを陣営のスペル管理に登録する
+                    foreach (var spellName in obj.Spells.Where(s => !Factions[i].SpellManager.SpellParameters.ContainsKey(s)))
+                    {
+                        var spellParameter = Cache.GetCache<SpellParameter>(spellName).Create();
+                        Factions[i].SpellManager.SpellParameters.Add(spellName, spellParameter);
+                        Factions[i].SpellManager.Spells.Add(new Spell(spellName, spellParameter, Factions[i]));
+                    }
                 }
 
                 foreach (var path in factionParameter.Technologies)
@@ -658,6 +666,10 @@ namespace thrts3
                 foreach (var faction in Factions)
                 {
                     faction.Population = UnitManager.Units.Where(u => u.faction == faction).Sum(u => u.Parameter.PopulationWeight);
+                }
+                foreach (var faction in Factions)
+                {
+                    faction.SpellManager.Update();
                 }
                 UnitManager.Update();
                 BuildingManager.Update();

@@ -128,5 +128,19 @@ namespace thrts3.Tests.Commands
 			Assert.Equal(PingType.Alert, Assert.Single(pings).Ping);
 			Assert.Equal(new Vector3DF(300, 0, 400), pings[0].Position);
 		}
+	
+		[Fact]
+		public void ReimuCastsHerSpellFromHerButtonAndItRunsOutIntoItsCoolTime()
+		{
+			var reimu = world.UnitManager.Units.First(u => u.Parameter.GetType().Name == "Reimu");
+			var spell = world.Factions[0].SpellManager.Spells.Single(s => s.FullName == "thrts3.Parameter.Spell.NizyuuKekkai");
+			world.Factions[0].Resources[3] = spell.Parameter.Cost;
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Unit; c.ObjectID = reimu.ID; c.ButtonIndex = 0; });
+			Assert.Same(spell, reimu.NowSpell);
+			Step(spell.Parameter.SpellTime + 1);
+			Assert.False(spell.IsUsing);
+			Assert.Null(reimu.NowSpell);
+			Assert.True(spell.CoolTimeCounter > 0);
+		}
 	}
 }
