@@ -142,5 +142,19 @@ namespace thrts3.Tests.Commands
 			Assert.Null(reimu.NowSpell);
 			Assert.True(spell.CoolTimeCounter > 0);
 		}
+	
+		[Fact]
+		public void PlacementIsRefusedOnTheHomeCenterAndOffTheMapAndAWorkerCannotBeQueuedUnpaid()
+		{
+			var house = world.Factions[0].BuildingParameters["thrts3.Parameter.Building.HouseEast"];
+			Assert.Equal(BuildingGridState.Collide, world.BuildingManager.CalcBuildingGridState(house, 30, 30));
+			Assert.Equal(BuildingGridState.OutOfArea, world.BuildingManager.CalcBuildingGridState(house, -1, 30));
+			Assert.Equal(BuildingGridState.Success, world.BuildingManager.CalcBuildingGridState(house, 30, 45));
+
+			world.Factions[0].Resources[0] = 49;
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Building; c.ObjectID = HomeCenter.ID; c.ButtonIndex = 0; });
+			Assert.Empty(HomeCenter.QueueCollection);
+			Assert.Equal(49, world.Factions[0].Resources[0]);
+		}
 	}
 }
