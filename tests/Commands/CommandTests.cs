@@ -156,5 +156,19 @@ namespace thrts3.Tests.Commands
 			Assert.Empty(HomeCenter.QueueCollection);
 			Assert.Equal(49, world.Factions[0].Resources[0]);
 		}
+	
+		[Fact]
+		public void WhenTheOnlyEnemyFactionLosesTheWinnerReachesTheView()
+		{
+			Assert.False(world.HasJudgedWinner());
+			world.Factions[1].Lose();
+			while (game.FieldToViewCommands.Count > 0) game.FieldToViewCommands.Dequeue();
+			world.Update();
+			var judged = game.FieldToViewCommands.Dequeue().Judged;
+			Assert.True(judged.HasJudged);
+			Assert.False(judged.IsDrawn);
+			Assert.Equal(0, judged.WinnerTeam);
+			Assert.Equal(0, judged.SelfTeam);
+		}
 	}
 }
