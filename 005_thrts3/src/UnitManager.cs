@@ -92,7 +92,6 @@ namespace thrts3
                 if (belongto.UnitCountByKinds[parameter] >= para.MaxExists) return null;
                 belongto.UnitCountByKinds[parameter]++;
             }
-            belongto.Population += para.PopulationWeight;
 
 
             int index = 0;
@@ -240,6 +239,7 @@ namespace thrts3
 		{
 			var position = obj.Position;
 			if (obj is thrts3.Resource) SelectTarget(ids, (thrts3.Resource)obj, isShiftPressed);
+			else if (obj is WorkObject && ids.Any(id => uniqueIDToObject.ContainsKey(id) && !Helper.IsSameTeam(uniqueIDToObject[id].faction, ((WorkObject)obj).faction))) SelectTarget(ids, (WorkObject)obj, isShiftPressed);
 			else SelectTarget(ids, position, isShiftPressed);
 
 
@@ -317,6 +317,20 @@ namespace thrts3
 			// The order is queued even if no unit was added; CheckOrders then drops it since
 			// IsValid needs at least one unit.
 			orders.AddLast(move);
+		}
+
+		/// <summary>
+		/// 指定した敵を対象とした攻撃命令を指定したユニット群に発行します。
+		/// </summary>
+		public void SelectTarget(ICollection<int> ids, WorkObject target, bool isAppend)
+		{
+			var attack = new UnitOrderAttack(target);
+			foreach (var unit in ids.Where(id => uniqueIDToObject.ContainsKey(id)).Select(id => uniqueIDToObject[id]).Where(u => !u.IsEscaping))
+			{
+				unit.AddOrder(attack, isAppend);
+				attack.AddUnit(unit);
+			}
+			orders.AddLast(attack);
 		}
 
 		/// <summary>

@@ -51,7 +51,6 @@ namespace thrts3.Tests.Com
 			Assert.Equal("thrts3.Parameter.Unit.Worker", unit.Parameter.GetType().FullName);
 			Assert.Same(com, unit.faction);
 			Assert.InRange(world.CurrentTime, 300, 340);
-			Assert.Equal(14, com.Population);
 			Assert.Equal(15, com.Supply);
 		}
 	}

@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ace;
+using thrts3.Command;
+using thrts3.Network;
+using thrts3.Scene;
+using Xunit;
+
+namespace thrts3.Tests.Commands
+{
+	/// <summary>
+	/// Commands applied to the offline TestMission's world as Game.UpdateModel applies them: the model thread is
+	/// stopped after loading and the test steps World.Update itself.
+	/// </summary>
+	[Collection("Game")]
+	public class CommandTests : IDisposable
+	{
+		Scene.Game game;
+		World world;
+
+		public CommandTests()
+		{
+			var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
+			param.PlayerParameters = new[] { 0, 1, 0 }.Select((team, i) => new InitializationParameter.PlayerParameter
+			{
+				Name = "P" + (i + 1), Faction = "thrts3.Parameter.Faction.Heroine", Team = team, IsHuman = i == 0
+			}).ToArray();
+			var content = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "thrts3System.dll"));
+			Environment.SetEnvironmentVariable("ACE_PRINT_EVERY", null);
+			Environment.SetEnvironmentVariable("ACE_INPUT", null);
+			Environment.SetEnvironmentVariable("ACE_FRAMES", null);
+			ace.Engine.Initialize("test", 1280, 720, new EngineOption());
+			game = (Scene.Game)Main.CreateScene(new Renderer.RenderSettings(), new ConnectorForOffline(), 0, param, new[] { content });
+			ace.Engine.ChangeSceneWithTransition(game, new TransitionFade(0, 0));
+			for (int i = 0; i < 3000 && game.State != GameState.Playing; i++) ace.Engine.Update();
+			var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+			world = (World)typeof(Scene.Game).GetField("world", flags).GetValue(game);
+			typeof(Scene.Game).GetField("isModelThreadRunning", flags).SetValue(game, false);
+			((System.Threading.Thread)typeof(Scene.Game).GetField("updateModelThread", flags).GetValue(game)).Join();
+		}
+
+		public void Dispose()
+		{
+			game.Terminate();
+			ace.Engine.Terminate();
+		}
+
+		void Step(int ticks)
+		{
+			for (int i = 0; i < ticks; i++)
+			{
+				world.Update();
+				while (game.FieldToViewCommands.Count > 0) game.FieldToViewCommands.Dequeue();
+				while (game.UIToViewCommands.Count > 0) game.UIToViewCommands.Dequeue();
+			}
+		}
+
+		void Apply(UIToFieldCommandType type, Action<UIToFieldCommand> fill)
+		{
+			var command = new UIToFieldCommand { Type = type };
+			fill(command);
+			world.ApplyUIToFieldCommand(command);
+		}
+
+		Unit Worker { get { return world.UnitManager.Units.Last(); } }
+
+		[Fact]
+		public void WorkerClickedOnATreeGathersAndTheStockRises()
+		{
+			var tree = world.ResourceManager.Resources.First(r => r.Parameter.GetType().Name == "Tree01");
+			var before = world.Factions[0].Resources.ToArray();
+			Apply(UIToFieldCommandType.ClickObject, c => { c.Objects.Add(Worker.ID); c.TargetObjectType = ObjectType.Resource; c.TargetObjectID = tree.ID; });
+			Step(1500);
+			Assert.True(world.Factions[0].Resources.Sum() > before.Sum(), string.Join(",", before) + " -> " + string.Join(",", world.Factions[0].Resources));
+		}
+	
+		Building HomeCenter { get { return world.BuildingManager.Buildings.First(b => b.Parameter.IsStronghold); } }
+
+		[Fact]
+		public void WorkerBuildsAHouseOnAFreeCellAndPaysItsCost()
+		{
+			world.Factions[0].Resources[1] = 120;
+			int supply = world.Factions[0].Supply;
+			// The faction's own worker has the building buttons (TestMission's fairies have none).
+			var worker = world.UnitManager.Create("thrts3.Parameter.Unit.Worker", world.Factions[0], HomeCenter.Position + new Vector3DF(0, 0, 128));
+			// House button (slot 0) at grid (30, 45): free ground south of the home center.
+			Apply(UIToFieldCommandType.ExecuteButtonBuilding, c => { c.Objects.Add(worker.ID); c.ObjectType = ObjectType.Unit; c.ButtonIndex = 0; c.BuildingPosition = new Vector2DI(30, 45); });
+			Step(1);
+			Assert.Equal(2, world.BuildingManager.Buildings.Count(b => b.Parameter.GetType().Name == "HouseEast" && b.IsComplete));
+			Assert.Equal(70, world.Factions[0].Resources[1]);
+			Assert.Equal(supply + 10, world.Factions[0].Supply);
+		}
+
+		[Fact]
+		public void HomeCenterProducesAWorkerFromItsQueueAndPaysOnce()
+		{
+			world.Factions[0].Resources[0] = 60;
+			int units = world.UnitManager.Units.Count();
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Building; c.ObjectID = HomeCenter.ID; c.ButtonIndex = 0; });
+			Assert.Equal(10, world.Factions[0].Resources[0]);
+			Step(Define.FPS * 15 + 2);
+			Assert.Equal(units + 1, world.UnitManager.Units.Count());
+			Assert.Equal(units + 1, world.Factions[0].Population);
+		}
+
+		[Fact]
+		public void HomeCenterResearchesTheNormalLevelAndTheFactionRises()
+		{
+			world.Factions[0].Resources[0] = 1000;
+			world.Factions[0].Resources[1] = 1000;
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Building; c.ObjectID = HomeCenter.ID; c.ButtonIndex = 12; });
+			Assert.Equal(600, world.Factions[0].Resources[0]);
+			Step(Define.FPS * 50 + 2);
+			Assert.Equal(2, world.Factions[0].Age);
+			Assert.Contains(0, world.Factions[0].SelectedNum);
+		}
+	
+		[Fact]
+		public void AlertAndRetreatPingsOfAnAllyReachTheViewAndAnEnemysDoNot()
+		{
+			Apply(UIToFieldCommandType.AlertPosition, c => { c.SenderIndex = 2; c.Position = new Vector2DF(300, 400); });
+			Apply(UIToFieldCommandType.RetreatPosition, c => { c.SenderIndex = 1; c.Position = new Vector2DF(500, 600); });
+			while (game.FieldToViewCommands.Count > 0) game.FieldToViewCommands.Dequeue();
+			world.Update();
+			var pings = game.FieldToViewCommands.Dequeue().PingCommands;
+			Assert.Equal(PingType.Alert, Assert.Single(pings).Ping);
+			Assert.Equal(new Vector3DF(300, 0, 400), pings[0].Position);
+		}
+	
+		[Fact]
+		public void ReimuCastsHerSpellFromHerButtonAndItRunsOutIntoItsCoolTime()
+		{
+			var reimu = world.UnitManager.Units.First(u => u.Parameter.GetType().Name == "Reimu");
+			var spell = world.Factions[0].SpellManager.Spells.Single(s => s.FullName == "thrts3.Parameter.Spell.NizyuuKekkai");
+			world.Factions[0].Resources[3] = spell.Parameter.Cost;
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Unit; c.ObjectID = reimu.ID; c.ButtonIndex = 0; });
+			Assert.Same(spell, reimu.NowSpell);
+			Step(spell.Parameter.SpellTime + 1);
+			Assert.False(spell.IsUsing);
+			Assert.Null(reimu.NowSpell);
+			Assert.True(spell.CoolTimeCounter > 0);
+		}
+	
+		[Fact]
+		public void PlacementIsRefusedOnTheHomeCenterAndOffTheMapAndAWorkerCannotBeQueuedUnpaid()
+		{
+			var house = world.Factions[0].BuildingParameters["thrts3.Parameter.Building.HouseEast"];
+			Assert.Equal(BuildingGridState.Collide, world.BuildingManager.CalcBuildingGridState(house, 30, 30));
+			Assert.Equal(BuildingGridState.OutOfArea, world.BuildingManager.CalcBuildingGridState(house, -1, 30));
+			Assert.Equal(BuildingGridState.Success, world.BuildingManager.CalcBuildingGridState(house, 30, 45));
+
+			world.Factions[0].Resources[0] = 49;
+			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Building; c.ObjectID = HomeCenter.ID; c.ButtonIndex = 0; });
+			Assert.Empty(HomeCenter.QueueCollection);
+			Assert.Equal(49, world.Factions[0].Resources[0]);
+		}
+	
+		[Fact]
+		public void WhenTheOnlyEnemyFactionLosesTheWinnerReachesTheView()
+		{
+			Assert.False(world.HasJudgedWinner());
+			world.Factions[1].Lose();
+			while (game.FieldToViewCommands.Count > 0) game.FieldToViewCommands.Dequeue();
+			world.Update();
+			var judged = game.FieldToViewCommands.Dequeue().Judged;
+			Assert.True(judged.HasJudged);
+			Assert.False(judged.IsDrawn);
+			Assert.Equal(0, judged.WinnerTeam);
+			Assert.Equal(0, judged.SelfTeam);
+		}
+	}
+}
