@@ -19,21 +19,8 @@ namespace thrts3.Tests.Com
 		[Fact]
 		public void ComputerHomeCenterProducesWorkersFromItsPresses()
 		{
-			// Program.RunPlain's players: slot 0 is the only human; the plain map gives every faction a home center.
-			var param = new InitializationParameter { Mission = "thrts3.PlainMission", TheNumberOfTeam = 2 };
-			param.PlayerParameters = new[] { 0, 1, 0 }.Select((team, i) => new InitializationParameter.PlayerParameter
-			{
-				Name = "プレイヤー" + (i + 1), Faction = "thrts3.Parameter.Faction.Heroine", Team = team, IsHuman = i == 0
-			}).ToArray();
-			var content = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "thrts3System.dll"));
-
-			Environment.SetEnvironmentVariable("ACE_PRINT_EVERY", null);
-			Environment.SetEnvironmentVariable("ACE_INPUT", null);
-			Environment.SetEnvironmentVariable("ACE_FRAMES", null);
-			Assert.True(ace.Engine.Initialize("test", 1280, 720, new EngineOption()));
-			var game = (Scene.Game)Main.CreateScene(new Renderer.RenderSettings(), new ConnectorForOffline(), 0, param, new[] { content });
-			ace.Engine.ChangeSceneWithTransition(game, new TransitionFade(0, 0));
-			var world = (World)typeof(Scene.Game).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+			// Program.RunPlain's players; the plain map gives every faction a home center.
+			var (game, world) = Game.GameTests.Start("thrts3.PlainMission");
 			for (int i = 0; i < 3000 && game.State != GameState.Playing; i++) ace.Engine.Update();
 
 			// The computer pays for a worker (50 of resource 0) from what it has, as a mission supplies its enemies.

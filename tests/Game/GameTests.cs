@@ -21,11 +21,13 @@ namespace thrts3.Tests.Game
 	[Collection("Game")]
 	public class GameTests
 	{
-		[Fact]
-		public void OfflineTestMissionIsPlayedWithItsFieldInTheWorldAndOnTheScreen()
+		/// <summary>
+		/// Starts an offline game as Program.RunOffline and RunPlain do (slot 0 the only human; teams 0, 1, 0) through
+		/// Main.CreateScene on a fresh engine stand-in, and hands back the scene and its world.
+		/// </summary>
+		internal static (Scene.Game game, World world) Start(string mission)
 		{
-			// Program.RunOffline's players: slot 0 is the only human.
-			var param = new InitializationParameter { Mission = "thrts3.TestMission", TheNumberOfTeam = 2 };
+			var param = new InitializationParameter { Mission = mission, TheNumberOfTeam = 2 };
 			param.PlayerParameters = new[] { 0, 1, 0 }.Select((team, i) => new InitializationParameter.PlayerParameter
 			{
 				Name = "プレイヤー" + (i + 1), Faction = "thrts3.Parameter.Faction.Heroine", Team = team, IsHuman = i == 0
@@ -38,7 +40,13 @@ namespace thrts3.Tests.Game
 			Assert.True(ace.Engine.Initialize("test", 1280, 720, new EngineOption()));
 			var game = (Scene.Game)Main.CreateScene(new Renderer.RenderSettings(), new ConnectorForOffline(), 0, param, new[] { content });
 			ace.Engine.ChangeSceneWithTransition(game, new TransitionFade(0, 0));
-			var world = (World)typeof(Scene.Game).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+			return (game, (World)typeof(Scene.Game).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game));
+		}
+
+		[Fact]
+		public void OfflineTestMissionIsPlayedWithItsFieldInTheWorldAndOnTheScreen()
+		{
+			var (game, world) = Start("thrts3.TestMission");
 
 			for (int i = 0; i < 3000 && (game.State != GameState.Playing || world.CurrentTime < 20); i++)
 			{
