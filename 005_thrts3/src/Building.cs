@@ -244,6 +244,23 @@ namespace thrts3 {
             if (Updated != null) Updated(this);
         }
 
+        /// <summary>
+        /// 建設を進めます。体力は進行度合に応じて増え、完成すると完成状態で生成された建物と同じく人口上限を加えます。
+        /// </summary>
+        internal void Construct(float amount) {
+            float before = Progress;
+            var state = State;
+            Progress = System.Math.Min(Progress + amount, Define.ProgressComplete);
+            HP += (int)(maxHP * Progress / Define.ProgressComplete) - (int)(maxHP * before / Define.ProgressComplete);
+            State = IsComplete ? BuildingStatus.Build : BuildingStatus.UnderConstruction;
+            if (State == state) return;
+            if (IsComplete) faction.ActualMaxSupply += Parameter.Supply;
+            // The sight follows the state; the view is sent the model of the new state.
+            nextViewing.Radius = this.Sight;
+            isViewingChanged = true;
+            this.World.PositionChangedObjects.Add(this);
+        }
+
         internal void OnUnitCreated(Unit unit) {
             if (UnitCreated != null) UnitCreated(this, unit);
         }

@@ -231,6 +231,10 @@ namespace thrts3
 					if (act.Type == 2) MotionState = MotionState.GetResource2;
 				}
 			}
+			if (ActionManager_.ActionNow is UnitActionBuild && (ActionManager_.ActionNow as UnitActionBuild).building)
+			{
+				MotionState = MotionState.Build;
+			}
 
 			UpdateUnitRange();
 
@@ -548,6 +552,7 @@ namespace thrts3
 			UnitActionMove actMove;
 			UnitActionAttack actAttack;
 			UnitActionGetResource actGetResource;
+			UnitActionBuild actBuild;
 			UnitAction actNow;
 			public UnitActualAction ActualAction { get; private set; }
 
@@ -570,6 +575,7 @@ namespace thrts3
 				actMove = new UnitActionMove(u, this);
 				actAttack = new UnitActionAttack(u, this);
 				actGetResource = new UnitActionGetResource(u, this);
+				actBuild = new UnitActionBuild(u, this);
 
 				ActualAction = UnitActualAction.Free;
 				ChangeAction(actFree, null, null);
@@ -634,6 +640,10 @@ namespace thrts3
 							{
 								ChangeAction(actGetResource, null, u.OrderEnagaging);
 								actGetResource.Target = orderGetResource.Target;
+							}
+							else if (u.OrderEnagaging is UnitOrderBuild)
+							{
+								ChangeAction(actBuild, null, u.OrderEnagaging);
 							}
 
 						}
@@ -1555,6 +1565,70 @@ namespace thrts3
 			}
 		}
 
+
+		/// <summary>
+		/// 建物を建設している状態を表現するクラス。採集と同じく、建物の縁から5以内で作業する。
+		/// </summary>
+		private class UnitActionBuild : UnitAction
+		{
+			int time;
+
+			public Building Target { get; private set; }
+
+			public bool building = false;
+
+			public UnitActionBuild(Unit unit, ActionManager actionManager) :
+				base(unit, actionManager)
+			{
+			}
+
+			public override void Initialize(object nextValue)
+			{
+				Target = ((UnitOrderBuild)Order).Target;
+				time = 0;
+				building = false;
+			}
+
+			public override void Update(bool newOrder, out Type next, out object nextValue)
+			{
+				next = null;
+				nextValue = null;
+
+				// 完成した、または壊された
+				if (!u.OrderEnagaging.IsValidFor(u))
+				{
+					actionManager.StopOrderActually();
+					u.RTSObject.Free();
+					ChangeNextAction(typeof(UnitActionFree), this, out next, out nextValue);
+					return;
+				}
+
+				var att = Target.Position;
+				if (5 >= RTS.Utils.GetDistance(u.Position.X, u.Position.Z, u.Radius, att.X, att.Z, Target.Parameter.Size * 16, Target.Parameter.Size * 16))
+				{
+					if (!building)
+					{
+						u.RTSObject.Free();
+					}
+					building = true;
+					// One worker finishes the building in its MakingTime, at the faction's work speed.
+					Target.Construct(Define.ProgressComplete / Target.Parameter.MakingTime * u.faction.WorkSpeed);
+				}
+				else
+				{
+					building = false;
+					if (time++ == 0)
+					{
+						u.RTSObject.Move(new RTS.PointF(att.X, att.Z));
+					}
+				}
+			}
+
+			public override string ToString()
+			{
+				return string.Format("Build");
+			}
+		}
 
 		#endregion
 

@@ -240,6 +240,7 @@ namespace thrts3
 			var position = obj.Position;
 			if (obj is thrts3.Resource) SelectTarget(ids, (thrts3.Resource)obj, isShiftPressed);
 			else if (obj is WorkObject && ids.Any(id => uniqueIDToObject.ContainsKey(id) && !Helper.IsSameTeam(uniqueIDToObject[id].faction, ((WorkObject)obj).faction))) SelectTarget(ids, (WorkObject)obj, isShiftPressed);
+			else if (obj is Building && !((Building)obj).IsComplete) SelectTarget(ids, (Building)obj, isShiftPressed, false);
 			else SelectTarget(ids, position, isShiftPressed);
 
 
@@ -266,6 +267,20 @@ namespace thrts3
 		{
 			var move = new UnitOrderMove(target, isAttackMoveMode);
 			var list = ids.Where(id => uniqueIDToObject.ContainsKey(id)).Select(id => uniqueIDToObject[id]).Where(u => !u.IsEscaping).ToList();
+
+			// As for a resource: farmers of the building's team build it while it is unfinished, the others move to it.
+			var builders = list.Where(u => u.Parameter.IsFarmer && !target.IsComplete && Helper.IsSameTeam(u.faction, target.faction)).ToList();
+			if (builders.Count > 0)
+			{
+				var build = new UnitOrderBuild(target);
+				foreach (var unit in builders)
+				{
+					unit.AddOrder(build, isAppend);
+					build.AddUnit(unit);
+				}
+				orders.AddLast(build);
+				list = list.Except(builders).ToList();
+			}
 
 			foreach (var unit in list)
 			{
