@@ -94,6 +94,25 @@ namespace thrts3.Tests.Commands
 		}
 
 		[Fact]
+		public void WorkerSentToBuildAPlannedHouseCompletesItAndTheSupplyRises()
+		{
+			world.Factions[0].Resources[1] = 120;
+			int supply = world.Factions[0].Supply;
+			var worker = world.UnitManager.Create("thrts3.Parameter.Unit.Worker", world.Factions[0], HomeCenter.Position + new Vector3DF(0, 0, 128));
+			// The house button places a planned house, which the worker goes to build.
+			worker.Parameter.ButtonParameters.First(b => b.PositionIndex == 0 && b.Behavior == ButtonBehavior.ExecuteBuilding).IsBuildingCompleted = false;
+			Apply(UIToFieldCommandType.ExecuteButtonBuilding, c => { c.Objects.Add(worker.ID); c.ObjectType = ObjectType.Unit; c.ButtonIndex = 0; c.BuildingPosition = new Vector2DI(30, 45); });
+			var house = world.BuildingManager.Buildings.Last();
+			Step(house.Parameter.MakingTime / 2);
+			Assert.False(house.IsComplete);
+			Assert.Equal(supply, world.Factions[0].Supply);
+			Step(house.Parameter.MakingTime);
+			Assert.True(house.IsComplete);
+			Assert.Equal(house.maxHP, house.HP);
+			Assert.Equal(supply + 10, world.Factions[0].Supply);
+		}
+
+		[Fact]
 		public void HomeCenterProducesAWorkerFromItsQueueAndPaysOnce()
 		{
 			world.Factions[0].Resources[0] = 60;

@@ -87,5 +87,19 @@ namespace thrts3.Tests.Story
 			var second = Array.FindIndex(screen, l => l.Contains("NameText") && l.Contains("text=\"2-2\""));
 			Assert.True(first >= 0 && first < camera && camera < second, string.Join("\n", screen.Where(l => l.StartsWith("===") || l.Contains("Camera") || l.Contains("NameText"))));
 		}
+
+		[Fact]
+		public void Main02sWorkersBuildTheHomeCenterThenTheAimsAndTheControlAreGiven()
+		{
+			// Clicks through the conversations 2-1, 2-2 and, once the workers have built the home center, 2-3.
+			var (world, screen) = Play(2, 1400, "1 mouse 640 360\n310 left push\n312 left release\n610 left push\n612 left release\n1300 left push\n1302 left release\n");
+
+			// The mission's supply of 10 and the finished home center's 15.
+			Assert.Equal(25, world.Factions[0].ActualMaxSupply);
+			Assert.Contains(screen, l => l.Contains("NameText") && l.Contains("text=\"2-3\""));
+			Assert.Contains(screen, l => l.Contains("thrts3.View.Battle.Population") && l.Contains("text=\"3/25\""));
+			Assert.Equal(1, ((System.Collections.IList)world.Story.GetType().GetField("mains", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world.Story)).Count);
+			Assert.True(world.Factions[0].IsControllable);
+		}
 	}
 }
