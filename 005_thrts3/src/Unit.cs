@@ -1594,8 +1594,8 @@ namespace thrts3
 				next = null;
 				nextValue = null;
 
-				// 完成した、または壊された
-				if (!u.OrderEnagaging.IsValidFor(u))
+				// 完成した、壊された、または命令が取り消された
+				if (u.OrderEnagaging == null || !u.OrderEnagaging.IsValidFor(u))
 				{
 					actionManager.StopOrderActually();
 					u.RTSObject.Free();

@@ -98,6 +98,8 @@ namespace thrts3.Tests.Story
 			Assert.Equal(25, world.Factions[0].ActualMaxSupply);
 			Assert.Contains(screen, l => l.Contains("NameText") && l.Contains("text=\"2-3\""));
 			Assert.Contains(screen, l => l.Contains("thrts3.View.Battle.Population") && l.Contains("text=\"3/25\""));
+			// The field shows the finished model in place of the construction one.
+			Assert.Contains(screen, l => l.Contains("thrts3.View.Building at (1632, 1, 1504) model=thrts3/Model/BL/HER/BL_HER_HC"));
 			Assert.Equal(1, ((System.Collections.IList)world.Story.GetType().GetField("mains", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world.Story)).Count);
 			Assert.True(world.Factions[0].IsControllable);
 		}

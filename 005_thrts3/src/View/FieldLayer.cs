@@ -488,6 +488,8 @@ namespace thrts3.View
                     {
                         var b = Buildings[objectCommand.ID];
                         b.SetFrameValues(ref objectCommand.PositionFrom, ref objectCommand.PositionTo, objectCommand.FrontAngleFrom, objectCommand.FrontAngleTo, false);
+                        // The model of the building's construction state (planned, under construction, built).
+                        b.LoadObject(objectCommand.ModelPath, objectCommand.ModelLevel);
                         changedBuildings.Add(b);
                     }
                 }
