@@ -70,8 +70,8 @@ namespace thrts3
 
 					// When speed is zero, the target must be within maxRadius and, if minRadius is
 					// nonzero, outside minRadius. Any nonzero speed skips both checks.
-					if (speed == 0f && (targetUnit.IsHit(unit.Position.X,unit.Position.Y,maxRadius) == false || 
-						(minRadius != 0f && targetUnit.IsHit(unit.Position.X, unit.Position.Y, minRadius))))
+					if (speed == 0f && (targetUnit.IsHit(unit.Position.X,unit.Position.Z,maxRadius) == false || 
+						(minRadius != 0f && targetUnit.IsHit(unit.Position.X, unit.Position.Z, minRadius))))
 						continue; // if not in maxRadius of target unit don't proceed
 					if (distance_i < minimumUnitDistance)
 					{
@@ -84,8 +84,8 @@ namespace thrts3
 
 					int distance_i = (int)Utls.GetDistance(targetBuild, unit);
 					if ((unit != null) && (unit.GetModifiedBulletParameter(targetBuild, distance_i) == null)) continue;
-					if (speed != 0f || (targetBuild.IsHit(unit.Position.X, unit.Position.Y, maxRadius) && 
-						(minRadius == 0f || (minRadius != 0f && targetBuild.IsHit(unit.Position.X, unit.Position.Y, minRadius) == false))))
+					if (speed != 0f || (targetBuild.IsHit(unit.Position.X, unit.Position.Z, maxRadius) && 
+						(minRadius == 0f || (minRadius != 0f && targetBuild.IsHit(unit.Position.X, unit.Position.Z, minRadius) == false))))
 					{
 						if (distance_i < minimumBuildingDistance)
 						{

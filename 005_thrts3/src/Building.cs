@@ -131,6 +131,9 @@ namespace thrts3 {
             this.Index = idx;
             this.QueueCollection = new ActionQueue();
             this.maxHP = (int)param.HP;
+            this.DEF = param.DEF;
+            this.BDEF = param.BDEF;
+            this.SDEF = param.SDEF;
             
             // 障害物を設置
             float size = param.Size * 16f;
@@ -289,6 +292,13 @@ namespace thrts3 {
             return Parameter;
         }
 
+        /// <summary>
+        /// 弾の火力補正(Bonus)を受ける特徴(パラメータのTag)。
+        /// </summary>
+        internal override List<string> Type() {
+            return Parameter.Tag.ToList();
+        }
+
         internal override bool IsSearched(int factionIndex) {
             return isSearched[factionIndex];
         }
@@ -300,8 +310,7 @@ namespace thrts3 {
 
         public override bool IsHit(float posX, float posY, float radius) {
             float dx = this.Position.X - posX;
-            // Compares against Position.Y, not Z, even though the ground plane uses X and Z.
-            float dy = this.Position.Y - posY;
+            float dy = this.Position.Z - posY;
             float length = this.Parameter.Size * 16f;
             // Tests a circle against a square of side length. Corner regions use distance to the
             // corner; edge regions use a one-axis distance. Any point inside the square counts as

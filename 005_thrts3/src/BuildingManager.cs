@@ -189,6 +189,23 @@ namespace thrts3 {
             }
         }
 
+        /// <summary>
+        /// 壊された建物をゲーム世界から取り除きます。完成していた建物の人口上限は陣営から減ります。
+        /// </summary>
+        internal void Remove(Building building) {
+            if (building.IsComplete) {
+                building.faction.ActualMaxSupply -= building.Parameter.Supply;
+            }
+            var kind = building.Parameter.GetType().FullName;
+            if (building.faction.BuildingCountByKinds.ContainsKey(kind)) {
+                building.faction.BuildingCountByKinds[kind]--;
+            }
+            building.StatusEffectManager_.Clear();
+            this.buildings.Remove(building);
+            this.uniqueIDToObject.Remove(building.ID);
+            building.Vanish();
+        }
+
         internal void Terminate() {
             foreach (var b in this.buildings) {
                 if (b != null) {

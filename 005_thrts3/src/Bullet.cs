@@ -269,8 +269,56 @@ namespace thrts3 {
             if (this.World.CanProgressGames() && this.ar != null) {
                 this.ar(this);
             }
+            Fly();
             time++;
             this.World.ChangedBullets.Add(this);
+        }
+
+        /// <summary>
+        /// 消えたかどうか(BulletManagerが更新の後で取り除く)。
+        /// </summary>
+        internal bool IsVanished;
+
+        /// <summary>
+        /// 目標(目標を追わない弾は発射時の目標の位置)へ1更新にSpeedずつ飛び、重力(Gravity)で弧を描きます。
+        /// 近接攻撃と目標に直接当たる武器はすぐに届きます。届いた位置で目標に当たれば命中、でなければ外れで、どちらも消えます。
+        /// </summary>
+        private void Fly() {
+            if (IsVanished) return;
+            if (time == 0) {
+                posTargetFirst = target != null ? target.Position : position + Vector * range;
+            }
+            var aim = target != null && target.Exists() && Parameter.Exact != BulletExact.NonTargeting ? target.Position : posTargetFirst;
+            var dx = aim.X - position.X;
+            var dz = aim.Z - position.Z;
+            var rest = (float)System.Math.Sqrt(dx * dx + dz * dz);
+            var speed = Parameter.Speed;
+            if (time == 0) {
+                // 着くまでの更新数で、Yが元の高さに戻る初速
+                Vector = new Vector3DF(0, Parameter.Gravity * ((float)System.Math.Ceiling(rest / speed) - 1) / 2, 0);
+            }
+
+            if (rest <= speed || Parameter.Type == BulletType.Attack || Parameter.Type == BulletType.TargetArms) {
+                Position = new Vector3DF(aim.X, 0, aim.Z);
+                var t = target as WorkObject;
+                if (t != null && t.Exists() && t.IsHit(aim.X, aim.Z, Radius)) {
+                    LastHit = t;
+                    t.BeDamaged(Generator as Unit, (int)Attack, Parameter.DamageBonus, Parameter.DamageType);
+                    if (Parameter.EffectOnHit != string.Empty) World.EffectManager.Create(Parameter.EffectOnHit, position);
+                    if (Parameter.SEOnHit != string.Empty) World.SoundManager.PlaySE(Parameter.SEOnHit, position);
+                    if (OnHit != null) OnHit(this, t);
+                } else if (OnMiss != null) {
+                    OnMiss(this);
+                }
+                LastHitPosition = position;
+                IsVanished = true;
+                if (at != null) at(this);
+                return;
+            }
+
+            FrontAngle = (float)(System.Math.Atan2(dx, dz) / System.Math.PI * 180.0);
+            Position = new Vector3DF(position.X + dx / rest * speed, position.Y + Vector.Y, position.Z + dz / rest * speed);
+            Vector.Y -= Parameter.Gravity;
         }
 
         /// <summary>

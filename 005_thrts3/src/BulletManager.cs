@@ -91,6 +91,18 @@ namespace thrts3
                     bullet.Update();
                 }
             }
+
+            // 消えた弾を取り除き、その枠を空ける。
+            for (int i = 0; i < bullets.Count; i++)
+            {
+                if (bullets[i] != null && bullets[i].IsVanished)
+                {
+                    World.RemovedBullets.Add(bullets[i]);
+                    uniqueIDToObject.Remove(bullets[i].ID);
+                    bullets[i] = null;
+                    emptyIndex.Enqueue(i);
+                }
+            }
         }
 
         /// <summary>

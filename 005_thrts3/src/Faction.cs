@@ -263,7 +263,7 @@ namespace thrts3
 
         /// <summary>
         /// Gives the faction's units and buildings the values of their edited parameters that
-        /// they copied when made: the maximum HP, and a unit's speed.
+        /// they copied when made: the maximum HP, a unit's speed, defences and bullets.
         /// </summary>
         public void ReloadParameters()
         {
@@ -272,12 +272,16 @@ namespace thrts3
                 if (unit == null || unit.faction != this) continue;
                 unit.maxHP = (int)unit.Parameter.HP;
                 unit.RTSObject.SetSpeed(unit.Parameter.Speed);
+                unit.LoadParameters();
             }
 
             foreach (var building in World.BuildingManager.Buildings)
             {
                 if (building == null || building.faction != this) continue;
                 building.maxHP = (int)building.Parameter.HP;
+                building.DEF = building.Parameter.DEF;
+                building.BDEF = building.Parameter.BDEF;
+                building.SDEF = building.Parameter.SDEF;
             }
         }
 

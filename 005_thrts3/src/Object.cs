@@ -121,6 +121,18 @@ namespace thrts3 {
             return exist;
         }
 
+        /// <summary>
+        /// ゲーム世界から取り除きます。破壊時のエフェクトと効果音を出し、ビューに破棄を伝えます。
+        /// </summary>
+        internal void Vanish() {
+            var parameter = GetObjectParameter();
+            if (parameter != null && parameter.EffectOnDestroyed != "") World.EffectManager.Create(parameter.EffectOnDestroyed, position);
+            if (parameter != null) World.SoundManager.PlaySE(parameter.SEOnDestroyed, position);
+            exist = false;
+            World.RemovedObjects.Add(this);
+            Terminate();
+        }
+
         public bool IsSearched(Faction faction) {
             return IsSearched(faction.PlayerID);
         }

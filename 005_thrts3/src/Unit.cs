@@ -180,6 +180,7 @@ namespace thrts3
 			ActionManager_ = new ActionManager(this);
 
 			Sight = param.Sight;
+			LoadParameters();
 
 			for (int i = 0; i < positionLog.Length; i++)
 			{
@@ -201,6 +202,26 @@ namespace thrts3
 		internal override ObjectParameter GetObjectParameter()
 		{
 			return Parameter;
+		}
+
+		/// <summary>
+		/// 弾の火力補正(Bonus)を受ける特徴(パラメータのTag)。
+		/// </summary>
+		internal override List<string> Type()
+		{
+			return Parameter.Tag.ToList();
+		}
+
+		/// <summary>
+		/// 防御と、陣営の弾のパラメータ(技術などで変わる)の写しをパラメータから取る。
+		/// </summary>
+		internal void LoadParameters()
+		{
+			DEF = Parameter.DEF;
+			BDEF = Parameter.BDEF;
+			SDEF = Parameter.SDEF;
+			foreach (var b in Parameter.Bullets) if (!faction.BulletParameters.ContainsKey(b)) faction.BulletParameters.Add(b, Script.Cache.GetCache<BulletParameter>(b).Create());
+			modifiedBulletParameters = Parameter.Bullets.Select(b => new ModifiedBulletParameter(b, faction.BulletParameters[b])).ToArray();
 		}
 
 		internal override void Update()
@@ -297,7 +318,7 @@ namespace thrts3
 		public override bool IsHit(float posX, float posY, float radius)
 		{
 			var deltaX = Position.X - posX;
-			var deltaY = Position.Y - posY;
+			var deltaY = Position.Z - posY;
 			return (RTSObject != null && deltaX * deltaX + deltaY * deltaY < (Radius + radius) * (Radius + radius));
 		}
 
@@ -370,18 +391,24 @@ namespace thrts3
 						}
 					}
 				}
-				else if (target != null && target is Unit)
+				if (target != null)
 				{
 					foreach (var item in modifiedBulletParameters)
 					{
 						// The first non-building bullet whose [MinRange, MaxRange] contains the
-						// distance is chosen, so the array order sets weapon priority. If none
-						// fits, null is returned and the attack ends.
+						// distance is chosen, so the array order sets weapon priority; a building
+						// with no building bullet for it is shot the same way. If none fits, null
+						// is returned (the attack state then closes in with the first bullet).
 						if (item.AttackType != BulletAttackType.BuildAttack && (distance >= item.MinRange && distance <= item.MaxRange))
 						{
 							return item;
 						}
 					}
+				}
+				else
+				{
+					// 相手がまだいなければ、建物用でない最初の弾
+					return modifiedBulletParameters.FirstOrDefault(a => a.AttackType != BulletAttackType.BuildAttack);
 				}
 
 				return null;
@@ -665,6 +692,12 @@ namespace thrts3
 						{
 							ChangeAction(actAttack, nextValue, null);
 						}
+						else if (next == typeof(UnitActionMove))
+						{
+							// 攻撃移動の命令に戻り、その目標へ移動しなおす
+							ChangeAction(actMove, nextValue, u.OrderEnagaging);
+							newOrder = true;
+						}
 					}
 
 					if (retry > 1)
@@ -844,6 +877,12 @@ namespace thrts3
 
 				actionManager.FreeTime++;
 				time++;
+
+				// 射程に入った敵を攻撃する
+				if (!u.IsForbiddenAttacking && time % timeFindEnemy == 0 && ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Z, u.attackUnitminRange + u.Radius, u.attackUnitmaxRange + u.Radius, u.speed) != null)
+				{
+					ChangeNextAction(typeof(UnitActionAttack), null, out next, out nextValue);
+				}
 			}
 
 			public override string ToString()
@@ -956,6 +995,13 @@ namespace thrts3
 					}
 				}
 
+				// 攻撃移動中は、射程に入った敵を攻撃する
+				if (attackMove && FindEnemy(orderMove))
+				{
+					ChangeNextAction(typeof(UnitActionAttack), amInfo, out next, out nextValue);
+					return;
+				}
+
 				if (time == 0)
 				{
 					Object target = null;
@@ -1013,7 +1059,14 @@ namespace thrts3
 			}
 			bool FindEnemy(UnitOrderMove om)
 			{
-				return false;
+				if (om == null || u.IsForbiddenAttacking || time % timeFindEnemy != 0) return false;
+				var minRange = u.attackUnitminRange + u.Radius;
+				var maxRange = u.attackUnitmaxRange + u.Radius;
+				if (ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Z, minRange, maxRange, u.speed) == null) return false;
+
+				// 攻撃の後で、この命令の目標へ移動しなおすための情報
+				amInfo = new AttackMoveInformation { OriginalPosition = new Vector2DF(u.Position.X, u.Position.Z), TargetPosition = om.TargetPosition, Target = om.Target, MinRadius = minRange, MaxRadius = maxRange };
+				return true;
 			}
 
 			public override string ToString()
@@ -1101,8 +1154,7 @@ namespace thrts3
 				}
 				else if (amInfo != null)
 				{
-					next = null;
-					nextValue = null;
+					ChangeNextAction(typeof(UnitActionMove), amInfo, out next, out nextValue);
 				}
 				else
 				{
@@ -1169,7 +1221,8 @@ namespace thrts3
 				}
 				else
 				{
-					u.nowBullet = u.GetModifiedBulletParameter(Target);
+					// 射程の外の目標には、追いかけて撃つ最初の弾
+					u.nowBullet = IsValidTarget() ? u.GetModifiedBulletParameter(Target) ?? u.GetModifiedBulletParameter() : u.GetModifiedBulletParameter();
 				}
 
 				if (u.nowBullet == null)
@@ -1217,6 +1270,8 @@ namespace thrts3
 						if (IsValidTarget())
 						{
 							u.attackTime = 0;
+							u.ChangeDirection(Target.Position);
+							u.World.BulletManager.Create(u.nowBullet, u.Position, u, Target);
 						}
 					}
 					u.attackingTime++;
@@ -1228,7 +1283,7 @@ namespace thrts3
 				{
 					var pos = u.Position;
 					var x_dst = pos.X - rpInfo.OriginalPosition.X;
-					var y_dst = pos.Y - rpInfo.OriginalPosition.Y;
+					var y_dst = pos.Z - rpInfo.OriginalPosition.Y;
 					// Return-to-position attacks give up once the unit is more than 128 units from
 					// the point it left. Squared distances are compared to avoid a square root.
 					if (x_dst * x_dst + y_dst * y_dst > 128 * 128)
@@ -1312,11 +1367,11 @@ namespace thrts3
 					attackRange = u.nowBullet.MaxRange;
 					var minAttackRange = u.nowBullet.MinRange;
 
-					if (Target.IsHit(u.Position.X, u.Position.Y, attackRange))
+					if (Target.IsHit(u.Position.X, u.Position.Z, attackRange))
 					{
 						// The target must lie inside the maximum range and outside the minimum
 						// range. A MinRange of 0 means there is no dead zone.
-						if (minAttackRange == 0 || (minAttackRange != 0 && !Target.IsHit(u.Position.X, u.Position.Y, minAttackRange)))
+						if (minAttackRange == 0 || (minAttackRange != 0 && !Target.IsHit(u.Position.X, u.Position.Z, minAttackRange)))
 						{
 							// remaining attackable.
 							if (u.nowBullet.AttackStop < u.attackTime)
@@ -1330,6 +1385,8 @@ namespace thrts3
 								localTime = 0;
 								surrenderedCount = 0;
 							}
+							// 射程に入ったら止まって撃つ
+							u.RTSObject.Free();
 							return;
 						}
 					}
@@ -1346,6 +1403,8 @@ namespace thrts3
 							// This is used only for the ToString display, because the range is
 							// reset each update.
 							attackRange -= u.Radius;
+							// 目標の位置へ向かう
+							u.RTSObject.Move(Target.RTSObject.GetPosition());
 						}
 						else
 						{
@@ -1390,7 +1449,7 @@ namespace thrts3
 							if ((time % ENEMY_SEARCHTIME) == ENEMY_SEARCHTIME - 1)
 							{
 
-								var newsearchRange = RTS.Utils.GetDistance(u.Position.X, u.Position.Y, Target.Position.X, Target.Position.Y);
+								var newsearchRange = RTS.Utils.GetDistance(u.Position.X, u.Position.Z, Target.Position.X, Target.Position.Z);
 								var newminrange = u.nowBullet.MinRange + u.Radius;
 								var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Z, newminrange, newsearchRange, u.speed);
 

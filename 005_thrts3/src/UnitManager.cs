@@ -206,6 +206,20 @@ namespace thrts3
 		}
 
 		/// <summary>
+		/// 倒されたユニットを、その命令と状態異常とともにゲーム世界から取り除きます。
+		/// </summary>
+		internal void Remove(Unit unit)
+		{
+			unit.ClearOrder();
+			unit.StatusEffectManager_.Clear();
+			var kind = unit.Parameter.GetType().FullName;
+			if (unit.faction.UnitCountByKinds.ContainsKey(kind)) unit.faction.UnitCountByKinds[kind]--;
+			units.Remove(unit);
+			uniqueIDToObject.Remove(unit.ID);
+			unit.Vanish();
+		}
+
+		/// <summary>
 		/// ゲームの実行を終了し、全てのユニットの処理を終了します。
 		/// </summary>
 		internal void Terminate()

@@ -703,6 +703,13 @@ namespace thrts3
                 UnitManager.Update();
                 BuildingManager.Update();
                 BulletManager.Update();
+                // 体力の尽きたユニットと建物は取り除き、それで何も残らなくなった陣営(中立を除く)は負ける
+                foreach (var unit in UnitManager.Units.Where(u => u.HP <= 0).ToList()) UnitManager.Remove(unit);
+                foreach (var building in BuildingManager.Buildings.Where(b => b.HP <= 0).ToList()) BuildingManager.Remove(building);
+                foreach (var faction in RemovedObjects.OfType<WorkObject>().Select(o => o.faction).Distinct().ToList())
+                {
+                    if (!faction.IsNeutral && !UnitManager.Units.Any(u => u.faction == faction) && !BuildingManager.Buildings.Any(b => b.faction == faction)) faction.Lose();
+                }
                 RTSWorld.Update();
                 MessageManager.Update();
                 EffectManager.Update();
@@ -1272,7 +1279,7 @@ namespace thrts3
             foreach (var p in RemovedBullets)
             {
                 var fc = Game.RecycledBulletCommands.PopBuffer();
-                fc.Command = FieldToViewCommand.BulletCommand.CommandType.Change;
+                fc.Command = FieldToViewCommand.BulletCommand.CommandType.Dispose;
                 fc.ID = p.ID;
                 fc.PositionFrom = p.SyncInfo.From;
                 fc.PositionTo = p.SyncInfo.To;
