@@ -307,6 +307,15 @@ namespace thrts3 {
             return this.World.Map.IsShownArea(this.World.Factions[factionIndex], gridIndex);
         }
 
+        internal override void Terminate() {
+            // 視野を地図から外す
+            if (!ReferenceEquals(RTSObject, null)) {
+                var none = new RTS.ViewRangeParameter();
+                this.World.RTSWorld.Map.ChangeView(ref none, ref currentViewing);
+            }
+            base.Terminate();
+        }
+
 
         public override bool IsHit(float posX, float posY, float radius) {
             float dx = this.Position.X - posX;

@@ -322,6 +322,17 @@ namespace thrts3
 			return (RTSObject != null && deltaX * deltaX + deltaY * deltaY < (Radius + radius) * (Radius + radius));
 		}
 
+		internal override void Terminate()
+		{
+			// 視野を地図から外す
+			if (!ReferenceEquals(RTSObject, null))
+			{
+				var none = new RTS.ViewRangeParameter();
+				World.RTSWorld.Map.ChangeView(ref none, ref currentViewing);
+			}
+			base.Terminate();
+		}
+
 		bool isViewingChanged = false;
 
 		RTS.ViewRangeParameter currentViewing;

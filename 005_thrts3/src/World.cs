@@ -725,6 +725,10 @@ namespace thrts3
                 System.Threading.Thread.Sleep(1);
             }
 
+            // 取り除かれたオブジェクトは、選択と編成から外す
+            if (PlayerUI.SelectedObjects.RemoveAll(o => RemovedObjects.Contains(o)) > 0) PlayerUI.SortSelectedObjectsAndAssignFocusedObjects();
+            foreach (var group in PlayerUI.Groups) group.RemoveAll(o => RemovedObjects.Contains(o));
+
             if (DrawMinimap)
             {
                 this.RTSWorld.Minimap.EndUpdate();
@@ -1265,6 +1269,8 @@ namespace thrts3
                 fc.ID = p.ID;
                 fc.PositionFrom = p.SyncInfo.From;
                 fc.PositionTo = p.SyncInfo.To;
+                // From and To span one update.
+                fc.ExistingTime = 1;
                 FieldToViewCommand.BulletCommands.Add(fc);
             }
             foreach (var p in ChangedBullets)
@@ -1274,6 +1280,7 @@ namespace thrts3
                 fc.ID = p.ID;
                 fc.PositionFrom = p.SyncInfo.From;
                 fc.PositionTo = p.SyncInfo.To;
+                fc.ExistingTime = 1;
                 FieldToViewCommand.BulletCommands.Add(fc);
             }
             foreach (var p in RemovedBullets)

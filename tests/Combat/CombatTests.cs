@@ -94,8 +94,15 @@ namespace thrts3.Tests.Combat
 			Assert.Equal(supply, enemy.ActualMaxSupply);
 			Assert.False(world.HasJudgedWinner());
 
+			var tile = new Vector2DI((int)(lancer.Position.X / 16), (int)(lancer.Position.Z / 16));
+			Assert.True(world.Map.IsShownArea(enemy, tile));
+			world.PlayerUI.IncObject(lancer, false);
+			world.PlayerUI.SortSelectedObjectsAndAssignFocusedObjects();
 			lancer.HP = 0;
 			Step(() => false, 1);
+			// It leaves the player's selection, and its sight leaves the map.
+			Assert.Empty(world.PlayerUI.FocusedObjects);
+			Assert.False(world.Map.IsShownArea(enemy, tile));
 			Assert.Equal(FactionState.Lose, enemy.State);
 			// Faction 2 never had anything: it was not left with nothing, and team 0 wins.
 			Assert.Equal(FactionState.Normal, world.Factions[2].State);
