@@ -69,6 +69,22 @@ namespace thrts3.Tests.Combat
 		}
 
 		[Fact]
+		public void ReimuAttackMovingToAnEnemyHouseStopsToShootAnEnemyOnTheWayAndGoesOn()
+		{
+			var reimu = Reimu;
+			var start = reimu.Position;
+			var house = world.BuildingManager.Create("thrts3.Parameter.Building.HouseEast", world.Factions[1], new Vector2DI((int)start.X / 16 + 40, (int)start.Z / 16), 10000000);
+			var enemy = Lancer(start + new Vector3DF(240, 0, 0));
+			world.UnitManager.ClickObject(new[] { reimu.ID }, house, false, true);
+
+			Step(() => !enemy.Exists(), 600);
+			Assert.False(enemy.Exists());
+			Assert.True(reimu.Position.X < start.X + 240, reimu.Position.ToString());
+			Step(() => reimu.Position.X > start.X + 300, 200);
+			Assert.True(reimu.Position.X > start.X + 300, reimu.Position.ToString());
+		}
+
+		[Fact]
 		public void AnIdleEnemyHitsReimuInRangeForItsAttackLessHerMeleeDefence()
 		{
 			// Lancer: Attack 12, melee; Reimu: DEF 0.1, 700 HP; 12 x 0.9 = 10.8 is rounded up.
