@@ -703,6 +703,13 @@ namespace thrts3
                 UnitManager.Update();
                 BuildingManager.Update();
                 BulletManager.Update();
+                // 体力の尽きたユニットと建物は取り除き、それで何も残らなくなった陣営(中立を除く)は負ける
+                foreach (var unit in UnitManager.Units.Where(u => u.HP <= 0).ToList()) UnitManager.Remove(unit);
+                foreach (var building in BuildingManager.Buildings.Where(b => b.HP <= 0).ToList()) BuildingManager.Remove(building);
+                foreach (var faction in RemovedObjects.OfType<WorkObject>().Select(o => o.faction).Distinct().ToList())
+                {
+                    if (!faction.IsNeutral && !UnitManager.Units.Any(u => u.faction == faction) && !BuildingManager.Buildings.Any(b => b.faction == faction)) faction.Lose();
+                }
                 RTSWorld.Update();
                 MessageManager.Update();
                 EffectManager.Update();
@@ -717,6 +724,10 @@ namespace thrts3
             {
                 System.Threading.Thread.Sleep(1);
             }
+
+            // 取り除かれたオブジェクトは、選択と編成から外す
+            if (PlayerUI.SelectedObjects.RemoveAll(o => RemovedObjects.Contains(o)) > 0) PlayerUI.SortSelectedObjectsAndAssignFocusedObjects();
+            foreach (var group in PlayerUI.Groups) group.RemoveAll(o => RemovedObjects.Contains(o));
 
             if (DrawMinimap)
             {
@@ -1258,6 +1269,8 @@ namespace thrts3
                 fc.ID = p.ID;
                 fc.PositionFrom = p.SyncInfo.From;
                 fc.PositionTo = p.SyncInfo.To;
+                // From and To span one update.
+                fc.ExistingTime = 1;
                 FieldToViewCommand.BulletCommands.Add(fc);
             }
             foreach (var p in ChangedBullets)
@@ -1267,12 +1280,13 @@ namespace thrts3
                 fc.ID = p.ID;
                 fc.PositionFrom = p.SyncInfo.From;
                 fc.PositionTo = p.SyncInfo.To;
+                fc.ExistingTime = 1;
                 FieldToViewCommand.BulletCommands.Add(fc);
             }
             foreach (var p in RemovedBullets)
             {
                 var fc = Game.RecycledBulletCommands.PopBuffer();
-                fc.Command = FieldToViewCommand.BulletCommand.CommandType.Change;
+                fc.Command = FieldToViewCommand.BulletCommand.CommandType.Dispose;
                 fc.ID = p.ID;
                 fc.PositionFrom = p.SyncInfo.From;
                 fc.PositionTo = p.SyncInfo.To;
