@@ -15,7 +15,7 @@ namespace thrts3.Tests.Story
 	[Collection("Game")]
 	public class StoryTests
 	{
-		static (World world, string[] screen) Play(int stage, int frames, string input)
+		internal static (World world, string[] screen) Play(int stage, int frames, string input, Action<World, int> beforeFrame = null)
 		{
 			var param = new InitializationParameter { Mission = "thrts3.Story.Main" + stage.ToString("00"), TheNumberOfTeam = 2 };
 			param.PlayerParameters = new[] { 0, 1 }.Select(i => new InitializationParameter.PlayerParameter
@@ -42,6 +42,7 @@ namespace thrts3.Tests.Story
 				var world = (World)typeof(thrts3.Scene.Game).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
 				for (int i = 0; i < frames; i++)
 				{
+					beforeFrame?.Invoke(world, i);
 					ace.Engine.Update();
 				}
 				game.Terminate();

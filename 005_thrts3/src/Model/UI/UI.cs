@@ -212,6 +212,7 @@ namespace thrts3.Model.UI
 				// The selection is emptied on every frame while a conversation runs, so no orders
 				// can be given during the scene.
 				playerUI.SelectedObjects.Clear();
+				playerUI.FocusedObjects.Clear();
 
 				this.conversation.UpdateAlaways();
 				this.conversation.Update( isAnyDragReleased );
