@@ -347,8 +347,6 @@ namespace thrts3.Story
             world.Factions[0].CameraFocus = this.reimu.Position;
 
             world.Factions[0].ActualMaxSupply = 10;
-            // The enemy has no houses; its squares produce up to the faction's maximum supply.
-            world.Factions[1].ActualMaxSupply = world.Factions[1].Parameter.MaxSupply;
 
             var bgmStart = new Event[] {
                 new ActionEvent(world, PlayBGM),
