@@ -8,7 +8,9 @@
 //   ACE_INPUT        path of an input script (below); without it the mouse and the keys stay still.
 //   ACE_PRINT_EVERY  print the screen as text every N frames; it is always printed at Terminate.
 //                    The print shows the frame, the scene's class, each layer and each live object with its
-//                    class, position, drawing priority (2D) and texture path, text, model or effect.
+//                    class, position, drawing priority (2D) and texture path, text, model or effect; a 3D object
+//                    also its window point seen through its layer's camera ("screen (x, y)", where the mouse
+//                    goes to click it), a 2D object the sprites and texts it drew additionally ("draws ...").
 //
 // Input script: one event a line, "<frame> <event>", where <frame> counts Engine.Update calls from 1 and the
 // event takes effect at the start of that frame. Blank lines and lines starting with # are skipped.
@@ -191,14 +193,21 @@ namespace ace
 			{
 				var layer = scene.layers[i];
 				sb.Append("layer ").Append(i).Append(' ').AppendLine(layer.GetType().FullName);
+				var camera = layer.LiveObjects.OfType<CameraObject3D>().FirstOrDefault();
 				foreach (var o in layer.LiveObjects)
 				{
 					sb.Append("  ").Append(o.GetType().FullName);
 					if (o is Object2D o2)
 						sb.Append(" at ").Append(o2.Position).Append(" priority ").Append(o2.DrawingPriority).Append(' ').Append(o2.Content);
 					else if (o is Object3D o3)
+					{
 						sb.Append(" at ").Append(o3.Position).Append(' ').Append(o3.Content);
+						if (!(o is CameraObject3D) && camera != null && camera.ToScreen(o3.Position, out var s))
+							sb.Append(" screen (").Append((int)s.X).Append(", ").Append((int)s.Y).Append(')');
+					}
 					sb.AppendLine();
+					if (o is Object2D d)
+						foreach (var call in d.Drawn) sb.Append("    draws ").AppendLine(call);
 				}
 			}
 			return sb.ToString();

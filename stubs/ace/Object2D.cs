@@ -1,4 +1,6 @@
 // Stand-in for the game engine (ace): 2D objects. They keep their state; the lifecycle runs from their layer.
+using System.Collections.Generic;
+
 namespace ace
 {
 	public class Object2D
@@ -39,23 +41,37 @@ namespace ace
 
 		internal void Draw()
 		{
+			drawn.Clear();
 			if (IsAlive && IsDrawn) OnDrawAdditionally();
 		}
 
-		// The Draw*Additionally calls are accepted and dropped: the stand-in draws nothing.
+		// The Draw*Additionally calls draw nothing; the last frame's calls are kept for the screen print.
+		readonly List<string> drawn = new List<string>();
+
+		/// <summary>What the object drew additionally in its last Draw, one entry a call.</summary>
+		internal IEnumerable<string> Drawn => drawn;
 
 		public void DrawSpriteAdditionally(Vector2DF upperLeftPos, Vector2DF upperRightPos, Vector2DF lowerRightPos, Vector2DF lowerLeftPos,
 			Color upperLeftCol, Color upperRightCol, Color lowerRightCol, Color lowerLeftCol,
 			Vector2DF upperLeftUV = default(Vector2DF), Vector2DF upperRightUV = default(Vector2DF),
 			Vector2DF lowerRightUV = default(Vector2DF), Vector2DF lowerLeftUV = default(Vector2DF),
-			Texture2D texture = null, AlphaBlendMode blendMode = AlphaBlendMode.Blend, int drawingPriority = 0) { }
+			Texture2D texture = null, AlphaBlendMode blendMode = AlphaBlendMode.Blend, int drawingPriority = 0)
+		{
+			drawn.Add("sprite " + (texture?.Path ?? "none") + " at " + upperLeftPos);
+		}
 
 		public void DrawTextAdditionally(Vector2DF pos, Color color, Font font, string text,
 			WritingDirection writingDirection = WritingDirection.Horizontal, AlphaBlendMode blendMode = AlphaBlendMode.Blend,
-			int drawingPriority = 0) { }
+			int drawingPriority = 0)
+		{
+			drawn.Add("text \"" + text + "\" at " + pos);
+		}
 
 		public void DrawRectangleAdditionally(RectF drawingArea, Color color, RectF uv, Texture2D texture,
-			AlphaBlendMode blendMode, int drawingPriority) { }
+			AlphaBlendMode blendMode, int drawingPriority)
+		{
+			drawn.Add("rectangle " + (texture?.Path ?? "none") + " at " + new Vector2DF(drawingArea.X, drawingArea.Y));
+		}
 
 		internal virtual string Content => "";
 	}

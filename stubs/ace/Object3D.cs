@@ -57,6 +57,20 @@ namespace ace
 			postEffects.Add(postEffect);
 		}
 
+		/// <summary>
+		/// The window point where a field point is seen (right-handed look-at and perspective, as the game's own
+		/// picking computes it); false behind the camera.
+		/// </summary>
+		internal bool ToScreen(Vector3DF p, out Vector2DF screen)
+		{
+			var size = WindowSize.X > 0 ? WindowSize : Engine.WindowSize;
+			var projection = new Matrix44().SetPerspectiveFovRH(FieldOfView / 180.0f * (float)System.Math.PI, (float)size.X / size.Y, ZNear, ZFar);
+			var view = new Matrix44().SetLookAtRH(Position, Focus, new Vector3DF(0, 1, 0));
+			var q = (projection * view).Transform3D(p);
+			screen = new Vector2DF((q.X + 1) * size.X / 2, (1 - q.Y) * size.Y / 2);
+			return Vector3DF.Dot(p - Position, Focus - Position) > 0;
+		}
+
 		internal override string Content => "focus=" + Focus;
 	}
 
