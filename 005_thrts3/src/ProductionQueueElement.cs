@@ -200,10 +200,9 @@ namespace thrts3 {
                 return 0;
             }
             if (_isComplete) {
-                // The range here is 0 to 100, while the base contract describes 0 to 1.
-                return 100;
+                return 1;
             }
-            return (_current / (float)_goal) * 100;
+            return _current / (float)_goal;
 
         }
     }

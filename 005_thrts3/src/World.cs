@@ -816,6 +816,20 @@ namespace thrts3
                     statusInformation.HP = resourceParameter.HP;
                     statusInformation.MaxHP = resourceParameter.HP;
                 }
+
+                // The focused building's work queue fills the production slots in queue order, each with
+                // the unit's or the technology's icon and its progress.
+                var queue = focusedObject is Building ? ((Building)focusedObject).QueueCollection.ToArray() : new ActionQueueElement[0];
+                for (int i = 0; i < FieldToViewCommand.UI.Productions.Length; i++)
+                {
+                    var production = FieldToViewCommand.UI.Productions[i];
+                    production.IsShown = production.IsEnabled = i < queue.Length;
+                    production.ImagePath = i >= queue.Length ? string.Empty
+                        : queue[i] is ProductionQueueElement ? ((UnitParameter)((ProductionQueueElement)queue[i]).UnitParam).IconPath
+                        : ((Technology)((ResearchQueueElement)queue[i]).Research).Parameter.IconPath;
+                    production.GageColor = Color.White;
+                    production.GageValue = i < queue.Length ? queue[i].GetProgress() : 0;
+                }
             }
             else
             {
