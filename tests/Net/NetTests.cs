@@ -36,6 +36,8 @@ namespace thrts3.Tests.Net
 	/// 006's sign-in, lobby and game network against the server stand-in and a second process
 	/// (NetPeer). One class, so the singletons are used by one test at a time.
 	/// </summary>
+	// Thrts3Networking is one instance in the process, which the online games of the "Game" collection use too.
+	[Collection("Game")]
 	public class NetTests : IClassFixture<LobbyFixture>
 	{
 		readonly LobbyFixture _lobby;
