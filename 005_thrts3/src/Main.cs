@@ -68,6 +68,7 @@ namespace thrts3
 				while (!progress)
 				{
 					connector.WaitPlayers(param, out progress);
+					System.Threading.Thread.Sleep(16);
 				}
 				connector.TranslateOnSentInitializing(param, out agreed);
 			}
@@ -75,6 +76,7 @@ namespace thrts3
 			while (agreed == null)
 			{
 				connector.TranslateOnWaitInitializing(ref agreed);
+				System.Threading.Thread.Sleep(16);
 			}
 
 			game.Initialize(agreed);

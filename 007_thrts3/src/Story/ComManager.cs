@@ -112,7 +112,7 @@ namespace thrts3.Story
         Building building;
 
         /// <summary>
-        /// The index stays -1 if no BuildUnit button matches, and then production never starts.
+        /// The index stays -1 if no BUILD_AND_CREATE button makes the unit, and then production never starts.
         /// </summary>
         int buttonIndex = -1;
 
