@@ -120,6 +120,10 @@ namespace thrts3
 		public int Team = -1;
 		public string PlayerName = string.Empty;
 
+		public List<AimInformation> MainAims = new List<AimInformation>();
+		public List<AimInformation> BonusAims = new List<AimInformation>();
+		public HelpPanelInformation HelpPanel = new HelpPanelInformation();
+
 		public struct BuildingArea
 		{
 			public bool Enabled;
@@ -190,6 +194,22 @@ namespace thrts3
 
 			info.Team = this.Team;
 			info.PlayerName = this.PlayerName;
+
+			info.MainAims.Clear();
+			foreach (var aim in this.MainAims)
+			{
+				var copy = new AimInformation();
+				aim.CopyTo(copy);
+				info.MainAims.Add(copy);
+			}
+			info.BonusAims.Clear();
+			foreach (var aim in this.BonusAims)
+			{
+				var copy = new AimInformation();
+				aim.CopyTo(copy);
+				info.BonusAims.Add(copy);
+			}
+			this.HelpPanel.CopyTo(info.HelpPanel);
 		}
 
 		/// <summary>

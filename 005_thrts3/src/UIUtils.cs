@@ -128,14 +128,25 @@ namespace thrts3
 		}
 
 		/// <summary>
+		/// ヘルプパネルのボタンの座標を計算する。
+		/// </summary>
+		public static void CalcHelpPanelButtonPosition(int index, out int x, out int y)
+		{
+			// The buttons are a row along the top right, from the right edge leftwards, with the
+			// same size and pitch as the game buttons.
+			x = 1280 - 10 - UIUtils.ButtonSize - 55 * index;
+			y = 10;
+		}
+
+		/// <summary>
 		/// ヘルプパネルのボタンの上に乗っているか。
 		/// </summary>
 		public static bool IsOnHelpPanelButton(int index, int x, int y)
 		{
-			// The buttons are a row along the top right, from the right edge leftwards, with the
-			// same size and pitch as the game buttons.
-			int bx = 1280 - 10 - UIUtils.ButtonSize - 55 * index;
-			int by = 10;
+			int bx;
+			int by;
+
+			UIUtils.CalcHelpPanelButtonPosition(index, out bx, out by);
 
 			return bx <= x && x <= bx + UIUtils.ButtonSize && by <= y && y <= by + UIUtils.ButtonSize;
 		}

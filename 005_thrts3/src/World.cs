@@ -753,6 +753,7 @@ namespace thrts3
             // int.MaxValue is sent as the time limit.
             FieldToViewCommand.UI.LimitedTime = int.MaxValue;
             FieldToViewCommand.UI.FactionLevel = Factions[shownPlayerIndex].Age;
+            Story.Export(FieldToViewCommand.UI.MainAims, FieldToViewCommand.UI.BonusAims, FieldToViewCommand.UI.HelpPanel);
 
             var playerUI = PlayerUI;
 

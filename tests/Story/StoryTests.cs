@@ -68,6 +68,12 @@ namespace thrts3.Tests.Story
 			var opening = Array.FindIndex(screen, l => l.Contains("NameText") && l.Contains("text=\"1-1\""));
 			Assert.InRange(opening, 0, Array.FindIndex(screen, l => l.StartsWith("=== frame 400")));
 			Assert.Contains(screen, l => l.Contains("ConversationText") && l.Contains("text=\"……\""));
+			// The aims are drawn; the left click on the help panel icon showed its panel (printed at frame 1200 only), and
+			// the right click closed it.
+			Assert.Contains(screen, l => l.Contains("draws text \"目的:\""));
+			Assert.Contains(screen, l => l.Contains("draws text \"森を抜ける。\""));
+			Assert.Contains(screen, l => l.Contains("draws rectangle thrts3/Image/Icon/HelpPanelSelect.png at (1220, 10)"));
+			Assert.Single(screen, l => l.Contains("draws rectangle thrts3/Image/HelpPanel/Select.png"));
 			// Reimu in the "finish" area brought the closing conversation and checked the first aim (added before).
 			Assert.Contains(screen, l => l.Contains("NameText") && l.Contains("text=\"1-3\""));
 			Assert.True(world.Story.GetIsCheckedMainAim(0));

@@ -89,6 +89,8 @@ namespace thrts3.View
 		Production batProduction = null;
 		HpBar hpBar = null;
 		MouseOverText mouseOverText = null;
+		Aims batAims = null;
+		HelpPanel batHelpPanel = null;
 		Result batresultResult = null;
 		#endregion
 
@@ -400,6 +402,8 @@ namespace thrts3.View
 			this.batProduction = new Production(this.World.UI);
 			this.hpBar = new HpBar(World);
 			this.mouseOverText = new MouseOverText(World.UI);
+			this.batAims = new Aims(this.World.UI);
+			this.batHelpPanel = new HelpPanel(this.World.UI);
 
 			for (int i = 0; i < this.batButtons.Length; i++)
 			{
@@ -427,6 +431,8 @@ namespace thrts3.View
 			this.AddObject(this.batProduction);
 			this.AddObject(this.hpBar);
 			this.AddObject(this.mouseOverText);
+			this.AddObject(this.batAims);
+			this.AddObject(this.batHelpPanel);
 
 			for (int i = 0; i < this.batButtons.Length; i++)
 			{
@@ -461,6 +467,8 @@ namespace thrts3.View
 			this.batProduction.Vanish();
 			this.hpBar.Vanish();
 			this.mouseOverText.Vanish();
+			this.batAims.Vanish();
+			this.batHelpPanel.Vanish();
 
 			for (int i = 0; i < this.batButtons.Length; i++)
 			{
@@ -488,6 +496,8 @@ namespace thrts3.View
 			this.batProduction = null;
 			this.hpBar = null;
 			this.mouseOverText = null;
+			this.batAims = null;
+			this.batHelpPanel = null;
 
 			for (int i = 0; i < this.batButtons.Length; i++)
 			{

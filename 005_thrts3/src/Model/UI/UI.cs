@@ -343,6 +343,14 @@ namespace thrts3.Model.UI
 						}
 					}
 
+					// ヘルプパネルの表示中は右クリックで閉じ、アイコンの左クリックで開く
+					World.Story.UpdateMouseOver( input.MousePosition.X, input.MousePosition.Y );
+					if( World.Story.IsHelpPanelShown )
+					{
+						if( input.MouseRightState == MouseButtonState.Push ) World.Story.CloseHelpPanel();
+						break;
+					}
+					if( input.MouseLeftState == MouseButtonState.Push && World.Story.Click( input.MousePosition.X, input.MousePosition.Y ) ) break;
 
 					switch( this.BattleState )
 					{
@@ -1415,6 +1423,8 @@ namespace thrts3.Model.UI
 		/// </summary>
 		bool IsInFieldArea( Vector2DI screenPosition )
 		{
+			// ヘルプパネルのアイコンと表示中の説明はフィールドを覆う
+			if( World.Story.IsHelpPanelShown || World.Story.IsMouseOver( screenPosition.X, screenPosition.Y ) ) return false;
 			// 記述が面倒なので実装を簡単にしている
 			if( screenPosition.X < 340 ) return screenPosition.Y < 480;
 			else if( screenPosition.X < 925 ) return screenPosition.Y < 520;

@@ -1,8 +1,7 @@
 using System;
 using System.Linq;
 
-using asd;
-using thrts3.View.Title;
+using ace;
 
 /*目的UIクラス*/
 namespace thrts3.View.Battle

@@ -1,10 +1,10 @@
 using System;
-using asd;
+using ace;
 using thrts3.View;
 
 namespace thrts3.View.Battle
 {
-    class HelpPanel : asd.TextObject2D
+    class HelpPanel : ace.TextObject2D
     {
         UIInformation UI;
 
@@ -16,7 +16,7 @@ namespace thrts3.View.Battle
         {
             UI = ui;
 
-            iconNew = asd.Engine.Graphics.CreateTexture2D("UI/Battle/IconNew.png");
+            iconNew = ace.Engine.Graphics.CreateTexture2D("UI/Battle/IconNew.png");
         }
 
         protected override void OnUpdate()
@@ -39,7 +39,7 @@ namespace thrts3.View.Battle
                     UIUtils.CalcHelpPanelButtonPosition(icon_count, out x, out y);
                     Vector2DF pos = new Vector2DF(x, y);
 
-                    Texture2D icon_texture = asd.Engine.Graphics.CreateTexture2D(icon);
+                    Texture2D icon_texture = ace.Engine.Graphics.CreateTexture2D(icon);
                     base.DrawRectangleAdditionally(new RectF(x, y, 50, 50), new Color(255, 255, 255), new RectF(0, 0, 1, 1), icon_texture, AlphaBlendMode.Blend, priority);
 
                     bool is_mouseover = UI.HelpPanel.IsMouseOver[icon_count];
@@ -96,16 +96,16 @@ namespace thrts3.View.Battle
                 if (UI.HelpPanel.ShownPanel != string.Empty)
                 {
                     { // background
-                        base.DrawRectangleAdditionally(new RectF(0, 0, asd.Engine.WindowSize.X, asd.Engine.WindowSize.Y), new Color(0, 0, 0, 100), new RectF(0, 0, 1, 1), null, AlphaBlendMode.Blend, priority);
+                        base.DrawRectangleAdditionally(new RectF(0, 0, ace.Engine.WindowSize.X, ace.Engine.WindowSize.Y), new Color(0, 0, 0, 100), new RectF(0, 0, 1, 1), null, AlphaBlendMode.Blend, priority);
                         base.DrawTextAdditionally(new Vector2DF(900, 600), new Color(255, 255, 255), CommonResource.BattleUIFont, "右クリックで説明を閉じます。", WritingDirection.Horizontal, AlphaBlendMode.Blend, priority);
                     }
 
                     {
-                        Texture2D texture = asd.Engine.Graphics.CreateTexture2D(UI.HelpPanel.ShownPanel);
+                        Texture2D texture = ace.Engine.Graphics.CreateTexture2D(UI.HelpPanel.ShownPanel);
                         if (texture != null)
                         {
-                            int x = (asd.Engine.WindowSize.X - texture.Size.X) / 2;
-                            int y = (asd.Engine.WindowSize.Y - texture.Size.Y) / 2;
+                            int x = (ace.Engine.WindowSize.X - texture.Size.X) / 2;
+                            int y = (ace.Engine.WindowSize.Y - texture.Size.Y) / 2;
 
                             base.DrawRectangleAdditionally(new RectF(x, y, texture.Size.X, texture.Size.Y), new Color(255, 255, 255), new RectF(0, 0, 1, 1), texture, AlphaBlendMode.Blend, priority);
                         }
