@@ -65,7 +65,8 @@ namespace thrts3
                 {
                     // Commands come from a pool, so every field used must be set here.
                     var pooled = World.Game.RecycledMessageCommands.PopBuffer();
-                    pooled.Name = message.Sender.PlayerName;
+                    pooled.Name = message.Name ?? message.Sender.PlayerName;
+                    pooled.Path = message.IconPath ?? string.Empty;
                     pooled.Message = message.Message_;
                     command.MessageCommands.Add(pooled);
                 }

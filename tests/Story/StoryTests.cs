@@ -61,13 +61,16 @@ namespace thrts3.Tests.Story
 		[Fact]
 		public void Main01OpensWithItsConversationAndIsWonWhenReimuReachesTheFinish()
 		{
-			var (world, screen) = Play(1, 1900, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "story1-finish.txt")));
+			var (world, screen) = Play(1, 5400, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "story1-finish.txt")));
 
 			// Reimu stands where the map file places her; the opening conversation is on the screen before any click.
 			Assert.Contains(screen, l => l.Contains("thrts3.View.UniqueUnit at (480, 0, 480) model=thrts3/Model/UNIT/REIMU.mdl"));
 			var opening = Array.FindIndex(screen, l => l.Contains("NameText") && l.Contains("text=\"1-1\""));
 			Assert.InRange(opening, 0, Array.FindIndex(screen, l => l.StartsWith("=== frame 400")));
 			Assert.Contains(screen, l => l.Contains("ConversationText") && l.Contains("text=\"……\""));
+			// Story messages carry their speaker's name and icon.
+			var marisa = Array.FindIndex(screen, l => l.Contains("thrts3.View.Battle.Message") && l.Contains("text=\"霧雨魔理沙 : "));
+			Assert.Contains("draws sprite thrts3/Image/Thumbnail/MARISA.png", screen[marisa + 1]);
 			// Reimu in the "finish" area brought the closing conversation and checked the first aim (added before).
 			Assert.Contains(screen, l => l.Contains("NameText") && l.Contains("text=\"1-3\""));
 			Assert.True(world.Story.GetIsCheckedMainAim(0));

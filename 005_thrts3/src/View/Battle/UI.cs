@@ -526,9 +526,26 @@ namespace thrts3.View.Battle
                 this.Text = message;
             }
             this.DrawingPriority = Parameters.PriorityBattleUI + 1;
+            // 話し手のアイコンの分だけ文字を右にずらす
+            if (path != string.Empty)
+            {
+                this.CenterPosition = new Vector2DF(-40, 0);
+            }
         }
         protected override void OnDrawAdditionally()
         {
+            // 話し手のアイコンを行の左端に描く
+            var texture = path != string.Empty ? Engine.Graphics.CreateTexture2D(path) : null;
+            if (texture != null)
+            {
+                var color = new Color(255, 255, 255, 255);
+                base.DrawSpriteAdditionally(
+                    Position, Position + new Vector2DF(36, 0), Position + new Vector2DF(36, 36), Position + new Vector2DF(0, 36),
+                    color, color, color, color,
+                    new Vector2DF(0, 0), new Vector2DF(1, 0), new Vector2DF(1, 1), new Vector2DF(0, 1),
+                    texture,
+                    AlphaBlendMode.Normal, Parameters.PriorityBattleUI + 1);
+            }
         }
     }
 
