@@ -40,35 +40,5 @@ namespace thrts3.Tests.Com
 			Assert.InRange(world.CurrentTime, 300, 340);
 			Assert.Equal(15, com.Supply);
 		}
-
-		[Fact]
-		public void Story2sEnemySquaresProduceUnitsOnceItIsAttackedAndSendThemAtThePlayersBuildings()
-		{
-			// Clicks through 2-1, 2-2, 2-3 and, after the hit below, 2-4 (a later click only selects on the field).
-			var created = new List<Unit>();
-			var targets = new Dictionary<Unit, Building>();
-			var (world, _) = Story.StoryTests.Play(2, 2400, "1 mouse 640 360\n310 left push\n312 left release\n610 left push\n612 left release\n1300 left push\n1302 left release\n1500 left push\n1502 left release\n1600 left push\n1602 left release\n", (w, frame) =>
-			{
-				if (frame == 1400)
-				{
-					// The squares make a Lancer in 20 model ticks rather than 15 s, as the mission cuts its own making times.
-					w.Factions[1].UnitParameters["thrts3.Parameter.Unit.Lancer"].MakingTime = 20;
-					foreach (var square in w.BuildingManager.Buildings.Where(b => b.faction == w.Factions[1] && b.Parameter.GetType().Name == "InfantrySquareEast"))
-						square.UnitCreated += (b, u) => created.Add(u);
-					// A faction-1 archer loses HP: the battle starts.
-					w.UnitManager.Units.First(u => u.faction == w.Factions[1] && u.Parameter.GetType().Name == "Archer").HP -= 1;
-				}
-				foreach (var u in created.ToArray())
-					if (!targets.ContainsKey(u) && u.OrderEnagaging is UnitOrderMove move && move.IsAttackMoveMode) targets[u] = move.TargetBuilding;
-			});
-
-			// Each square paid for two Lancers from the mission's 100 and, with two of them idle, sent them at the home center.
-			Assert.Equal(4, created.Count);
-			Assert.All(created, u => Assert.Equal("thrts3.Parameter.Unit.Lancer", u.Parameter.GetType().FullName));
-			Assert.All(created, u => Assert.Same(world.Factions[1], u.faction));
-			Assert.Equal(created, targets.Keys);
-			Assert.All(targets.Values, b => Assert.Equal("thrts3.Parameter.Building.Heroine.HomeCenter", b.Parameter.GetType().FullName));
-			Assert.All(targets.Values, b => Assert.Same(world.Factions[0], b.faction));
-		}
 	}
 }

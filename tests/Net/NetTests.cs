@@ -2,10 +2,8 @@ using System;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Xml.Linq;
 using thrts3.Stubs.Server;
 using thrts3.Tests.Net.Peer;
 using thrts3NetworkDLL;
@@ -64,23 +62,6 @@ namespace thrts3.Tests.Net
 			Assert.False(Account.Instance.AuthAccount("test"));
 			Assert.Equal(Core.ServerState.FAILURE, Core.Instance.state);
 			Assert.Null(Account.Instance.GetAccountInfo());
-		}
-
-		[Fact]
-		public void RegisteredRoomIsListedInTheLounge()
-		{
-			Account.Instance.RequestNewSerial(null); // Main's first request; RegisterMatch needs an answer before it
-			var longName = new string('部', 33); // 99 UTF-8 bytes: the body spans two RSA blocks
-			Assert.True(Match.Instance.RegisterMatch(12801, -5, longName, "testMission", "pass"));
-
-			var lounges = XElement.Parse(Match.Instance.GetLoungeXml());
-			var room = lounges.Elements("match").Single(m => (int)m.Attribute("id") == Match.Instance.MatchID);
-			Assert.Equal("-5", room.Attribute("key").Value);
-			Assert.StartsWith("127.0.0.1:12801", room.Element("server").Value);
-			Assert.Equal(longName, room.Element("name").Value);
-			Assert.Equal("testMission", room.Element("category").Value);
-			Assert.Equal("v0", room.Element("version").Value);
-			Assert.Equal("true", room.Element("locked").Value);
 		}
 
 		[Fact]

@@ -117,14 +117,15 @@ namespace thrts3.Tests.Online
 			Assert.True(co.CreatHost(port, pass: Md5("secret")));
 			try
 			{
-				Assert.True(Match.Instance.RegisterMatch(port, 0, "testRoom", "testMission", "secret", 0, false, false));
+				var longName = new string('部', 33); // 99 UTF-8 bytes: the body spans two RSA blocks
+				Assert.True(Match.Instance.RegisterMatch(port, 0, longName, "testMission", "secret", 0, false, false));
 				// The room as MainWindow.ReloadLobby makes it from the lounge's match element.
 				var xml = XElement.Parse(Match.Instance.GetLoungeXml()).Elements().Single(x => x.Name.LocalName == "match" && (int)x.Attribute("id") == Match.Instance.MatchID);
 				var room = new launcher::thrts3.LobbyRoom(int.Parse(xml.Attribute("id").Value), int.Parse(xml.Attribute("key").Value),
 					xml.Element("server").Value, xml.Element("version").Value, xml.Element("name").Value, xml.Element("category").Value,
 					xml.Element("mode").Value, xml.Element("note").Value, xml.Element("locked").Value == "true");
 				Assert.Equal(0, room.Key);
-				Assert.Equal("testRoom", room.Name);
+				Assert.Equal(longName, room.Name);
 				Assert.True(room.Locked);
 				var server = room.Server;
 

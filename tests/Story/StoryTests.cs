@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -77,9 +78,25 @@ namespace thrts3.Tests.Story
 		}
 
 		[Fact]
-		public void Main02OpensWithItsConversationThenTheCameraGoesToShinmyoumaru()
+		public void Main02OpensWithItsConversationsTheWorkersBuildTheHomeCenterAndTheEnemySquaresAnswerAnAttack()
 		{
-			var (world, screen) = Play(2, 700, "1 mouse 640 360\n310 left push\n312 left release\n");
+			// Clicks through 2-1, 2-2, 2-3 (once the workers have built the home center) and, after the hit below, 2-4 (a later click only selects on the field).
+			var created = new List<Unit>();
+			var targets = new Dictionary<Unit, Building>();
+			var (world, screen) = Play(2, 2400, "1 mouse 640 360\n310 left push\n312 left release\n610 left push\n612 left release\n1300 left push\n1302 left release\n1500 left push\n1502 left release\n1600 left push\n1602 left release\n", (w, frame) =>
+			{
+				if (frame == 1400)
+				{
+					// The squares make a Lancer in 20 model ticks rather than 15 s, as the mission cuts its own making times.
+					w.Factions[1].UnitParameters["thrts3.Parameter.Unit.Lancer"].MakingTime = 20;
+					foreach (var square in w.BuildingManager.Buildings.Where(b => b.faction == w.Factions[1] && b.Parameter.GetType().Name == "InfantrySquareEast"))
+						square.UnitCreated += (b, u) => created.Add(u);
+					// A faction-1 archer loses HP: the battle starts.
+					w.UnitManager.Units.First(u => u.faction == w.Factions[1] && u.Parameter.GetType().Name == "Archer").HP -= 1;
+				}
+				foreach (var u in created.ToArray())
+					if (!targets.ContainsKey(u) && u.OrderEnagaging is UnitOrderMove move && move.IsAttackMoveMode) targets[u] = move.TargetBuilding;
+			});
 
 			// The map file makes player 2 Kishinjyou and places Shinmyoumaru for it.
 			Assert.Equal("thrts3.Parameter.Faction.Kishinjyou", world.Factions[1].Parameter.GetType().FullName);
@@ -87,13 +104,6 @@ namespace thrts3.Tests.Story
 			var camera = Array.FindIndex(screen, l => l.Contains("ace.CameraObject3D") && l.Contains("focus=(2400, 0, 1600)"));
 			var second = Array.FindIndex(screen, l => l.Contains("NameText") && l.Contains("text=\"2-2\""));
 			Assert.True(first >= 0 && first < camera && camera < second, string.Join("\n", screen.Where(l => l.StartsWith("===") || l.Contains("Camera") || l.Contains("NameText"))));
-		}
-
-		[Fact]
-		public void Main02sWorkersBuildTheHomeCenterThenTheAimsAndTheControlAreGiven()
-		{
-			// Clicks through the conversations 2-1, 2-2 and, once the workers have built the home center, 2-3.
-			var (world, screen) = Play(2, 1400, "1 mouse 640 360\n310 left push\n312 left release\n610 left push\n612 left release\n1300 left push\n1302 left release\n");
 
 			// The mission's supply of 10 and the finished home center's 15.
 			Assert.Equal(25, world.Factions[0].ActualMaxSupply);
@@ -103,6 +113,14 @@ namespace thrts3.Tests.Story
 			Assert.Contains(screen, l => l.Contains("thrts3.View.Building at (1632, 1, 1504) model=thrts3/Model/BL/HER/BL_HER_HC"));
 			Assert.Equal(1, ((System.Collections.IList)world.Story.GetType().GetField("mains", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world.Story)).Count);
 			Assert.True(world.Factions[0].IsControllable);
+
+			// Each square paid for two Lancers from the mission's 100 and, with two of them idle, sent them at the home center.
+			Assert.Equal(4, created.Count);
+			Assert.All(created, u => Assert.Equal("thrts3.Parameter.Unit.Lancer", u.Parameter.GetType().FullName));
+			Assert.All(created, u => Assert.Same(world.Factions[1], u.faction));
+			Assert.Equal(created, targets.Keys);
+			Assert.All(targets.Values, b => Assert.Equal("thrts3.Parameter.Building.Heroine.HomeCenter", b.Parameter.GetType().FullName));
+			Assert.All(targets.Values, b => Assert.Same(world.Factions[0], b.faction));
 		}
 	}
 }
