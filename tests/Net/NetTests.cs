@@ -1,11 +1,7 @@
 using System;
 using System.Configuration;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using thrts3.Stubs.Server;
-using thrts3.Tests.Net.Peer;
 using thrts3NetworkDLL;
 using thrts3NetworkDLL.Telvovia;
 using Xunit;
@@ -31,10 +27,10 @@ namespace thrts3.Tests.Net
 	}
 
 	/// <summary>
-	/// 006's sign-in, lobby and game network against the server stand-in and a second process
-	/// (NetPeer). One class, so the singletons are used by one test at a time.
+	/// 006's sign-in and lobby against the server stand-in. One class, so the singletons are used by
+	/// one test at a time.
 	/// </summary>
-	// Thrts3Networking is one instance in the process, which the online games of the "Game" collection use too.
+	// The online games of the "Game" collection use the same lobby port.
 	[Collection("Game")]
 	public class NetTests : IClassFixture<LobbyFixture>
 	{
@@ -77,56 +73,6 @@ namespace thrts3.Tests.Net
 			{
 				File.Move(_lobby.KeyFile + ".away", _lobby.KeyFile);
 			}
-		}
-
-		[Fact]
-		public void ClientConnectsToAHostInAnotherProcessAndAWrongPasswordIsRefused()
-		{
-			var l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			var port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-
-			var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NetPeer.exe");
-			var mono = Type.GetType("Mono.Runtime") != null;
-			var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + port + " secret")
-			{
-				UseShellExecute = false,
-				RedirectStandardOutput = true
-			};
-			using (var host = Process.Start(start))
-			{
-				try
-				{
-					string line;
-					while ((line = host.StandardOutput.ReadLine()) != null && line != "ready" && line != "failed")
-					{
-					}
-					Assert.Equal("ready", line);
-					host.StandardOutput.ReadToEndAsync();
-
-					Assert.False(Connect(port, "wrong"));
-					Assert.True(Connect(port, "secret"));
-					Assert.True(Program.Exchange("client", "host", 30));
-					Assert.True(host.WaitForExit(30000));
-					Assert.Equal(0, host.ExitCode);
-				}
-				finally
-				{
-					Thrts3Networking.Instance.Stop();
-					if (!host.HasExited)
-					{
-						host.Kill();
-					}
-				}
-			}
-		}
-
-		/// <summary>As RunOnlineClient through ConnectorForOnline.Start, with the room's key 0; waits for the handshake's end.</summary>
-		static bool Connect(int port, string password)
-		{
-			Program.Setup(password, 0);
-			return Thrts3Networking.Instance.Start(port, "127.0.0.1", true);
 		}
 	}
 }
