@@ -152,7 +152,7 @@ namespace thrts3
         /// <summary>
         /// 表示を求められたカットインの画像へのパス
         /// </summary>
-        public string CutinPath { get; private set; }
+        public string CutinPath { get; internal set; }
 
         public SpellManager SpellManager { get; private set; }
 

@@ -743,6 +743,9 @@ namespace thrts3
             UI.EndUpdating(PlayerUI, FieldToViewCommand);
             // Messages are exported only for the faction currently shown.
             this.MessageManager.Export(Factions[shownPlayerIndex], FieldToViewCommand);
+            // A cut-in is handed on once, and only the shown faction's.
+            FieldToViewCommand.CutinPath = Factions[shownPlayerIndex].CutinPath;
+            foreach (var faction in Factions) faction.CutinPath = null;
 
             FieldToViewCommand.UI.Resources[0] = Factions[shownPlayerIndex].Resources[0];
             FieldToViewCommand.UI.Resources[1] = Factions[shownPlayerIndex].Resources[1];

@@ -145,7 +145,13 @@ namespace thrts3.Tests.Commands
 			world.Factions[0].Resources[3] = spell.Parameter.Cost;
 			Apply(UIToFieldCommandType.ExecuteButtonDirectly, c => { c.ObjectType = ObjectType.Unit; c.ObjectID = reimu.ID; c.ButtonIndex = 0; });
 			Assert.Same(spell, reimu.NowSpell);
-			Step(spell.Parameter.SpellTime + 1);
+			// The cast's first tick hands her cut-in to the UI layer, which shows it.
+			var ui = ((View.World)typeof(Scene.Game).GetField("viewWorld", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game)).UILayer;
+			while (game.FieldToViewCommands.Count > 0) game.FieldToViewCommands.Dequeue();
+			world.Update();
+			ui.ApplyCommands(game.FieldToViewCommands.Dequeue());
+			Assert.Single(ui.Objects.OfType<View.Battle.Cutin>());
+			Step(spell.Parameter.SpellTime);
 			Assert.False(spell.IsUsing);
 			Assert.Null(reimu.NowSpell);
 			Assert.True(spell.CoolTimeCounter > 0);

@@ -296,6 +296,11 @@ namespace thrts3.Command
 
 		public List<string> SoundEffects = new List<string>();
 
+		/// <summary>
+		/// 表示するカットインの画像へのパス(無ければnull)
+		/// </summary>
+		public string CutinPath;
+
 		public UIInformation UI = new UIInformation();
 		public JudgedInformation Judged = new JudgedInformation();
 
@@ -328,6 +333,7 @@ namespace thrts3.Command
 			this.ConversationImageCommands.Clear();
 
 			this.SoundEffects.Clear();
+			this.CutinPath = null;
 
 			// UI.Reset clears only the per-frame parts of UI; resources, status and buttons keep
 			// their values.

@@ -223,6 +223,11 @@ namespace thrts3.View
 							this.AddObject(batWarning);
 						}
 					}
+
+					if (fieldToViewCommands.CutinPath != null)
+					{
+						this.AddObject(new Cutin(fieldToViewCommands.CutinPath));
+					}
 				}
 			}
 			else if (this.Mode == LayerMode.Conversation)
