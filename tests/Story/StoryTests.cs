@@ -71,7 +71,7 @@ namespace thrts3.Tests.Story
 			Assert.Contains(screen, l => l.Contains("ConversationText") && l.Contains("text=\"……\""));
 			// Story messages carry their speaker's name and icon.
 			var marisa = Array.FindIndex(screen, l => l.Contains("thrts3.View.Battle.Message") && l.Contains("text=\"霧雨魔理沙 : "));
-			Assert.Contains("draws sprite thrts3/Image/Thumbnail/MARISA.png", screen[marisa + 1]);
+			Assert.Contains("draws rectangle thrts3/Image/Thumbnail/MARISA.png", screen[marisa + 1]);
 			// The aims are drawn; the left click on the help panel icon showed its panel (printed at frame 1200 only), and
 			// the right click closed it.
 			Assert.Contains(screen, l => l.Contains("draws text \"目的:\""));

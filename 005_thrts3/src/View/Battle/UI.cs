@@ -538,13 +538,7 @@ namespace thrts3.View.Battle
             var texture = path != string.Empty ? Engine.Graphics.CreateTexture2D(path) : null;
             if (texture != null)
             {
-                var color = new Color(255, 255, 255, 255);
-                base.DrawSpriteAdditionally(
-                    Position, Position + new Vector2DF(36, 0), Position + new Vector2DF(36, 36), Position + new Vector2DF(0, 36),
-                    color, color, color, color,
-                    new Vector2DF(0, 0), new Vector2DF(1, 0), new Vector2DF(1, 1), new Vector2DF(0, 1),
-                    texture,
-                    AlphaBlendMode.Normal, Parameters.PriorityBattleUI + 1);
+                base.DrawRectangleAdditionally(new RectF(Position.X, Position.Y, 36, 36), new Color(255, 255, 255, 255), new RectF(0, 0, 1, 1), texture, AlphaBlendMode.Normal, Parameters.PriorityBattleUI + 1);
             }
         }
     }
