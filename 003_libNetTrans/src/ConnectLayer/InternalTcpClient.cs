@@ -267,7 +267,7 @@ namespace libNetTrans.ConnectLayer
                         }
                     }
                     // 未受信分を要求
-                    else
+                    else if (this.IsConnected)
                     {
                         _socket.BeginReceive(buf.Buffer, buf.AvailableSize, dataLength - buf.AvailableSize,
                             SocketFlags.None, new AsyncCallback(OnReceive), buf);
@@ -391,7 +391,7 @@ namespace libNetTrans.ConnectLayer
                                         WriteLine(this.ToString() + "SockeError Connection reset by peer.");
                                     }
                                 }
-                                else { throw e; }
+                                else { CloseSocket(); }
                             }
                         }
                         else
