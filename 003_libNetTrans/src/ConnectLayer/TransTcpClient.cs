@@ -247,22 +247,23 @@ namespace libNetTrans.ConnectLayer
                 Monitor.Exit(_lockObj);
             }
             var time = DateTime.Now;
-            while (_client.GetReceivedQueueCount() == 0)
+            var client = _client;
+            while (client != null && client.GetReceivedQueueCount() == 0)
             {
                 Thread.Sleep(1);
-                if (_timeoutNow && _dropBuf != null)
+                if (_timeoutNow && _dropBuf != null && client.GetReceivedQueueCount() > 0)
                 {
                     if (_dropBuf == _sentQueue.First())
                     {
                         Console.WriteLine("Discard buffer");
-                        _client.PopRecievedQueue().Discard();
+                        client.PopRecievedQueue().Discard();
                         _sentQueue.Dequeue().Discard();
                         _timeoutNow = false;
                     }
                     Console.WriteLine("timeoutNow == true");
                 }
 
-                if (_client == null || !_client.IsConnected)
+                if (_client == null || !client.IsConnected)
                 {
                     return false;
                 }
