@@ -781,7 +781,7 @@ namespace libNetTrans.ConnectLayer
                     {
                         continue;
                     }
-                    currentFrame.AddRange(recvData.Value);
+                    currentFrame.Add(data);
                 }
             }
             currentFrame.AddRange(_extData);
@@ -838,7 +838,7 @@ namespace libNetTrans.ConnectLayer
                                     {
                                         continue;
                                     }
-                                    currentFrame.AddRange(nextFrame.Value);
+                                    currentFrame.Add(data);
                                 }
                             }
                         }
@@ -1120,18 +1120,18 @@ namespace libNetTrans.ConnectLayer
                     {
                         throw new InvalidOperationException("Server : Client was max loaded.");
                     }
-                    if (!defaultAuthConnectHandler(sock))
+                    if (!defaultAuthConnectHandler(sock) ||
+                        ((AuthConnectEventHandler != null) && !AuthConnectEventHandler(sock)))
                     {
-                        if (!((AuthConnectEventHandler != null) && AuthConnectEventHandler(sock)))
-                        {
-                            throw new InvalidOperationException("Server : Denied. CanConnectEventHandler.");
-                        }
+                        throw new InvalidOperationException("Server : Denied. CanConnectEventHandler.");
                     }
                     {
+                        var recvBytes = new byte[4];
+                        sock.ReceiveTimeout = 1000;
+                        sock.Receive(recvBytes, 4, SocketFlags.None);
+                        sock.ReceiveTimeout = 0;
                         lock (_clientsLock)
                         {
-                            var recvBytes = new byte[4];
-                            sock.Receive(recvBytes, 4, SocketFlags.None);
                             int clientKey = BitConverter.ToInt32(recvBytes, 0);
                             if ((ClientCount == 0) && (HostId != -1) && (clientKey != HostId))
                             {
@@ -1662,7 +1662,7 @@ namespace libNetTrans.ConnectLayer
                         }
                         int sec = BitConverter.ToInt32(operation.Buffer, index);
                         index += 4;
-                        _server.ClientTimeout = sec;
+                        _server.ClientTimeout = sec * 1000;
                     }
                         break;
                     case DataType.StopListening:

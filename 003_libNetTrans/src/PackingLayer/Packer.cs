@@ -183,15 +183,11 @@ namespace libNetTrans.PackingLayer
             Transporter.SendOperation(new DataCarrier(-1, DataType.DetachClient, data), -1);
         }
 
-        /// <summary>
-        /// The parameter is named in milliseconds while the operation is named in seconds; the
-        /// value is sent as given, with no conversion.
-        /// </summary>
-        public void SetTimeoutSec(int ms)
+        public void SetTimeoutSec(int sec)
         {
             if (Transporter == null) return;
             byte[] data = new byte[sizeof(int)];
-            BitConverter.GetBytes(ms).CopyTo(data, 0);
+            BitConverter.GetBytes(sec).CopyTo(data, 0);
             Transporter.SendOperation(new DataCarrier(-1, DataType.SetTimeoutSec, data), -1);
         }
 
