@@ -34,9 +34,9 @@ namespace thrts3 {
             }
 
             var node = _actionQueueList.First;
-            // Runs the first Parallels elements each tick. The list must hold at least Parallels
-            // elements, or a null node throws.
-            for (int i = 0; i < this.Parallels; i++) {
+            // Runs the first Parallels elements each tick. If the list holds fewer, all of them
+            // are run.
+            for (int i = 0; i < this.Parallels && node != null; i++) {
                 var nextNode = node;
                 if (nextNode == null) {
                     throw new System.NullReferenceException("Invalid Action : null");
