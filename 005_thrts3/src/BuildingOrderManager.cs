@@ -213,7 +213,7 @@ namespace thrts3
 
                         //射線が通るかチェック
 
-                        if( b.TargetEnemy == null )
+                        if( b.TargetEnemy == null && b.nowBullet != null )
                         {
                             // A dropped target is replaced at once, so a burst can continue on a
                             // new enemy.
