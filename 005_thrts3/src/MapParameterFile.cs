@@ -445,9 +445,8 @@ namespace thrts3
 					}
 				}
 
-				// GetBuffer returns the stream's internal array, whose length can be larger than
-				// the bytes written.
-				MapData = outStream.GetBuffer();
+				// ToArray copies only the bytes written, without the stream's unused capacity.
+				MapData = outStream.ToArray();
 			}
 
 
