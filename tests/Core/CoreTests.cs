@@ -152,6 +152,24 @@ namespace thrts3.Tests.GameCore
 		}
 
 		[Fact]
+		public void Conversation_EndingWithCommandsAfterItsLastMessage_Finishes()
+		{
+			var conversation = new Conversation(null);
+			conversation.AddCommands(new Conversation.Command[]
+			{
+				new Conversation.CommandShowMessage { Name = "博麗霊夢", Message = "……" },
+				new Conversation.CommandSetMoon { MoonNumber = 1 },
+			});
+
+			for (int i = 0; i < 20; i++)
+			{
+				conversation.Update(true);
+			}
+
+			Assert.False(conversation.HasRestCommands());
+		}
+
+		[Fact]
 		public void CopyMemory_ReachesMemmoveThroughTheDllMap()
 		{
 			var source = new byte[] { 1, 2, 3, 4, 5 };

@@ -90,8 +90,8 @@ namespace thrts3.Model.UI
 			if (!states.Any(a => !a.IsCompleted()))
 			{
 				states.Clear();
-				// Commands after the last Sync or ShowMessage become states but are not removed
-				// from the list, so the same commands are queued again on the next refill.
+				// Commands after the last Sync or ShowMessage become states and are removed from
+				// the list together.
 				for (int i = 0; i < commands.Count; i++)
 				{
 					// ステートが区切りの場合
@@ -108,6 +108,12 @@ namespace thrts3.Model.UI
 					{
 						// ステートの作成
 						states.Add(new CommandState(commands[i], this));
+
+						if (i == commands.Count - 1)
+						{
+							commands.Clear();
+							break;
+						}
 					}
 				}
 			}
