@@ -346,10 +346,12 @@ namespace thrts3.Model.UI
 				}
 				else if (unitGroup.Count() > 0)
 				{
+					FocusedObjects.Clear();
 					FocusedObjects.AddRange(unitGroup.First());
 				}
 				else if (buildingGroup.Count() > 0)
 				{
+					FocusedObjects.Clear();
 					FocusedObjects.AddRange(buildingGroup.First());
 				}
 			}
