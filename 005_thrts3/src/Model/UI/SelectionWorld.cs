@@ -164,6 +164,7 @@ namespace thrts3.Model.UI
             so.CollisionObject.Dispose();
             collisionObjects.Remove(so.CollisionObject);
             o2so.Remove(o);
+            changeingObjects.Remove(so);
         }
 
         public void ChangeObject(Object o, ref Vector3DF positionFrom, ref Vector3DF positionTo)
