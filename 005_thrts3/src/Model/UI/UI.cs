@@ -1667,7 +1667,7 @@ namespace thrts3.Model.UI
 					command.UI.OnMouseTexts = r.Parameter.Description;
 				}
 			}
-			command.UI.OnMouseObjectID = this.SelectionWorld.SelectedObjects[0].ID;
+			command.UI.OnMouseObjectID = o.ID;
 		}
 	}
 }
