@@ -26,7 +26,7 @@ namespace thrts3.Network
         {
             Thrts3Networking.Instance.Reset(true);
             Thrts3Networking.Instance.Delay = _delay;
-            Thrts3Networking.Instance.MaxClient = 2;
+            Thrts3Networking.Instance.MaxClient = _maxClients;
             Thrts3Networking.Instance.LogGamenetwork = _isLogging;
             Thrts3Networking.Instance.LogReceiveWait = _isLoggingReceiveWait;
 
