@@ -115,6 +115,7 @@ namespace thrts3 {
                 RTSObject.Dispose();
                 RTSObject = null;
             }
+            exist = false;
         }
 
         public bool Exists() {
