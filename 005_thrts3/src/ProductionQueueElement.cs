@@ -72,10 +72,10 @@ namespace thrts3 {
             if (this.Faction.UnitCountByKinds.ContainsKey(this.Name)) {
                 productCount = this.Faction.UnitCountByKinds[this.Name];
             }
-            // When the limit is already reached this returns true, so the element is queued
-            // without paying its cost.
+            // When the limit is already reached this returns false, so the element is not
+            // queued.
             if (productCount >= _unitParam.MaxExists) {
-                return true;// すでに限界数までキューに入っている
+                return false;// すでに限界数までキューに入っている
             }
             // Every queued element with this name across the player's buildings is counted.
             // Skip(n).Any() is true when more than n exist. Example: MaxExists 5 and 3 units give

@@ -114,6 +114,15 @@ namespace thrts3.Tests.Commands
 		}
 
 		[Fact]
+		public void ASecondReimuIsNotQueuedWhileSheExists()
+		{
+			world.Factions[0].Resources[2] = 1000;
+			HomeCenter.StartCreatingUnit("thrts3.Parameter.Unit.Heroine.Reimu");
+			Assert.Empty(HomeCenter.QueueCollection);
+			Assert.Equal(1000, world.Factions[0].Resources[2]);
+		}
+
+		[Fact]
 		public void HomeCenterResearchesTheNormalLevelAndTheFactionRises()
 		{
 			world.Factions[0].Resources[0] = 1000;
