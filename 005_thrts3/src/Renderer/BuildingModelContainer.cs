@@ -72,14 +72,13 @@ namespace thrts3.Renderer
 
         public MaterialPropertyBlock[] LoadMaterial(string path, string level, int team, bool withoutAO)
         {
-            string path_ = path + "_" + team.ToString();
+            string path_ = path + "_" + level + "_" + team.ToString();
             if (withoutAO)
             {
                 path_ += "_WAO";
             }
 
-            // The cache key covers path, team and the AO flag but not level. A second call with
-            // another level for the same key returns the blocks built for the first level.
+            // The cache key covers path, level, team and the AO flag.
             if (materialBlockContainer.ContainsKey(path_)) return materialBlockContainer[path_];
 
             var materials = new MaterialPropertyBlock[3];
