@@ -57,6 +57,11 @@ namespace ace
 			postEffects.Add(postEffect);
 		}
 
+		public void ClearPostEffects()
+		{
+			postEffects.Clear();
+		}
+
 		/// <summary>
 		/// The window point where a field point is seen (right-handed look-at and perspective, as the game's own
 		/// picking computes it); false behind the camera.

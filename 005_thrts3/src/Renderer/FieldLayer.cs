@@ -234,9 +234,14 @@ namespace thrts3.Renderer
         public void ChangeRenderSettings(RenderSettings rs)
         {
             ClearPostEffects();
+            cameraObj.ClearPostEffects();
 
             ChangeLightBloom(IsLightBloomEnabled(rs));
             ChangeHDR(IsHDREnabled(rs));
+
+            var settings = this.Settings;
+            settings.IsLightweightMode = rs.LightweightMode;
+            this.Settings = settings;
 
             // Stored last; models already loaded keep their AO choice until they are reloaded.
             renderSettings = rs;
