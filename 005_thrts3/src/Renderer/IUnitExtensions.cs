@@ -38,7 +38,7 @@ namespace thrts3.Renderer
 
 			// Events are fired only up to the motion length, so an advance that wraps past the end
 			// of a looping motion does not fire events from its start in that step.
-			for (int t = o.CurrentMotionFrame; t < System.Math.Min(o.CurrentMotionFrame + frame, o.CurrentMotionFrameLength); t++)
+			for (int t = o.CurrentMotionFrame; o.CurrentMotionParameter != null && t < System.Math.Min(o.CurrentMotionFrame + frame, o.CurrentMotionFrameLength); t++)
 			{
 				foreach (var e in o.CurrentMotionParameter.VisualEffectEvents)
 				{
