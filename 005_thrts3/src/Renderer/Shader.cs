@@ -241,7 +241,7 @@ PS_Output main( const PS_Input Input )
 	//Output.NormalDepth.xy = Input.UV.xy;
 	//Output.NormalDepth.z = 0.0;
 
-	Output.SmoothnessMetalnessAO.x = g_metalnessTexture.Sample(g_metalnessSampler, Input.UV).x;
+	Output.SmoothnessMetalnessAO.x = g_smoothnessTexture.Sample(g_smoothnessSampler, Input.UV).x;
 	Output.SmoothnessMetalnessAO.y = g_metalnessTexture.Sample(g_metalnessSampler, Input.UV).x;
 	Output.SmoothnessMetalnessAO.z = 1.0 * viewing;
 	Output.SmoothnessMetalnessAO.w = 1.0;
