@@ -122,8 +122,8 @@ namespace thrts3
         {
             // 矩形
             var distX = Position.X - posX;
-            // Uses Position.Y, not Z, as the second axis.
-            var distY = Position.Y - posY;
+            // Uses Position.Z as the second axis.
+            var distY = Position.Z - posY;
             var size = (float)Parameter.Size * Define.GridSize;
 
             if (distX >= size / 2.0f && distY >= size / 2.0f)
