@@ -140,8 +140,8 @@ namespace thrts3
                 ExtendTime( e, duration );
                 if( e.IsEffectRestart )
                 {
-                    e.effect.Stop();
-                    e.effect = o.World.EffectManager.Create( e.EffectName, o.Position, 0.0f, e.Scale );
+                    if( e.effect != null ) e.effect.Stop();
+                    if( e.EffectName != String.Empty ) e.effect = o.World.EffectManager.Create( e.EffectName, o.Position, 0.0f, e.Scale );
                 }
                 return true;
             }
