@@ -391,7 +391,7 @@ namespace thrts3
 
         }
         /// <summary>
-        /// Target stays null here, so IsValid would throw for this order.
+        /// Target stays null here, so IsValid depends on the units holding this order.
         /// </summary>
         public UnitOrderGetResource(Vector2DF pos)
         {
@@ -404,7 +404,7 @@ namespace thrts3
 
         public override bool IsValid()
         {
-            return Target.Exists();
+            return this.Target != null ? Target.Exists() : (units.Count > 0);
         }
 
         public override bool IsValidFor(Unit unit)
