@@ -337,8 +337,8 @@ namespace thrts3NetworkDLL.Network
 		public Dictionary<int, int> Hashes = new Dictionary<int, int>();
 
 		/// <summary>
-		/// AppData is sized only when hashes are passed; the default AppData is empty, so Serialize
-		/// would throw if Hashes is then filled.
+		/// AppData is sized here when hashes are passed; Serialize sizes it again from the current
+		/// Hashes.
 		/// </summary>
 		public HashInputPayload(Dictionary<int, int> hashes = null)
 		{
@@ -354,6 +354,7 @@ namespace thrts3NetworkDLL.Network
 		public override byte[] Serialize()
 		{
 			var pos = 0;
+			AppData = new byte[4 + 8 * Hashes.Count()];
 			BitConverter.GetBytes(Hashes.Count()).CopyTo(AppData, pos); pos += 4;
 			foreach (var i in Hashes)
 			{
