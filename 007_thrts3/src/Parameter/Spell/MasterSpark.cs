@@ -30,11 +30,11 @@ namespace thrts3.Parameter.Spell
         public MasterSpark()
         {
             Description = "指定した方向にダメージを与えるレーザーを発射する。";
-            // Y of sparkSize is 0, so every level's max range comes out as 0 * 0.9 = 0.
-            MaxRanges[1] = sparkSize.Y * 0.9f;
-            MaxRanges[2] = sparkSize.Y * 0.9f;
-            MaxRanges[3] = sparkSize.Y * 0.9f;
-            MaxRanges[4] = sparkSize.Y * 0.9f;
+            // Every level's max range is 0.9 of the laser length (Z of sparkSize).
+            MaxRanges[1] = sparkSize.Z * 0.9f;
+            MaxRanges[2] = sparkSize.Z * 0.9f;
+            MaxRanges[3] = sparkSize.Z * 0.9f;
+            MaxRanges[4] = sparkSize.Z * 0.9f;
 
             SpellTime = 90;
             // 90 frames of casting plus one second, counted in frames.
