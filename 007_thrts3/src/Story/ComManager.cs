@@ -69,7 +69,7 @@ namespace thrts3.Story
             Faction faction = ((WorkObject)result).faction;
 
             // The enemy faction is used only to check that some hostile faction is still playing;
-            // the target can be a building of any other faction.
+            // the target can be a building of any hostile faction.
             Faction enemy = world.Factions.FirstOrDefault(b => !Helper.IsSameTeam(b, faction) && b.State == FactionState.Playing);
             if (enemy == null)
             {
@@ -77,7 +77,7 @@ namespace thrts3.Story
                 return;
             }
 
-            var building = world.BuildingManager.Buildings.Where(b => b.faction != faction).FirstOrDefault();
+            var building = world.BuildingManager.Buildings.Where(b => !Helper.IsSameTeam(b.faction, faction)).FirstOrDefault();
             target = building;
 
         }
