@@ -134,6 +134,11 @@ namespace thrts3.Story
 			freq                   = period;
 			conditionWorld         = IsOverAcquisitionResource;
 			this.AquireResources = AquireResources;
+
+			for( var i = 0; i < 4; ++i )
+			{
+				startResources[i] = (int)targetFaction.TotalAcquisitionResource[i];
+			}
 		}
 
 		bool IsOverAcquisitionResource( World world )
