@@ -87,6 +87,19 @@ namespace thrts3.Tests.Story
 		}
 
 		[Fact]
+		public void Main02IsLostWhenAllThePlayersUnitsAreDown()
+		{
+			// Clicks through 2-1 and 2-2, which hold the game.
+			var (world, _) = Play(2, 900, "1 mouse 640 360\n310 left push\n312 left release\n610 left push\n612 left release\n", (w, frame) =>
+			{
+				if (frame == 800)
+					foreach (var u in w.UnitManager.Units.Where(u => u.faction == w.Factions[0])) u.HP = 0;
+			});
+			Assert.Equal(FactionState.Lose, world.Factions[0].State);
+			Assert.Equal(1, world.GetWinner());
+		}
+
+		[Fact]
 		public void Main02OpensWithItsConversationsTheWorkersBuildTheHomeCenterAndTheEnemySquaresAnswerAnAttack()
 		{
 			// Clicks through 2-1, 2-2, 2-3 (once the workers have built the home center) and, after the hit below, 2-4 (a later click only selects on the field).

@@ -509,6 +509,7 @@ namespace thrts3.Story
             this.comManager.Update();
             if (CheckAnnihilation(world))
             {
+                world.Factions[0].NeverLose = false;
                 world.Factions[0].Lose();
             }
         }
