@@ -270,8 +270,7 @@ public class World {
 			var handle = (System.Runtime.InteropServices.GCHandle)ptr;
 			// Target is cast to Object, so each handle has to point at an Object or this cast
 			// throws.
-			Object obj = (Object)handle.Target;
-			this.HitObjects.Add(obj);
+			this.HitObjects.Add((Object)handle.Target);
 		}
 	}
 }
