@@ -143,8 +143,7 @@ namespace libNetTrans.ConnectLayer
                 }
                 catch
                 {
-                    var st = "P2P Client : Invalid IPAddress or DNS : " + Host + ".";
-                    WriteLine(st);
+                    WriteLine("P2P Client : Invalid IPAddress or DNS : " + Host + ".");
                     return false;
                 }
             }
@@ -267,8 +266,7 @@ namespace libNetTrans.ConnectLayer
                 {
                     return false;
                 }
-                var t = (DateTime.Now - time);
-                if (t.TotalSeconds > 60)
+                if ((DateTime.Now - time).TotalSeconds > 60)
                 {
                     throw new TimeoutException("クライアントでの受信待ちが60secを超えました");
                 }
@@ -880,8 +878,7 @@ namespace libNetTrans.ConnectLayer
             var temp = new Dictionary<int, long>();
             if (_client != null && _client.GetLinkedClientsCount() > 0)
             {
-                var temp2 = _client.GetLinkedClients();
-                foreach (var itr in temp2)
+                foreach (var itr in _client.GetLinkedClients())
                 {
                     temp.Add(itr.Key, itr.Value);
                 }
@@ -897,8 +894,7 @@ namespace libNetTrans.ConnectLayer
                 _receivedBuffer.Clear();
                 while (_client.GetReceivedQueueCount() > 0)
                 {
-                    var buf = _client.PopRecievedQueue();
-                    buf.Discard();
+                    _client.PopRecievedQueue().Discard();
                 }
                 _client.ClearRecievedQueue();
                 _sendData = null;
