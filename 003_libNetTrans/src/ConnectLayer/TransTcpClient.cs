@@ -423,9 +423,9 @@ namespace libNetTrans.ConnectLayer
 
                 var newId = BitConverter.ToInt32(data.Buffer, pos);
                 pos += 4;
-                var socpointer = BitConverter.ToInt64(data.Buffer, pos);
+                var clientIpAddr = BitConverter.ToInt64(data.Buffer, pos);
                 pos += 8;
-                _client.AppendLinkedClient(newId, socpointer);
+                _client.AppendLinkedClient(newId, clientIpAddr);
                 if (OnAddClient != null)
                 {
                     OnAddClient(newId);
@@ -782,18 +782,18 @@ namespace libNetTrans.ConnectLayer
                     try
                     {
                         var sizebasebuf = new byte[4];
-                        var socpointerbuf = new byte[8];
+                        var clientIpAddrBuf = new byte[8];
                         Socket.Receive(sizebasebuf, 4, SocketFlags.None);
                         var size = BitConverter.ToInt32(sizebasebuf, 0);
                         for (var i = 0; i < size; i++)
                         {
                             Socket.Receive(sizebasebuf, 4, SocketFlags.None);
                             var num = BitConverter.ToInt32(sizebasebuf, 0);
-                            Socket.Receive(socpointerbuf, 8, SocketFlags.None);
-                            var socpointer = BitConverter.ToInt64(socpointerbuf, 0);
+                            Socket.Receive(clientIpAddrBuf, 8, SocketFlags.None);
+                            var clientIpAddr = BitConverter.ToInt64(clientIpAddrBuf, 0);
                             if (num != _client.Id)
                             {
-                                _client.AppendLinkedClient(num, socpointer);
+                                _client.AppendLinkedClient(num, clientIpAddr);
                             }
                         }
                         if (size < 1)
