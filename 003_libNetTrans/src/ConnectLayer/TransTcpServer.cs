@@ -624,8 +624,7 @@ namespace libNetTrans.ConnectLayer
                                 {
                                     continue;
                                 }
-                                var data = o.Value[i];
-                                sendList.AddRange(data);
+                                sendList.AddRange(o.Value[i]);
                             }
                             client.Send(BufferController.CreateDataArray(sendList));
                             sendList.Clear();
@@ -685,8 +684,7 @@ namespace libNetTrans.ConnectLayer
                     foreach (var client in _genuineNewClients)
                     {
                         data.AddRange(BitConverter.GetBytes(client.Id));
-                        var addr = client.IpAddress.Address;
-                        data.AddRange(BitConverter.GetBytes(addr));
+                        data.AddRange(BitConverter.GetBytes(client.IpAddress.Address));
                     }
                     _extData.Add(new DataCarrier(-1, DataType.AddClient, data.ToArray()));
                     data.Clear();
@@ -870,8 +868,7 @@ namespace libNetTrans.ConnectLayer
                                 {
                                     continue;
                                 }
-                                var data = o.Value[i];
-                                currentFrame.AddRange(data);
+                                currentFrame.AddRange(o.Value[i]);
                             }
                             client.Send(BufferController.CreateDataArray(currentFrame));
                             currentFrame.Clear();
@@ -1479,8 +1476,7 @@ namespace libNetTrans.ConnectLayer
             {
                 foreach (var client in _clients)
                 {
-                    var sendRttMsg = BufferController.Serialize(new RttData(false));
-                    client.Send(sendRttMsg);
+                    client.Send(BufferController.Serialize(new RttData(false)));
                 }
             }
         }
