@@ -203,8 +203,7 @@ namespace libNetTrans.PackingLayer
             var trans = Transporter as TransTcpClient;
             if (trans != null && trans.State == ClientState.Connected)
             {
-                var hash = trans.GetClientIDs();
-                foreach (var pair in hash) clients.Add(pair.Key, pair.Value);
+                foreach (var pair in trans.GetClientIDs()) clients.Add(pair.Key, pair.Value);
             }
             return this.clients;
         }
@@ -216,8 +215,7 @@ namespace libNetTrans.PackingLayer
             var trans = Transporter as TransTcpClient;
             if (trans != null && trans.State == ClientState.Connected)
             {
-                var hash = trans.GetClientIDs();
-                foreach (var id in hash) ids.Add(id.Key);
+                foreach (var id in trans.GetClientIDs()) ids.Add(id.Key);
             }
             return ids;
         }
