@@ -113,8 +113,7 @@ namespace libNetTrans.DumpUtls
             // もし名前が指定されていなかったら現在の時間から名前を決める
             if (str == null)
             {
-                var now = DateTime.Now;
-                str = now.ToString("yyMMdd_HHmmss");
+                str = DateTime.Now.ToString("yyMMdd_HHmmss");
             }
 
             // With no argument the name comes from the current time, e.g.
