@@ -51,8 +51,7 @@ namespace thrts3NetworkDLL.Network
 			{
 				return false;
 			}
-			var payload = InputPayload.Deserialize(serializedData, pos);
-			return AppendInput(payload);
+			return AppendInput(InputPayload.Deserialize(serializedData, pos));
 		}
 
 		public bool AppendInput(InputPayload payload)
