@@ -66,7 +66,7 @@ namespace thrts3.Story
             // result is never null here, because IsEnabled has just confirmed that some unit
             // exists.
             var result = units.FirstOrDefault(b => b.Exists());
-            Faction faction = ((WorkObject)result).faction;
+            Faction faction = result.faction;
 
             // The enemy faction is used only to check that some hostile faction is still playing;
             // the target can be a building of any hostile faction.

@@ -137,7 +137,7 @@ namespace thrts3.Story
 
 			for( var i = 0; i < 4; ++i )
 			{
-				startResources[i] = (int)targetFaction.TotalAcquisitionResource[i];
+				startResources[i] = targetFaction.TotalAcquisitionResource[i];
 			}
 		}
 

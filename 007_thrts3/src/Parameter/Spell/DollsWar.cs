@@ -155,7 +155,7 @@ namespace thrts3.Parameter.Spell
 			base.OnStatusUpdate();
 			
 			//移動速度と攻撃力を上げる
-			var unit = (thrts3.Unit)(object)o;
+			var unit = (thrts3.Unit)o;
 			// The multiplier is applied to the modified bullet parameter on every update.
 			unit.GetModifiedBulletParameter(null, -1f, true).Attack *= (100 + AttackRate) / 100;
 			// It multiplies the current speed by 1.15, for example 3.2 becomes 3.68.
