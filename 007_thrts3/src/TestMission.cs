@@ -42,11 +42,11 @@ namespace thrts3
             // 拠点の作成
             var b_hc = world.BuildingManager.Create(typeof(Parameter.Building.Heroine.HomeCenter).FullName,
                 world.Factions[0], new Vector2DI(30, 30),
-                10000000);
+                Define.ProgressComplete);
             // The faction 0 base sits ten cells east of the home center at (30,30).
             var b_he = world.BuildingManager.Create(typeof(Parameter.Building.HouseEast).FullName,
                 world.Factions[0], new Vector2DI(40, 30),
-                10000000);
+                Define.ProgressComplete);
 
             // ユニットの配置
             world.UnitManager.Create(typeof(Parameter.Unit.Heroine.Reimu).FullName,
