@@ -267,11 +267,11 @@ namespace thrts3.Story
             for (var i = 0; i < squareNum; i++)
             {
                 // The fourth argument is 1000000000, passed where the others use smaller values.
-                world.BuildingManager.Create(typeof(InfantrySquareEast).FullName, world.Factions[1], new Vector2DI((int)(brewery.Position.X / 16) + 8 - i * 8, (int)(brewery.Position.Z / 16) + 8), 1000000000, false);
+                world.BuildingManager.Create(typeof(InfantrySquareEast).FullName, world.Factions[1], new Vector2DI((int)(brewery.Position.X / Define.GridSize) + 8 - i * 8, (int)(brewery.Position.Z / Define.GridSize) + 8), 1000000000, false);
             }
             for (var i = 0; i < squareNum; i++)
             {
-                world.BuildingManager.Create(typeof(InfantrySquareEast).FullName, world.Factions[1], new Vector2DI((int)(church.Position.X / 16) + 8, (int)(church.Position.Z / 16) - i * 9), 1000000000, false);
+                world.BuildingManager.Create(typeof(InfantrySquareEast).FullName, world.Factions[1], new Vector2DI((int)(church.Position.X / Define.GridSize) + 8, (int)(church.Position.Z / Define.GridSize) - i * 9), 1000000000, false);
             }
         }
         /// <summary>

@@ -255,9 +255,9 @@ namespace thrts3.Parameter.Map
             world.ResourceManager.CreateCircular(
                 "Tree",
                 new Vector3DF(
-                    pos.X * 16.0f,
+                    pos.X * Define.GridSize,
                     0,
-                    pos.Y * 16.0f
+                    pos.Y * Define.GridSize
                 ) + offset,
                 0,
                 ((float)rand.NextDouble() * 0.4f + 0.8f),
@@ -301,13 +301,13 @@ namespace thrts3.Parameter.Map
         public Vector3DF Get3DPosition()
         {
             // Grid cells are 16 world units apart; Offset is added in world units.
-            return new Vector3DF(Grid.X * 16.0f, 0, Grid.Y * 16.0f) + Offset;
+            return new Vector3DF(Grid.X * Define.GridSize, 0, Grid.Y * Define.GridSize) + Offset;
         }
 
         public Vector2DF Get2DPosition()
         {
             // Ignores Offset, so overlap tests use the cell position only.
-            return new Vector2DF(Grid.X * 16.0f, Grid.Y * 16.0f);
+            return new Vector2DF(Grid.X * Define.GridSize, Grid.Y * Define.GridSize);
         }
 
 
