@@ -17,7 +17,7 @@ namespace thrts3.Story
     public partial class Main02 : Mission
     {
         /// <summary>
-        /// Defence-aura visual attached to a unit by Sample; it reuses the barrier effect at a
+        /// Defence-aura visual attached to a unit by SetUpAfterCutscene; it reuses the barrier effect at a
         /// third of the spell's 1.5 scale and follows its target.
         /// </summary>
         public class Aura : ScriptEffectBullet
@@ -167,12 +167,12 @@ namespace thrts3.Story
         }
         /// <summary>
         /// Cutscene setup. It makes the player's HomeCenter build five times faster for the
-        /// scripted build and strengthens Shinmyoumaru's stats and bullet. Sample2 must later undo
+        /// scripted build and strengthens Shinmyoumaru's stats and bullet. RestoreHomeCenterMakingTime must later undo
         /// the MakingTime change.
         /// </summary>
-        private void Sample(World world)
+        private void SetUpAfterCutscene(World world)
         {
-            // Integer or float division by 5. Sample2 multiplies by 5 to restore it, so with
+            // Integer or float division by 5. RestoreHomeCenterMakingTime multiplies by 5 to restore it, so with
             // integer truncation the value may not return exactly.
             world.Factions[0].BuildingParameters[typeof(Parameter.Building.Heroine.HomeCenter).FullName].MakingTime /= 5;
             world.Factions[1].UnitParameters[typeof(Shinmyoumaru).FullName].HP *= 2;
@@ -197,9 +197,9 @@ namespace thrts3.Story
             world.Factions[0].SelectedNum.Add(3);
         }
         /// <summary>
-        /// Restores the HomeCenter build time that Sample divided by 5.
+        /// Restores the HomeCenter build time that SetUpAfterCutscene divided by 5.
         /// </summary>
-        private void Sample2(World world)
+        private void RestoreHomeCenterMakingTime(World world)
         {
             world.Factions[0].BuildingParameters[typeof(Parameter.Building.Heroine.HomeCenter).FullName].MakingTime *= 5;
         }
@@ -364,8 +364,8 @@ namespace thrts3.Story
                 new EndEvent(),
             };
 
-            // The opening cutscene. Input is disabled first and re-enabled near the end. Sample
-            // must run before the scripted HomeCenter build and Sample2 after it, or the
+            // The opening cutscene. Input is disabled first and re-enabled near the end. SetUpAfterCutscene
+            // must run before the scripted HomeCenter build and RestoreHomeCenterMakingTime after it, or the
             // build-time change leaks into play.
             var createHouseSupplyEvents = new Event[] {
                 new PlayerControlableEvent(world, 0, false),
@@ -384,11 +384,11 @@ namespace thrts3.Story
                 new CameraRestoreEvent(this.eventManager, world.Factions[0], 30),
                 new RemoveViewEvent(world.Factions[0], this.shinmyoumaru.Position, 240f),
 
-                new ActionEvent(world, Sample),
+                new ActionEvent(world, SetUpAfterCutscene),
 
                 new CreateBuildingEvent(world, world.Factions[0], typeof(Parameter.Building.Heroine.HomeCenter).FullName, new Vector2DI(102, 94), 60),
 
-                new ActionEvent(world, Sample2),
+                new ActionEvent(world, RestoreHomeCenterMakingTime),
 
                 new ConversationEvent(world, "thrts3/Conversation/Main/2-3.conv", 1),
 
