@@ -137,9 +137,7 @@ namespace thrts3.Parameter.Map
         /// </summary>
         private static T[] RandamSort<T>(T[] array, Random rand)
         {
-            var ret = array.Select(a => Tuple.Create(rand.Next(1024), a)).ToArray().OrderBy(a => a.Item1).Select(a => a.Item2).ToArray();
-
-            return ret;
+            return array.Select(a => Tuple.Create(rand.Next(1024), a)).ToArray().OrderBy(a => a.Item1).Select(a => a.Item2).ToArray();
         }
 
 
