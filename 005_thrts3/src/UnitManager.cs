@@ -386,20 +386,19 @@ namespace thrts3
 
 			foreach (var unit in list)
 			{
-				var uboi = unit;
 				// Non-farmers just move to the resource while farmers gather it; each group shares
 				// one order created on first need.
-				if (uboi.Parameter.IsFarmer == false)
+				if (unit.Parameter.IsFarmer == false)
 				{
 					if (move == null) move = new UnitOrderMove(target, false);
-					uboi.AddOrder(move, isAppend);
-					move.AddUnit(uboi);
+					unit.AddOrder(move, isAppend);
+					move.AddUnit(unit);
 				}
 				else
 				{
 					if (get == null) get = new UnitOrderGetResource(target);
-					uboi.AddOrder(get, isAppend);
-					get.AddUnit(uboi);
+					unit.AddOrder(get, isAppend);
+					get.AddUnit(unit);
 				}
 			}
 
