@@ -116,11 +116,11 @@ namespace thrts3 {
 
         internal void UpdateSyncInformation() {
             SyncInfo.From = SyncInfo.To;
-            SyncInfo.To = (ace.Vector3DF)this.position;
+            SyncInfo.To = this.position;
             SyncInfo.FrontAngleFrom = SyncInfo.FrontAngleTo;
             SyncInfo.FrontAngleTo = frontAngle;
             if (target != null) {
-                SyncInfo.TargetPos = (ace.Vector3DF)target.Position;
+                SyncInfo.TargetPos = target.Position;
             }
             SyncInfo.CurrentTime = time;
         }
@@ -141,8 +141,8 @@ namespace thrts3 {
             this.position = posi;
             this.ID = id;
             SyncInfo = new SyncInformation();
-            SyncInfo.From = (ace.Vector3DF)this.position;
-            SyncInfo.To = (ace.Vector3DF)this.position;
+            SyncInfo.From = this.position;
+            SyncInfo.To = this.position;
             SyncInfo.FrontAngleFrom = frontAngle;
             SyncInfo.FrontAngleTo = frontAngle;
             // Each velocity component is truncated toward zero to a multiple of 1/16. Example:
@@ -161,11 +161,11 @@ namespace thrts3 {
             // SyncInfo already holds posi here, so this assignment only flags the bullet as
             // changed.
             this.Position = posi;
-            SyncInfo.FirstPos = (ace.Vector3DF)posi;
+            SyncInfo.FirstPos = posi;
             this.Vector = vel;
             SyncInfo.During = 10;
             if (target != null) {
-                SyncInfo.TargetPos = (ace.Vector3DF)target.Position;
+                SyncInfo.TargetPos = target.Position;
             }
             this.Rotation = 0;
             this.time = 0;

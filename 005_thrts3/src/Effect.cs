@@ -26,8 +26,8 @@ namespace thrts3
 
             // From and To start equal, so the first sync shows no movement.
             SyncInfo = new SyncInformation();
-            SyncInfo.From = (ace.Vector3DF)position;
-            SyncInfo.To = (ace.Vector3DF)position;
+            SyncInfo.From = position;
+            SyncInfo.To = position;
         }
 
         /// <summary>

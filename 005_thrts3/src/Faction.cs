@@ -110,7 +110,7 @@ namespace thrts3
         /// </summary>
         public Vector3DF CameraFocus
         {
-            get { return UI == null ? new Vector3DF() : (Vector3DF)UI.CameraFocus; }
+            get { return UI == null ? new Vector3DF() : UI.CameraFocus; }
             set { SetCameraFocus(value); }
         }
 
@@ -258,7 +258,7 @@ namespace thrts3
         {
             // Factions with no UI, such as ones not shown on this view, ignore camera requests.
             if (UI == null) return;
-            UI.CameraFocus = (ace.Vector3DF)position;
+            UI.CameraFocus = position;
         }
 
         /// <summary>

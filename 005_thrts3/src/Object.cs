@@ -84,8 +84,8 @@ namespace thrts3 {
             // From and To both start at the spawn pose, so the first sync step does not
             // interpolate from the origin.
             SyncInfo = new SyncInformation();
-            SyncInfo.From = (ace.Vector3DF)position;
-            SyncInfo.To = (ace.Vector3DF)position;
+            SyncInfo.From = position;
+            SyncInfo.To = position;
             SyncInfo.FrontAngleFrom = frontAngle;
             SyncInfo.FrontAngleTo = frontAngle;
             RTSObject = RTS.Object.Create(this.World.RTSWorld);
@@ -154,7 +154,7 @@ namespace thrts3 {
             // The previous target becomes the new start point, so From and To always span exactly
             // one update.
             SyncInfo.From = SyncInfo.To;
-            SyncInfo.To = (ace.Vector3DF)position;
+            SyncInfo.To = position;
             SyncInfo.FrontAngleFrom = SyncInfo.FrontAngleTo;
             SyncInfo.FrontAngleTo = frontAngle;
         }
