@@ -358,14 +358,14 @@ namespace thrts3
 				{
 					if (item.AttackType == BulletAttackType.BuildAttack)
 					{
-						attackBuildingminRange = (float)item.MinRange;
-						attackBuildingmaxRange = (float)item.MaxRange;
+						attackBuildingminRange = item.MinRange;
+						attackBuildingmaxRange = item.MaxRange;
 					}
 
 					if (item.AttackType != BulletAttackType.BuildAttack)
 					{
-						attackUnitminRange = ((float)attackUnitminRange <= (float)item.MinRange) ? (float)item.MinRange : (float)attackUnitminRange;
-						attackUnitmaxRange = ((float)attackUnitmaxRange < (float)item.MaxRange) ? (float)item.MaxRange : (float)attackUnitmaxRange;
+						attackUnitminRange = (attackUnitminRange <= item.MinRange) ? item.MinRange : attackUnitminRange;
+						attackUnitmaxRange = (attackUnitmaxRange < item.MaxRange) ? item.MaxRange : attackUnitmaxRange;
 					}
 				}
 			}
@@ -1281,7 +1281,7 @@ namespace thrts3
 								var enemy = ActionCollision.FindEnemy(u.World, u, u.Position.X, u.Position.Z, minRange, maxRange, u.speed);
 								if (enemy != null)
 								{
-									Target = (WorkObject)enemy;
+									Target = enemy;
 									localTime = 0;
 								}
 							}
@@ -1371,7 +1371,7 @@ namespace thrts3
 
 					if (enemy != null)
 					{
-						Target = (WorkObject)enemy;
+						Target = enemy;
 						localTime = 0;
 					}
 					else

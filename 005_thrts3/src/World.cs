@@ -593,7 +593,7 @@ namespace thrts3
                                 faction = (targetObject as Building).faction;
                             }
 
-                            buttonParameter = button as ButtonParameter;
+                            buttonParameter = button;
 
                             // Stops at the first selected object whose button at this index
                             // builds. The faction and button of that object are used for the whole

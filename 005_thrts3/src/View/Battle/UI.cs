@@ -382,7 +382,7 @@ namespace thrts3.View.Battle
             var pos2 = posOrigin + new Vector2DF(100, 0);
             // Team indexes Config.TeamColors directly, so it must be a valid team index. Each
             // channel is cast to byte.
-            var teamColor = new Color((byte)Config.TeamColors[status.Team].R, (byte)Config.TeamColors[status.Team].G, (byte)Config.TeamColors[status.Team].B, (byte)Config.TeamColors[status.Team].A);
+            var teamColor = new Color(Config.TeamColors[status.Team].R, Config.TeamColors[status.Team].G, Config.TeamColors[status.Team].B, Config.TeamColors[status.Team].A);
             base.DrawTextAdditionally(pos2 + new Vector2DF(20, -2), teamColor, font, status.PlayerName + "(" + status.Faction + ")", WritingDirection.Horizontal, AlphaBlendMode.Normal, Parameters.PriorityBattleUI + 2);
             
             // Rows are 25 pixels apart starting below the name. A second column at x + 150 holds
