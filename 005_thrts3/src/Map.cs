@@ -37,8 +37,7 @@ namespace thrts3
 
         public bool IsSearchedArea(Faction faction, Vector2DI gridIndex)
         {
-            var ind = faction.PlayerID;
-            return World.RTSWorld.Map.IsSearchedArea(ind, gridIndex.X, gridIndex.Y, gridIndex.X, gridIndex.Y);
+            return World.RTSWorld.Map.IsSearchedArea(faction.PlayerID, gridIndex.X, gridIndex.Y, gridIndex.X, gridIndex.Y);
         }
 
         /// <summary>

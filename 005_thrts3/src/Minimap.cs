@@ -22,8 +22,7 @@ namespace thrts3
         /// </summary>
         internal void UpdateBaseColor()
         {
-            var RTS_ = World.RTSWorld;
-            var rtsMinimap = RTS_.Minimap;
+            var rtsMinimap = World.RTSWorld.Minimap;
 
             // Cleared first so cells from an earlier map do not remain.
             rtsMinimap.ClearBaseColor();

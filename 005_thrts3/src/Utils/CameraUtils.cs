@@ -70,9 +70,7 @@ namespace thrts3.Utils
             var cameraMatrix = new Matrix44();
             cameraMatrix.SetLookAtRH(position, focus, new Vector3DF(0.0f, 1.0f, 0.0f));
 
-            var matrix = projectionMatrix * cameraMatrix;
-
-            return matrix;
+            return projectionMatrix * cameraMatrix;
         }
 	}
 }

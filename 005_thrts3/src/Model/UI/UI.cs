@@ -1215,9 +1215,7 @@ namespace thrts3.Model.UI
 				};
 				var projectionMatrix_ = CalcCameraProjectionMatrix( playerUI );
 				SelectionWorld.GetObject( ref screenRect_, ref area_, ref projectionMatrix_, World.Factions[playerUI.Index] );
-				var isIncSelectedObject_ = playerUI.IncObjects( SelectionWorld.SelectedObjects, IsIncAndDecObjectsKeyPressed( input ) );
-
-				var isSelectedObjects = isIncSelectedObject_;
+				var isSelectedObjects = playerUI.IncObjects( SelectionWorld.SelectedObjects, IsIncAndDecObjectsKeyPressed( input ) );
 
 				// リソースはSelectedにもPreselectedにもならない
 
