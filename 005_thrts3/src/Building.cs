@@ -28,9 +28,9 @@ namespace thrts3 {
         /// </summary>
         public bool IsComplete {
             get {
-                // 10000000 is the completed-progress value; the constructor uses the same literal
-                // to choose the Build state.
-                return Progress == 10000000f;
+                // Define.ProgressComplete is the completed-progress value; the constructor uses the same
+                // constant to choose the Build state.
+                return Progress == Define.ProgressComplete;
             }
         }
 
@@ -136,7 +136,7 @@ namespace thrts3 {
             this.SDEF = param.SDEF;
             
             // 障害物を設置
-            float size = param.Size * 16f;
+            float size = param.Size * Define.GridSize;
             ChangeToFixedObject(size);
             RTSObject.SetSpeed(0);
             RTSObject.SetCollisionGroup(1);
@@ -159,7 +159,7 @@ namespace thrts3 {
             RTS.PointF p = RTSObject.GetPosition();
             this.Position = new Vector3DF(p.X, 0, p.Y);
 
-            if (Progress == 10000000f) {
+            if (Progress == Define.ProgressComplete) {
                 // HP is assigned after maxHP has been set, so the clamp in the HP setter holds.
                 this.HP = maxHP;
                 State = BuildingStatus.Build;
@@ -187,8 +187,8 @@ namespace thrts3 {
 
             // gridIndex is derived from the read-back position in 16-unit cells. It is never
             // updated after construction.
-            gridIndex.X = (int)(this.Position.X / 16f);
-            gridIndex.Y = (int)(this.Position.Z / 16f);
+            gridIndex.X = (int)(this.Position.X / Define.GridSize);
+            gridIndex.Y = (int)(this.Position.Z / Define.GridSize);
 
             
             // currentViewing is still empty here, so the setter only fills in nextViewing.
@@ -197,8 +197,8 @@ namespace thrts3 {
             this.currentViewing.Center.X = this.Position.X;
             this.currentViewing.Center.Y = this.Position.Z;
             this.currentViewing.Radius = this.Sight;
-            this.currentViewing.Width = param.Size * 16f;
-            this.currentViewing.Height = param.Size * 16f;
+            this.currentViewing.Width = param.Size * Define.GridSize;
+            this.currentViewing.Height = param.Size * Define.GridSize;
             // The view is visible only to the owner's player bit.
             this.currentViewing.Players = 1 << fac.PlayerID;
 
@@ -337,7 +337,7 @@ namespace thrts3 {
         public override bool IsHit(float posX, float posY, float radius) {
             float dx = this.Position.X - posX;
             float dy = this.Position.Z - posY;
-            float length = this.Parameter.Size * 16f;
+            float length = this.Parameter.Size * Define.GridSize;
             // Tests a circle against a square of side length. Corner regions use distance to the
             // corner; edge regions use a one-axis distance. Any point inside the square counts as
             // a hit.
