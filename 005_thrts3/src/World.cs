@@ -329,7 +329,7 @@ namespace thrts3
             generator.MoveNext();
             var mapSize = (Vector2DI)generator.Current;
 
-            RTSWorld = RTS.World.Create(mapSize.X, mapSize.Y, 16, playerCount, 120, 120);
+            RTSWorld = RTS.World.Create(mapSize.X, mapSize.Y, Define.GridSize, playerCount, Define.MinimapSize, Define.MinimapSize);
 
             Map.Initialize(this, mapParameter, mapSize.X, mapSize.Y);
 
@@ -410,7 +410,7 @@ namespace thrts3
             if (mapParameter.ParameterFilePath != string.Empty)
             {
                 foreach (var u in file.Units) UnitManager.Create(u.Kind, Factions[u.FactionIndex], new Vector3DF(u.Position.X, 0, u.Position.Y));
-                foreach (var b in file.Buildings) BuildingManager.Create(b.Kind, Factions[b.FactionIndex], b.Position, 10000000);
+                foreach (var b in file.Buildings) BuildingManager.Create(b.Kind, Factions[b.FactionIndex], b.Position, Define.ProgressComplete);
                 Map.EventAreas.AddRange(file.EventAreas.Select(a => new EventArea { Name = a.Name, Starting = a.Starting, Ending = a.Ending }));
             }
 
@@ -614,14 +614,14 @@ namespace thrts3
                 var parameter = faction.BuildingParameters[buttonParameter.TargetParameter];
                 if (faction.Resources.Where((r, i) => r < parameter.Costs[i]).Any()) return;
 
-                float buildingHP = 0;
+                float buildingProgress = 0;
                 if (buttonParameter.IsBuildingCompleted)
                 {
-                    // A building marked as completed is created with this HP instead of 0.
-                    buildingHP = 10000000;
+                    // A building marked as completed is created with this progress instead of 0.
+                    buildingProgress = Define.ProgressComplete;
                 }
 
-                var building = BuildingManager.Create(buttonParameter.TargetParameter, faction, buildingCoord, buildingHP, null);
+                var building = BuildingManager.Create(buttonParameter.TargetParameter, faction, buildingCoord, buildingProgress, null);
                 if (building != null)
                 {
                     // 建設費を払う
