@@ -308,14 +308,14 @@ namespace thrts3
 			var pos = Position;
 			// 16 is the map tile size used to turn world coordinates into tile indices, for
 			// example X 40 gives tile 2.
-			var tippos = new Vector2DI((int)(pos.X / 16), (int)(pos.Z / 16));
+			var tippos = new Vector2DI((int)(pos.X / Define.GridSize), (int)(pos.Z / Define.GridSize));
 			return World.Map.IsShownArea(World.Factions[factionIndex], tippos);
 		}
 
 		internal override bool IsSearched(int factionIndex)
 		{
 			var pos = Position;
-			var tippos = new Vector2DI((int)(pos.X / 16), (int)(pos.Z / 16));
+			var tippos = new Vector2DI((int)(pos.X / Define.GridSize), (int)(pos.Z / Define.GridSize));
 			return World.Map.IsSearchedArea(World.Factions[factionIndex], tippos);
 		}
 
@@ -1562,8 +1562,8 @@ namespace thrts3
 
 					// Gathering starts within 5 units of the resource's edge. Square resources use
 					// Size times 16 for width and height, and round resources use Radius.
-					if (Target.Parameter.Size > 0 && 5 >= RTS.Utils.GetDistance(u.Position.X, u.Position.Z, u.Radius, att.X, att.Z, Target.Parameter.Size * 16, Target.Parameter.Size * 16)) inGetRange = true;
-					if (Target.Parameter.Radius >= 1 && 5 >= RTS.Utils.GetDistance(u.Position.X, u.Position.Z, u.Radius, att.X, att.Z, Target.Parameter.Radius)) inGetRange = true;
+					if (Target.Parameter.Size > 0 && Define.GetResourceRangeOffset >= RTS.Utils.GetDistance(u.Position.X, u.Position.Z, u.Radius, att.X, att.Z, Target.Parameter.Size * Define.GridSize, Target.Parameter.Size * Define.GridSize)) inGetRange = true;
+					if (Target.Parameter.Radius >= 1 && Define.GetResourceRangeOffset >= RTS.Utils.GetDistance(u.Position.X, u.Position.Z, u.Radius, att.X, att.Z, Target.Parameter.Radius)) inGetRange = true;
 
 					if (inGetRange)
 					{
@@ -1674,7 +1674,7 @@ namespace thrts3
 				}
 
 				var att = Target.Position;
-				if (5 >= RTS.Utils.GetDistance(u.Position.X, u.Position.Z, u.Radius, att.X, att.Z, Target.Parameter.Size * 16, Target.Parameter.Size * 16))
+				if (5 >= RTS.Utils.GetDistance(u.Position.X, u.Position.Z, u.Radius, att.X, att.Z, Target.Parameter.Size * Define.GridSize, Target.Parameter.Size * Define.GridSize))
 				{
 					if (!building)
 					{

@@ -1152,8 +1152,8 @@ namespace thrts3
                     }
 
                     // The size is scaled by 16 to get the width and height sent to the view.
-                    fc.Width = pb.Parameter.Size * 16;
-                    fc.Height = pb.Parameter.Size * 16;
+                    fc.Width = pb.Parameter.Size * Define.GridSize;
+                    fc.Height = pb.Parameter.Size * Define.GridSize;
                     fc.HpBarHeight = pb.Parameter.HpBarHeight;
 
                     fc.hp = pb.HP;
@@ -1167,8 +1167,8 @@ namespace thrts3
                     fc.ModelPath = pb.Parameter.ModelPath;
                     fc.Radius = pb.Parameter.Radius;
 
-                    fc.Width = pb.Parameter.Size * 16;
-                    fc.Height = pb.Parameter.Size * 16;
+                    fc.Width = pb.Parameter.Size * Define.GridSize;
+                    fc.Height = pb.Parameter.Size * Define.GridSize;
                 }
 
                 fc.PositionFrom = p.SyncInfo.From;
