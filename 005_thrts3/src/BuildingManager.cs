@@ -82,7 +82,7 @@ namespace thrts3 {
             RTS.ObjectAttribute attribute = new RTS.ObjectAttribute(g, m, 0, System.IntPtr.Zero);
             // Tests one 16x16 cell centered on (gx+0.5)*16, using the same collision group and
             // mask 1 that buildings set.
-            if (this.World.RTSWorld.IsHitRectangle((gx + 0.5f) * 16f, (gy + 0.5f) * 16f, 16f, 16f, 0, ref attribute)) {
+            if (this.World.RTSWorld.IsHitRectangle((gx + 0.5f) * Define.GridSize, (gy + 0.5f) * Define.GridSize, Define.GridSize, Define.GridSize, 0, ref attribute)) {
                 return BuildingGridState.Collide;
             }
             return BuildingGridState.Success;
@@ -131,14 +131,14 @@ namespace thrts3 {
             }
             Vector3DF p = new Vector3DF();
 
-            p.X = gridPosition.X * 16f;
-            p.Z = gridPosition.Y * 16f;
+            p.X = gridPosition.X * Define.GridSize;
+            p.Z = gridPosition.Y * Define.GridSize;
             
             // Buildings with an odd size are centered on a cell. Example: size 3 at grid (2,4) is
             // placed at (40,72). Even sizes sit on a grid corner.
             if (bp.Size % 2 == 1) { // 奇数なら
-                p.X += 16f / 2;
-                p.Z += 16f / 2;
+                p.X += Define.GridSize / 2;
+                p.Z += Define.GridSize / 2;
             }
 
             p.Y = 0;

@@ -737,8 +737,8 @@ namespace thrts3.Model.UI
 						// it follows the ray from the camera down to Y = 0. The X and Z of the hit
 						// point then pass through MathHelper.Clamp before the move order is built.
 						var p = (to - from) / (float)Math.Abs( (to - from).Y ) * (from.Y) + from;
-						p.X = MathHelper.Clamp( p.X, (World.Map.GridWidthCount - 0.5f) * 16f, 8 );
-						p.Z = MathHelper.Clamp( p.Z, (World.Map.GridHeightCount - 0.5f) * 16f, 8 );
+						p.X = MathHelper.Clamp( p.X, (World.Map.GridWidthCount - 0.5f) * Define.GridSize, 8 );
+						p.Z = MathHelper.Clamp( p.Z, (World.Map.GridHeightCount - 0.5f) * Define.GridSize, 8 );
 
 						CreateCommandClickPosition( input, playerUI, p );
 					}
@@ -834,9 +834,9 @@ namespace thrts3.Model.UI
 					cell.Enabled = false;
 					cell.Grid.X = gridX;
 					cell.Grid.Y = gridY;
-					cell.Position.X = gridX * 16f;
+					cell.Position.X = gridX * Define.GridSize;
 					cell.Position.Y = 0f;
-					cell.Position.Z = gridY * 16f;
+					cell.Position.Z = gridY * Define.GridSize;
 
 					var state = this.World.BuildingManager.CalcBuildingGridState( bp, gridX, gridY );
 					cell.Enabled = state == BuildingGridState.Success;
@@ -1293,8 +1293,8 @@ namespace thrts3.Model.UI
 			if( playerUI.CameraFocus.X < 0 ) playerUI.CameraFocus.X = 0;
 			// The focus is kept between 0 and the map size, which is the grid count times 16.
 			if( playerUI.CameraFocus.Z < 0 ) playerUI.CameraFocus.Z = 0;
-			if( playerUI.CameraFocus.X > World.Map.GridWidthCount * 16 ) playerUI.CameraFocus.X = World.Map.GridWidthCount * 16;
-			if( playerUI.CameraFocus.Z > World.Map.GridHeightCount * 16 ) playerUI.CameraFocus.Z = World.Map.GridHeightCount * 16;
+			if( playerUI.CameraFocus.X > World.Map.GridWidthCount * Define.GridSize ) playerUI.CameraFocus.X = World.Map.GridWidthCount * Define.GridSize;
+			if( playerUI.CameraFocus.Z > World.Map.GridHeightCount * Define.GridSize ) playerUI.CameraFocus.Z = World.Map.GridHeightCount * Define.GridSize;
 
 			if( wheelRotation != 0 )
 			{
@@ -1441,8 +1441,8 @@ namespace thrts3.Model.UI
 			{
 				// One grid cell is 16 units wide. The cast truncates toward zero, so 37.5 becomes
 				// cell 2 and -8 becomes cell 0.
-				gridPosition.X = (int)(fieldPosition.X / 16);
-				gridPosition.Y = (int)(fieldPosition.Z / 16);
+				gridPosition.X = (int)(fieldPosition.X / Define.GridSize);
+				gridPosition.Y = (int)(fieldPosition.Z / Define.GridSize);
 				return true;
 			}
 
@@ -1555,8 +1555,8 @@ namespace thrts3.Model.UI
 			// which on a 64-cell-wide map gives 64 * 16 * 0.5 = 512.
 			var widthRatio = (temp2.X + minimapRadius) / (2 * minimapRadius);
 			var heightRatio = (temp2.Y + minimapRadius) / (2 * minimapRadius);
-			var ax = World.Map.GridWidthCount * 16 * widthRatio;
-			var az = World.Map.GridHeightCount * 16 * heightRatio;
+			var ax = World.Map.GridWidthCount * Define.GridSize * widthRatio;
+			var az = World.Map.GridHeightCount * Define.GridSize * heightRatio;
 
 			fieldPosition = new Vector3DF( ax, 0, az );
 
