@@ -189,13 +189,13 @@ namespace thrts3
         {
             get
             {
-                return new Vector2DF((Starting.X + Ending.X) / 2.0f * 16, (Starting.Y + Ending.Y) / 2.0f * 16);
+                return new Vector2DF((Starting.X + Ending.X) / 2.0f * Define.GridSize, (Starting.Y + Ending.Y) / 2.0f * Define.GridSize);
             }
         }
 
         public bool IsHit(float x, float y)
         {
-            if (Starting.X * 16 <= x && x <= Ending.X * 16 && Starting.Y * 16 <= y && y <= Ending.Y * 16)
+            if (Starting.X * Define.GridSize <= x && x <= Ending.X * Define.GridSize && Starting.Y * Define.GridSize <= y && y <= Ending.Y * Define.GridSize)
             {
                 return true;
             }
