@@ -177,7 +177,7 @@ namespace thrts3
             PlayerID = pnum;
             TeamID = tnum;
             TeamFriend = (uint)(1 << tnum);
-            TeamOthers = 0xFF ^ TeamFriend;
+            TeamOthers = Define.TeamMaskAll ^ TeamFriend;
             TechnologyManager = new TechnologyManager(World, this);
         }
 
