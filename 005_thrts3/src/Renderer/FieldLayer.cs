@@ -335,12 +335,12 @@ namespace thrts3.Renderer
         /// </summary>
         public static float GetCameraDistanceMax()
         {
-            return 1200;
+            return CameraUtils.CameraDistanceMax;
         }
 
         public static float GetCameraDistanceMin()
         {
-            return 400;
+            return CameraUtils.CameraDistanceMin;
         }
 
         /// <summary>
