@@ -901,8 +901,8 @@ namespace thrts3.View.Battle
         public Minimap()
         {
             textures = new Texture2D[2];
-            textures[0] = Engine.Graphics.CreateEmptyTexture2D(120, 120, TextureFormat.R8G8B8A8_UNORM);
-            textures[1] = Engine.Graphics.CreateEmptyTexture2D(120, 120, TextureFormat.R8G8B8A8_UNORM);
+            textures[0] = Engine.Graphics.CreateEmptyTexture2D(Define.MinimapSize, Define.MinimapSize, TextureFormat.R8G8B8A8_UNORM);
+            textures[1] = Engine.Graphics.CreateEmptyTexture2D(Define.MinimapSize, Define.MinimapSize, TextureFormat.R8G8B8A8_UNORM);
             
             // Before the first SetData this picks textures[1], which is empty. The first SetData
             // writes textures[0] and shows that one.
@@ -929,7 +929,7 @@ namespace thrts3.View.Battle
                     // Copies exactly 120 * 120 * 4 bytes, which is 57600 for RGBA8 at 120x120.
                     // data must hold at least that many bytes. If data is empty, &data[0] above
                     // throws before any copy.
-                    Unmanaged.CopyMemory((IntPtr)textureData, (IntPtr)h, 120 * 120 * 4);
+                    Unmanaged.CopyMemory((IntPtr)textureData, (IntPtr)h, Define.MinimapSize * Define.MinimapSize * 4);
                 }
 
                 textures[edited % 2].Unlock();
