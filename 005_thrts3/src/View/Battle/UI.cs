@@ -716,7 +716,7 @@ namespace thrts3.View.Battle
             p0 += MinimapPos;
             p1 += MinimapPos;
             var color = new Color(255, 255, 255, 255);
-            var uv_eau = new Vector2DF();
+            var zeroUV = new Vector2DF();
             var vect = p1 - p0;
             var ev = vect;
             ev.Normalize();
@@ -731,7 +731,7 @@ namespace thrts3.View.Battle
             base.DrawSpriteAdditionally(
                 p0 + nv - ev, p1 + nv + ev, p1 - nv + ev, p0 - nv - ev,
                 color, color, color, color,
-                uv_eau, uv_eau, uv_eau, uv_eau,
+                zeroUV, zeroUV, zeroUV, zeroUV,
                 null, AlphaBlendMode.Normal, Parameters.PriorityBattleUI + 2);
         }
 
