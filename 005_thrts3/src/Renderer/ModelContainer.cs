@@ -20,9 +20,7 @@ namespace thrts3.Renderer
                 path += "_WAO";
             }
 
-            string path_ = path;
-
-            if (modelContainer.ContainsKey(path_)) return;
+            if (modelContainer.ContainsKey(path)) return;
 
             var m = Engine.Graphics.CreateModel(path + ".mdl");
             if (m == null) return;
@@ -38,7 +36,7 @@ namespace thrts3.Renderer
                 m.GetMesh(0).SetMaterial(0, Shader.ObjectMaterial);
             }
 
-            modelContainer.Add(path_, m);
+            modelContainer.Add(path, m);
         }
 
         public ace.Model Load(string path, bool withoutAO)
