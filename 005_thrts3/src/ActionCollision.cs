@@ -28,9 +28,7 @@ namespace thrts3
 		/// </summary>
 		public static WorkObject FindEnemy(World world,Unit unit, float x, float y, float minRadius, float maxRadius,float speed)
 		{
-			WorkObject temp = null;
-			temp = GetEnemiesFrom(world,unit, x, y, minRadius, maxRadius,speed);
-			return temp;
+			return GetEnemiesFrom(world,unit, x, y, minRadius, maxRadius,speed);
 		}
 
 		private static List<Unit> Units = new List<Unit>();
