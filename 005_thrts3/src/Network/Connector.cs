@@ -118,13 +118,13 @@ namespace thrts3.Network
         {
             progress = false;
 
-            bool ret1 = true;
-            bool ret2 = true;
+            bool isSent = true;
+            bool isReceived = true;
 
-            ret1 = SendData(-4, null, 0);
+            isSent = SendData(-4, null, 0);
 
             Player[] players = null;
-            ret2 = ReceiveData(ref players);
+            isReceived = ReceiveData(ref players);
 
             if (param == null)
             {
@@ -138,7 +138,7 @@ namespace thrts3.Network
             Console.WriteLine("WaitPlayers PlayersCount : {0}", players.Count());
 
 
-            if (ret1 && ret2)
+            if (isSent && isReceived)
             {
                 return State.Succeed;
             }
@@ -153,20 +153,20 @@ namespace thrts3.Network
         {
             initParam = param;
             retParam = null;
-            bool ret1 = true;
-            bool ret2 = true;
+            bool isSent = true;
+            bool isReceived = true;
 
             if (initParam != null)
             {
-                ret1 = SendInitializationParameter(param);
+                isSent = SendInitializationParameter(param);
             }
             else
             {
-                ret1 = SendData(-4, null, 0);
+                isSent = SendData(-4, null, 0);
             }
 
             Player[] players = null;
-            ret2 = ReceiveData(ref players);
+            isReceived = ReceiveData(ref players);
 
             foreach (Player player in players)
             {
@@ -190,7 +190,7 @@ namespace thrts3.Network
                 }
             }
 
-            if (ret1 && ret2)
+            if (isSent && isReceived)
             {
                 return State.Succeed;
             }
@@ -200,13 +200,13 @@ namespace thrts3.Network
 
         internal Connector.State TranslateOnWaitInitializing(ref InitializationParameter retParam)
         {
-            bool ret1 = true;
-            bool ret2 = true;
+            bool isSent = true;
+            bool isReceived = true;
 
-            ret1 = SendData(-3, null, 0);
+            isSent = SendData(-3, null, 0);
 
             Player[] players = null;
-            ret2 = ReceiveData(ref players);
+            isReceived = ReceiveData(ref players);
 
             foreach (Player player in players)
             {
@@ -230,7 +230,7 @@ namespace thrts3.Network
                 }
             }
 
-            if (ret1 && ret2)
+            if (isSent && isReceived)
             {
                 return State.Succeed;
             }
@@ -240,13 +240,13 @@ namespace thrts3.Network
 
         internal Connector.State TranslateOnLoading()
         {
-            bool ret1 = true;
-            bool ret2 = true;
+            bool isSent = true;
+            bool isReceived = true;
 
-            ret1 = SendData(-2, null, 0);
+            isSent = SendData(-2, null, 0);
 
             Player[] players = null;
-            ret2 = ReceiveData(ref players);
+            isReceived = ReceiveData(ref players);
 
             foreach (Player player in players)
             {
@@ -275,7 +275,7 @@ namespace thrts3.Network
                 }
             }
 
-            if (ret1 && ret2)
+            if (isSent && isReceived)
             {
                 return State.Succeed;
             }
@@ -286,12 +286,12 @@ namespace thrts3.Network
         internal Connector.State TranslateOnWaitStarting(int playerID, out bool startPlaying)
         {
             startPlaying = false;
-            bool ret1 = true;
-            bool ret2 = true;
+            bool isSent = true;
+            bool isReceived = true;
 
-            bool isAllLoaded = playerInfos.Any(a => !a.IsEndLoading && a.IsHuman);
+            bool isAnyHumanLoading = playerInfos.Any(a => !a.IsEndLoading && a.IsHuman);
 
-            if (isAllLoaded)
+            if (isAnyHumanLoading)
             {
                 SendEndLoading(playerID);
             }
@@ -301,7 +301,7 @@ namespace thrts3.Network
             }
 
             Player[] players = null;
-            ret2 = ReceiveData(ref players);
+            isReceived = ReceiveData(ref players);
 
             foreach (Player player in players)
             {
@@ -334,7 +334,7 @@ namespace thrts3.Network
                 }
             }
 
-            if (ret1 && ret2)
+            if (isSent && isReceived)
             {
                 return State.Succeed;
             }
@@ -346,13 +346,13 @@ namespace thrts3.Network
         {
             recvFrame = -1;
 
-            bool ret1 = true;
-            bool ret2 = true;
+            bool isSent = true;
+            bool isReceived = true;
 
-            ret1 = SendCommands(playerID, frame, commands);
+            isSent = SendCommands(playerID, frame, commands);
 
             Player[] players = null;
-            ret2 = ReceiveData(ref players);
+            isReceived = ReceiveData(ref players);
 
             foreach (Player player in players)
             {
@@ -398,7 +398,7 @@ namespace thrts3.Network
                 }
             }
 
-            if (ret1 && ret2)
+            if (isSent && isReceived)
             {
                 return State.Succeed;
             }
