@@ -35,7 +35,7 @@ namespace thrts3.Renderer
             this.GridHeightCount = gridHeightCount;
 
             this.terrain = Engine.Graphics.CreateTerrain3D();
-            this.terrain.New(16.0f, gridWidthCount, gridHeightCount);
+            this.terrain.New(Define.GridSize, gridWidthCount, gridHeightCount);
 
             {
                 string filepath = "thrts3/Surface/Grass1";
@@ -55,9 +55,9 @@ namespace thrts3.Renderer
 
             // 座標を設定する。
             Position = new Vector3DF(
-                16.0f * this.GridWidthCount / 2.0f,
+                Define.GridSize * this.GridWidthCount / 2.0f,
                 0,
-                16.0f * this.GridHeightCount / 2.0f);
+                Define.GridSize * this.GridHeightCount / 2.0f);
 
             // One byte per cell; SetViewingArea fills it with width*height bytes.
             viewingAreaTexture = Engine.Graphics.CreateEmptyTexture2D(GridWidthCount, GridHeightCount, TextureFormat.R8_UNORM);
