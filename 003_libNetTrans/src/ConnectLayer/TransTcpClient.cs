@@ -143,8 +143,7 @@ namespace libNetTrans.ConnectLayer
                 }
                 catch
                 {
-                    var st = "P2P Client : Invalid IPAddress or DNS : " + Host + ".";
-                    WriteLine(st);
+                    WriteLine("P2P Client : Invalid IPAddress or DNS : " + Host + ".");
                     return false;
                 }
             }
@@ -247,27 +246,27 @@ namespace libNetTrans.ConnectLayer
                 Monitor.Exit(_lockObj);
             }
             var time = DateTime.Now;
-            while (_client.GetReceivedQueueCount() == 0)
+            var client = _client;
+            while (client != null && client.GetReceivedQueueCount() == 0)
             {
                 Thread.Sleep(1);
-                if (_timeoutNow && _dropBuf != null)
+                if (_timeoutNow && _dropBuf != null && client.GetReceivedQueueCount() > 0)
                 {
                     if (_dropBuf == _sentQueue.First())
                     {
                         Console.WriteLine("Discard buffer");
-                        _client.PopRecievedQueue().Discard();
+                        client.PopRecievedQueue().Discard();
                         _sentQueue.Dequeue().Discard();
                         _timeoutNow = false;
                     }
                     Console.WriteLine("timeoutNow == true");
                 }
 
-                if (_client == null || !_client.IsConnected)
+                if (_client == null || !client.IsConnected)
                 {
                     return false;
                 }
-                var t = (DateTime.Now - time);
-                if (t.TotalSeconds > 60)
+                if ((DateTime.Now - time).TotalSeconds > 60)
                 {
                     throw new TimeoutException("クライアントでの受信待ちが60secを超えました");
                 }
@@ -424,9 +423,9 @@ namespace libNetTrans.ConnectLayer
 
                 var newId = BitConverter.ToInt32(data.Buffer, pos);
                 pos += 4;
-                var socpointer = BitConverter.ToInt64(data.Buffer, pos);
+                var clientIpAddr = BitConverter.ToInt64(data.Buffer, pos);
                 pos += 8;
-                _client.AppendLinkedClient(newId, socpointer);
+                _client.AppendLinkedClient(newId, clientIpAddr);
                 if (OnAddClient != null)
                 {
                     OnAddClient(newId);
@@ -783,18 +782,18 @@ namespace libNetTrans.ConnectLayer
                     try
                     {
                         var sizebasebuf = new byte[4];
-                        var socpointerbuf = new byte[8];
+                        var clientIpAddrBuf = new byte[8];
                         Socket.Receive(sizebasebuf, 4, SocketFlags.None);
                         var size = BitConverter.ToInt32(sizebasebuf, 0);
                         for (var i = 0; i < size; i++)
                         {
                             Socket.Receive(sizebasebuf, 4, SocketFlags.None);
                             var num = BitConverter.ToInt32(sizebasebuf, 0);
-                            Socket.Receive(socpointerbuf, 8, SocketFlags.None);
-                            var socpointer = BitConverter.ToInt64(socpointerbuf, 0);
+                            Socket.Receive(clientIpAddrBuf, 8, SocketFlags.None);
+                            var clientIpAddr = BitConverter.ToInt64(clientIpAddrBuf, 0);
                             if (num != _client.Id)
                             {
-                                _client.AppendLinkedClient(num, socpointer);
+                                _client.AppendLinkedClient(num, clientIpAddr);
                             }
                         }
                         if (size < 1)
@@ -879,8 +878,7 @@ namespace libNetTrans.ConnectLayer
             var temp = new Dictionary<int, long>();
             if (_client != null && _client.GetLinkedClientsCount() > 0)
             {
-                var temp2 = _client.GetLinkedClients();
-                foreach (var itr in temp2)
+                foreach (var itr in _client.GetLinkedClients())
                 {
                     temp.Add(itr.Key, itr.Value);
                 }
@@ -896,8 +894,7 @@ namespace libNetTrans.ConnectLayer
                 _receivedBuffer.Clear();
                 while (_client.GetReceivedQueueCount() > 0)
                 {
-                    var buf = _client.PopRecievedQueue();
-                    buf.Discard();
+                    _client.PopRecievedQueue().Discard();
                 }
                 _client.ClearRecievedQueue();
                 _sendData = null;

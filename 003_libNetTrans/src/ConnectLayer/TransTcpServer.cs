@@ -624,8 +624,7 @@ namespace libNetTrans.ConnectLayer
                                 {
                                     continue;
                                 }
-                                var data = o.Value[i];
-                                sendList.AddRange(data);
+                                sendList.AddRange(o.Value[i]);
                             }
                             client.Send(BufferController.CreateDataArray(sendList));
                             sendList.Clear();
@@ -685,8 +684,7 @@ namespace libNetTrans.ConnectLayer
                     foreach (var client in _genuineNewClients)
                     {
                         data.AddRange(BitConverter.GetBytes(client.Id));
-                        var addr = client.IpAddress.Address;
-                        data.AddRange(BitConverter.GetBytes(addr));
+                        data.AddRange(BitConverter.GetBytes(client.IpAddress.Address));
                     }
                     _extData.Add(new DataCarrier(-1, DataType.AddClient, data.ToArray()));
                     data.Clear();
@@ -781,7 +779,7 @@ namespace libNetTrans.ConnectLayer
                     {
                         continue;
                     }
-                    currentFrame.AddRange(recvData.Value);
+                    currentFrame.Add(data);
                 }
             }
             currentFrame.AddRange(_extData);
@@ -838,7 +836,7 @@ namespace libNetTrans.ConnectLayer
                                     {
                                         continue;
                                     }
-                                    currentFrame.AddRange(nextFrame.Value);
+                                    currentFrame.Add(data);
                                 }
                             }
                         }
@@ -870,8 +868,7 @@ namespace libNetTrans.ConnectLayer
                                 {
                                     continue;
                                 }
-                                var data = o.Value[i];
-                                currentFrame.AddRange(data);
+                                currentFrame.AddRange(o.Value[i]);
                             }
                             client.Send(BufferController.CreateDataArray(currentFrame));
                             currentFrame.Clear();
@@ -1120,18 +1117,18 @@ namespace libNetTrans.ConnectLayer
                     {
                         throw new InvalidOperationException("Server : Client was max loaded.");
                     }
-                    if (!defaultAuthConnectHandler(sock))
+                    if (!defaultAuthConnectHandler(sock) ||
+                        ((AuthConnectEventHandler != null) && !AuthConnectEventHandler(sock)))
                     {
-                        if (!((AuthConnectEventHandler != null) && AuthConnectEventHandler(sock)))
-                        {
-                            throw new InvalidOperationException("Server : Denied. CanConnectEventHandler.");
-                        }
+                        throw new InvalidOperationException("Server : Denied. CanConnectEventHandler.");
                     }
                     {
+                        var recvBytes = new byte[4];
+                        sock.ReceiveTimeout = 1000;
+                        sock.Receive(recvBytes, 4, SocketFlags.None);
+                        sock.ReceiveTimeout = 0;
                         lock (_clientsLock)
                         {
-                            var recvBytes = new byte[4];
-                            sock.Receive(recvBytes, 4, SocketFlags.None);
                             int clientKey = BitConverter.ToInt32(recvBytes, 0);
                             if ((ClientCount == 0) && (HostId != -1) && (clientKey != HostId))
                             {
@@ -1479,8 +1476,7 @@ namespace libNetTrans.ConnectLayer
             {
                 foreach (var client in _clients)
                 {
-                    var sendRttMsg = BufferController.Serialize(new RttData(false));
-                    client.Send(sendRttMsg);
+                    client.Send(BufferController.Serialize(new RttData(false)));
                 }
             }
         }
@@ -1662,7 +1658,7 @@ namespace libNetTrans.ConnectLayer
                         }
                         int sec = BitConverter.ToInt32(operation.Buffer, index);
                         index += 4;
-                        _server.ClientTimeout = sec;
+                        _server.ClientTimeout = sec * 1000;
                     }
                         break;
                     case DataType.StopListening:

@@ -183,15 +183,11 @@ namespace libNetTrans.PackingLayer
             Transporter.SendOperation(new DataCarrier(-1, DataType.DetachClient, data), -1);
         }
 
-        /// <summary>
-        /// The parameter is named in milliseconds while the operation is named in seconds; the
-        /// value is sent as given, with no conversion.
-        /// </summary>
-        public void SetTimeoutSec(int ms)
+        public void SetTimeoutSec(int sec)
         {
             if (Transporter == null) return;
             byte[] data = new byte[sizeof(int)];
-            BitConverter.GetBytes(ms).CopyTo(data, 0);
+            BitConverter.GetBytes(sec).CopyTo(data, 0);
             Transporter.SendOperation(new DataCarrier(-1, DataType.SetTimeoutSec, data), -1);
         }
 
@@ -207,8 +203,7 @@ namespace libNetTrans.PackingLayer
             var trans = Transporter as TransTcpClient;
             if (trans != null && trans.State == ClientState.Connected)
             {
-                var hash = trans.GetClientIDs();
-                foreach (var pair in hash) clients.Add(pair.Key, pair.Value);
+                foreach (var pair in trans.GetClientIDs()) clients.Add(pair.Key, pair.Value);
             }
             return this.clients;
         }
@@ -220,8 +215,7 @@ namespace libNetTrans.PackingLayer
             var trans = Transporter as TransTcpClient;
             if (trans != null && trans.State == ClientState.Connected)
             {
-                var hash = trans.GetClientIDs();
-                foreach (var id in hash) ids.Add(id.Key);
+                foreach (var id in trans.GetClientIDs()) ids.Add(id.Key);
             }
             return ids;
         }

@@ -382,7 +382,7 @@ namespace thrts3.View.Battle
             var pos2 = posOrigin + new Vector2DF(100, 0);
             // Team indexes Config.TeamColors directly, so it must be a valid team index. Each
             // channel is cast to byte.
-            var teamColor = new Color((byte)Config.TeamColors[status.Team].R, (byte)Config.TeamColors[status.Team].G, (byte)Config.TeamColors[status.Team].B, (byte)Config.TeamColors[status.Team].A);
+            var teamColor = new Color(Config.TeamColors[status.Team].R, Config.TeamColors[status.Team].G, Config.TeamColors[status.Team].B, Config.TeamColors[status.Team].A);
             base.DrawTextAdditionally(pos2 + new Vector2DF(20, -2), teamColor, font, status.PlayerName + "(" + status.Faction + ")", WritingDirection.Horizontal, AlphaBlendMode.Normal, Parameters.PriorityBattleUI + 2);
             
             // Rows are 25 pixels apart starting below the name. A second column at x + 150 holds
@@ -716,7 +716,7 @@ namespace thrts3.View.Battle
             p0 += MinimapPos;
             p1 += MinimapPos;
             var color = new Color(255, 255, 255, 255);
-            var uv_eau = new Vector2DF();
+            var zeroUV = new Vector2DF();
             var vect = p1 - p0;
             var ev = vect;
             ev.Normalize();
@@ -731,7 +731,7 @@ namespace thrts3.View.Battle
             base.DrawSpriteAdditionally(
                 p0 + nv - ev, p1 + nv + ev, p1 - nv + ev, p0 - nv - ev,
                 color, color, color, color,
-                uv_eau, uv_eau, uv_eau, uv_eau,
+                zeroUV, zeroUV, zeroUV, zeroUV,
                 null, AlphaBlendMode.Normal, Parameters.PriorityBattleUI + 2);
         }
 
@@ -901,8 +901,8 @@ namespace thrts3.View.Battle
         public Minimap()
         {
             textures = new Texture2D[2];
-            textures[0] = Engine.Graphics.CreateEmptyTexture2D(120, 120, TextureFormat.R8G8B8A8_UNORM);
-            textures[1] = Engine.Graphics.CreateEmptyTexture2D(120, 120, TextureFormat.R8G8B8A8_UNORM);
+            textures[0] = Engine.Graphics.CreateEmptyTexture2D(Define.MinimapSize, Define.MinimapSize, TextureFormat.R8G8B8A8_UNORM);
+            textures[1] = Engine.Graphics.CreateEmptyTexture2D(Define.MinimapSize, Define.MinimapSize, TextureFormat.R8G8B8A8_UNORM);
             
             // Before the first SetData this picks textures[1], which is empty. The first SetData
             // writes textures[0] and shows that one.
@@ -929,7 +929,7 @@ namespace thrts3.View.Battle
                     // Copies exactly 120 * 120 * 4 bytes, which is 57600 for RGBA8 at 120x120.
                     // data must hold at least that many bytes. If data is empty, &data[0] above
                     // throws before any copy.
-                    Unmanaged.CopyMemory((IntPtr)textureData, (IntPtr)h, 120 * 120 * 4);
+                    Unmanaged.CopyMemory((IntPtr)textureData, (IntPtr)h, Define.MinimapSize * Define.MinimapSize * 4);
                 }
 
                 textures[edited % 2].Unlock();
