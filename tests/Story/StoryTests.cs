@@ -102,10 +102,10 @@ namespace thrts3.Tests.Story
 		[Fact]
 		public void Main02OpensWithItsConversationsTheWorkersBuildTheHomeCenterAndTheEnemySquaresAnswerAnAttack()
 		{
-			// Clicks through 2-1, 2-2, 2-3 (once the workers have built the home center) and, after the hit below, 2-4 (a later click only selects on the field).
+			// Clicks through 2-1, 2-2, 2-3 (once the workers have built the home center) and, after the hit below, 2-4 (a later click only selects on the field, Reimu), then selects the home center.
 			var created = new List<Unit>();
 			var targets = new Dictionary<Unit, Building>();
-			var (world, screen) = Play(2, 2400, "1 mouse 640 360\n310 left push\n312 left release\n610 left push\n612 left release\n1300 left push\n1302 left release\n1500 left push\n1502 left release\n1600 left push\n1602 left release\n", (w, frame) =>
+			var (world, screen) = Play(2, 2400, "1 mouse 640 360\n310 left push\n312 left release\n610 left push\n612 left release\n1300 left push\n1302 left release\n1500 left push\n1502 left release\n1600 left push\n1602 left release\n2310 mouse 928 290\n2311 left push\n2313 left release\n", (w, frame) =>
 			{
 				if (frame == 1400)
 				{
@@ -133,6 +133,9 @@ namespace thrts3.Tests.Story
 			Assert.Contains(screen, l => l.Contains("thrts3.View.Battle.Population") && l.Contains("text=\"3/25\""));
 			// The field shows the finished model in place of the construction one.
 			Assert.Contains(screen, l => l.Contains("thrts3.View.Building at (1632, 1, 1504) model=thrts3/Model/BL/HER/BL_HER_HC"));
+			// The status panel's sight row shows the sight of what is selected: Reimu's 288, then the home center's 320.
+			Assert.Contains("\"288.0\"", screen[Array.FindIndex(screen, l => l.Contains("draws sprite UI/Battle/Sight.png at (480, 660)")) + 1]);
+			Assert.Contains("\"320.0\"", screen[Array.FindLastIndex(screen, l => l.Contains("draws sprite UI/Battle/Sight.png at (480, 635)")) + 1]);
 			Assert.Equal(1, ((System.Collections.IList)world.Story.GetType().GetField("mains", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world.Story)).Count);
 			Assert.True(world.Factions[0].IsControllable);
 

@@ -401,7 +401,7 @@ namespace thrts3.View.Battle
             DrawSpriteAndTextAdditionally(pos, b_defence, status.BDEF.ToString("0.0"));
             dp = new Vector2DF(0, 125);
             pos = posOrigin + dp;
-            DrawSpriteAndTextAdditionally(pos, sight, status.Speed.ToString("0.0"));
+            DrawSpriteAndTextAdditionally(pos, sight, status.Sight.ToString("0.0"));
 
             dp = new Vector2DF(150, 25);
             pos = posOrigin + dp;
@@ -430,7 +430,7 @@ namespace thrts3.View.Battle
             DrawSpriteAndTextAdditionally(pos, b_defence, status.BDEF.ToString("0.0"));
             dp = new Vector2DF(0, 100);
             pos = posOrigin + dp;
-            DrawSpriteAndTextAdditionally(pos, sight, status.Speed.ToString("0.0"));
+            DrawSpriteAndTextAdditionally(pos, sight, status.Sight.ToString("0.0"));
             dp = new Vector2DF(0, 125);
             pos = posOrigin + dp;
             // The same value appears on both sides of the slash.
