@@ -579,6 +579,8 @@ namespace thrts3
                     {
                         targetObject = BuildingManager.GetBuilding(id);
                     }
+                    // A selected builder may have died since the command was sent.
+                    if (targetObject == null) continue;
 
                     foreach (var button in targetObject.GetObjectParameter().ButtonParameters)
                     {
@@ -597,12 +599,14 @@ namespace thrts3
 
                             // Stops at the first selected object whose button at this index
                             // builds. The faction and button of that object are used for the whole
-                            // order, so at least one such object has to exist.
+                            // order.
                             goto SearchBuildingFinished;
                         }
                     }
                 }
             SearchBuildingFinished:;
+                // None of them is left to build it.
+                if (faction == null) return;
 
 
                 // 候補が出たら、建てる。

@@ -102,6 +102,25 @@ namespace thrts3.Tests.Commands
 		}
 
 		[Fact]
+		public void ABuildCommandWhoseBuilderHasDiedIsDroppedAndOneWithALiveBuilderToo()
+		{
+			world.Factions[0].Resources[1] = 120;
+			int buildings = world.BuildingManager.Buildings.Count();
+			var dead = world.UnitManager.Create("thrts3.Parameter.Unit.Worker", world.Factions[0], HomeCenter.Position + new Vector3DF(0, 0, 128));
+			var live = world.UnitManager.Create("thrts3.Parameter.Unit.Worker", world.Factions[0], HomeCenter.Position + new Vector3DF(32, 0, 128));
+			Step(1);
+			dead.HP = 0;
+			Step(1);
+			// The command was sent while the first worker still stood.
+			Apply(UIToFieldCommandType.ExecuteButtonBuilding, c => { c.Objects.Add(dead.ID); c.ObjectType = ObjectType.Unit; c.ButtonIndex = 0; c.BuildingPosition = new Vector2DI(30, 45); });
+			Assert.Equal(buildings, world.BuildingManager.Buildings.Count());
+			Assert.Equal(120, world.Factions[0].Resources[1]);
+			Apply(UIToFieldCommandType.ExecuteButtonBuilding, c => { c.Objects.Add(dead.ID); c.Objects.Add(live.ID); c.ObjectType = ObjectType.Unit; c.ButtonIndex = 0; c.BuildingPosition = new Vector2DI(30, 45); });
+			Assert.Equal(buildings + 1, world.BuildingManager.Buildings.Count());
+			Assert.Equal(70, world.Factions[0].Resources[1]);
+		}
+
+		[Fact]
 		public void HomeCenterProducesAWorkerFromItsQueueAndPaysOnce()
 		{
 			world.Factions[0].Resources[0] = 60;
