@@ -1467,7 +1467,7 @@ namespace thrts3
 							// Retargeting is considered every 40 frames, and only within the
 							// current target's distance, so the unit switches only to an enemy
 							// that is closer.
-							if ((time % ENEMY_SEARCHTIME) == ENEMY_SEARCHTIME - 1)
+							if ((globalTime % ENEMY_SEARCHTIME) == ENEMY_SEARCHTIME - 1)
 							{
 
 								var newsearchRange = RTS.Utils.GetDistance(u.Position.X, u.Position.Z, Target.Position.X, Target.Position.Z);

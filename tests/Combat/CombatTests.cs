@@ -85,6 +85,23 @@ namespace thrts3.Tests.Combat
 		}
 
 		[Fact]
+		public void ReimuChasingAnEnemyThatRunsWithoutAnOrderOfHersTurnsOnACloserOne()
+		{
+			// The runner, in her range (160) when she takes it as her target, runs east, and she chases it with no order of
+			// hers. The other stands off her path: farther than the runner at first, nearer once she chases.
+			var reimu = Reimu;
+			var start = reimu.Position;
+			var runner = Lancer(start + new Vector3DF(150, 0, 0));
+			var other = Lancer(start + new Vector3DF(150, 0, 120));
+			world.UnitManager.ClickPosition(new[] { runner.ID }, start + new Vector3DF(1000, 0, 0), false);
+
+			Step(() => other.HP < other.maxHP, 150);
+			// She turned on it before she passed the runner's start.
+			Assert.True(other.HP < other.maxHP, reimu.Position.ToString());
+			Assert.True(reimu.Position.X < start.X + 150, reimu.Position.ToString());
+		}
+
+		[Fact]
 		public void AnIdleEnemyHitsReimuInRangeForItsAttackLessHerMeleeDefence()
 		{
 			// Lancer: Attack 12, melee; Reimu: DEF 0.1, 700 HP; 12 x 0.9 = 10.8 is rounded up.
